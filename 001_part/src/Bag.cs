@@ -1,4 +1,4 @@
-using GameConfig;
+using static GameConfig;
 using System.Collections.Generic;
 using UnityEngine;
 

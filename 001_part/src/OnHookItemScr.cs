@@ -1,4 +1,3 @@
-using ClientServerCommon;
 using UnityEngine;
 using UnityEngine.UI;
 

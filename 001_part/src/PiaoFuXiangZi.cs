@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ClientServerCommon;
 
 /// <summary>
 /// A drifting crate: a tap starts a five-second salvage with a radial fill and countdown over it,

@@ -1,6 +1,5 @@
 using LitJson;
 using System.Collections.Generic;
-using Tools;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using SimpleJSON;
 
 [System.Serializable]
 public class TileInfo 

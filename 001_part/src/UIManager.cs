@@ -727,7 +727,7 @@ public class UIManager : MonoBehaviour
         OpenUI("Panel_ChooseBuilding");
     }
 
-    public void OpenUI(string name, Action[] action)
+    public void OpenUI(string name, params Action[] action)
     {
         // UI_BuildingOption is a persistent instance that is shown and hidden, never loaded from a
         // prefab. CloseUI hides it with SetUIState(false) instead of destroying it.

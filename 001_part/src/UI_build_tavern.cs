@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Game.Table;
 using DG.Tweening;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using DragonBones;
-using Assets.Scripts;
 
 /// <summary>
 /// Confirmation window for opening the next map area. It charges coins and materials once the town

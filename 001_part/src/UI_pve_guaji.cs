@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DragonBones;
-using Assets.Scripts;
 using Transform = UnityEngine.Transform;
 
 

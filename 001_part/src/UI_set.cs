@@ -1,6 +1,5 @@
 using System.Collections.Generic;                   
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using LitJson;

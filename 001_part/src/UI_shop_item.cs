@@ -1,6 +1,4 @@
 using DG.Tweening;
-using Mogo.RPC;
-using Mogo.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -787,7 +785,7 @@ public class UI_shop_item : UIBase {
                 GameTools.ActiveChildren(priceBg.transform, false);
 
 
-                if (data[i1].PriceMoneyType == MoneyType.Rmb)
+                if (data[i1].PriceMoneyType == MoneyType.RMB)
                 {
                     Text moneyText = priceBg.transform.GetChild(0).GetComponent<Text>();
                     moneyText.gameObject.SetActive(true);

@@ -1,0 +1,194 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// 城镇场景的主脚本：启动时登录并读取存档（GameDataManager），之后每秒推进生产buff。
+/// 同时负责游戏状态、屏幕坐标到地图格子的换算、地图居中、激励视频。
+/// </summary>
+public class GameMain : MonoBehaviour
+{
+    public static GameMain Instance;
+
+    public static PlayerData player;
+
+    //公告：0 还没显示过
+    public static int CanShowNotice = 0;
+
+    public enum EGameState
+    {
+        Normal,
+        Edit,
+    }
+
+    public GameState GameState = GameState.normal;
+
+    public EGameState eGameState = EGameState.Normal;
+
+    private int gameStep = (int)GameConfig.STEP.LOADING;
+
+    //本次启动银行收到的金币
+    public int goldCount;
+
+    public Action adsCallback;
+    public int adsType;
+
+    private float secondTimer;
+
+    void Awake()
+    {
+        Instance = this;
+        gameStep = (int)GameConfig.STEP.LOADING;
+    }
+
+    void Start()
+    {
+        ControlManager.Instance.ControlAttach(MapControl.Instance);
+        GameDataManager.Login();
+        StartCoroutine(StartRequestAds());
+    }
+
+    void Update()
+    {
+        secondTimer += Time.deltaTime;
+        if (secondTimer < 1f)
+        {
+            return;
+        }
+        secondTimer -= 1f;
+        if (player != null && player.produceBuffs != null)
+        {
+            for (int i = 0; i < player.produceBuffs.Length; i++)
+            {
+                if (player.produceBuffs[i] != null)
+                {
+                    player.produceBuffs[i].Tick();
+                }
+            }
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (Instance == this)
+        {
+            Instance = null;
+        }
+    }
+
+    public bool IsEditState
+    {
+        get { return eGameState == EGameState.Edit; }
+    }
+
+    public void SetGameState(EGameState state, Structure structure)
+    {
+        eGameState = state;
+        if (state == EGameState.Edit)
+        {
+            BuildControl.Instance.CurrentSelBuild = structure;
+            MapControl.Instance.CurrentSelBuild = structure;
+        }
+    }
+
+    public void SetGameStep(int step)
+    {
+        gameStep = step;
+    }
+
+    /// <summary>
+    /// 还在生成地图（没进入 RUNNING）
+    /// </summary>
+    public bool IsSpawnMapsStep()
+    {
+        return gameStep != (int)GameConfig.STEP.RUNNING;
+    }
+
+    /// <summary>
+    /// 手势所在的格子（四舍五入到最近的格子中心）
+    /// </summary>
+    public Vector2 MouseGridCoOrds(Gesture gesture)
+    {
+        Vector3 world = Camera.main.ScreenToWorldPoint(gesture.Position);
+        Vector2 f = MapBuildingManager.Instance.GetMapXYFloat(world);
+        return new Vector2(Mathf.Floor(f.x + 0.5f), Mathf.Floor(f.y + 0.5f));
+    }
+
+    /// <summary>
+    /// 屏幕上一点下方的格子：建筑的格子提示和门的位置加半个格子高后传进来，
+    /// 落在格子上半部分（含编辑状态抬高的部分）都算这个格子
+    /// </summary>
+    public Vector2 MouseGridCoOrds(Vector3 screenPos)
+    {
+        Vector3 world = Camera.main.ScreenToWorldPoint(screenPos);
+        Vector2 f = MapBuildingManager.Instance.GetMapXYFloat(world);
+        return new Vector2(Mathf.Floor(f.x + 1f), Mathf.Floor(f.y + 1f));
+    }
+
+    /// <summary>
+    /// 镜头移到格子上，结束后回调
+    /// </summary>
+    public void MoveMap2ScreenCenter(Vector2 mapPos, Action callback)
+    {
+        StartCoroutine(MoveMap(mapPos, callback));
+    }
+
+    IEnumerator MoveMap(Vector2 mapPos, Action callback)
+    {
+        Transform cam = CameraControl.Instance.mTransform;
+        Vector3 target = MapBuildingManager.Instance.GetWorldPosByMapXY((int)mapPos.x, (int)mapPos.y);
+        target.z = cam.position.z;
+        Vector3 start = cam.position;
+        const float duration = 0.3f;
+        float t = 0;
+        while (t < duration)
+        {
+            t += Time.deltaTime;
+            cam.position = Vector3.Lerp(start, target, Mathf.Min(t / duration, 1f));
+            yield return null;
+        }
+        cam.position = target;
+        EventCenter.Broadcast<int>(EventCenter.EventType.MoveMap, 1);
+        callback?.Invoke();
+    }
+
+    public static bool IsPointerOverUIObject(Vector2 screenPosition)
+    {
+        return EventSystem.current != null && EventSystem.current.IsPointerOverGameObject();
+    }
+
+    public bool IsAdsReady
+    {
+        get { return RewardVideo.Instance != null && RewardVideo.isLoaded; }
+    }
+
+    public void ShowAds(Action callback, int type)
+    {
+        if (!IsAdsReady)
+        {
+            return;
+        }
+        adsCallback = callback;
+        adsType = type;
+        RewardVideo.Instance.ShowRewardVideoAd();
+    }
+
+    /// <summary>
+    /// 稍等后加载下一个激励视频（失败重试也走这里）
+    /// </summary>
+    public IEnumerator StartRequestAds()
+    {
+        yield return new WaitForSeconds(1f);
+        if (RewardVideo.Instance != null)
+        {
+            RewardVideo.Instance.LoadRewardVideoAd();
+        }
+    }
+
+    public IEnumerator ShowNotice()
+    {
+        yield return new WaitForSeconds(0.5f);
+        GameDataManager.RequestNotice();
+    }
+}

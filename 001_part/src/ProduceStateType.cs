@@ -1,0 +1,11 @@
+/// <summary>
+/// 生产状态（与 Structure.PRODUCESTATE_* 相同）
+/// </summary>
+public enum ProduceStateType
+{
+    STOP = 0,
+    RUN = 1,
+    GATHER = 2,
+    OVER = 3,
+    NOROAD = 4,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// 建筑动画状态（与 Structure.STATE_ANIM_* 相同）
+/// </summary>
+public static class SBUILDINGSTATE
+{
+    public const int NORMAL = 0;
+    public const int BUILD = 1;
+    public const int CREATING = 2;
+    public const int UPGRADING = 3;
+}

@@ -1,0 +1,86 @@
+// Stand-in for the Tencent GDT (Guangdiantong) ads SDK's rewarded video (Tencent.GDT), written from
+// the game's calls. There is no ad network: an ad loads at once (OnAdLoaded, OnVideoCached) and,
+// when shown, plays through at once and calls the listener back as a finished ad would (OnAdShown,
+// OnAdExposured, OnRewarded, OnVideoCompleted, OnAdClosed). Shown ads are counted for tests.
+using System.Collections.Generic;
+
+namespace Tencent.GDT
+{
+    public interface IRewardVideoAdListener
+    {
+        void OnAdLoaded();
+        void OnVideoCached();
+        void OnAdShown();
+        void OnAdExposured();
+        void OnRewarded();
+        void OnAdClicked();
+        void OnVideoCompleted();
+        void OnAdClosed();
+        void OnError(AdError error);
+    }
+
+    public class AdError
+    {
+        readonly int code;
+        readonly string message;
+
+        public AdError(int code, string message)
+        {
+            this.code = code;
+            this.message = message;
+        }
+
+        public int GetErrorCode() => code;
+        public string GetErrorMsg() => message;
+    }
+
+    public class RewardVideoAd
+    {
+        /// <summary>Placement ids of the ads shown so far (for tests).</summary>
+        public static readonly List<string> Shown = new List<string>();
+
+        readonly string posId;
+        IRewardVideoAdListener listener;
+        bool loaded;
+
+        public bool VideoMuted { get; private set; }
+
+        public RewardVideoAd(string posId) { this.posId = posId; }
+
+        public void SetListener(IRewardVideoAdListener listener) { this.listener = listener; }
+
+        public void SetVideoMuted(bool muted) { VideoMuted = muted; }
+
+        public void LoadAd()
+        {
+            loaded = true;
+            listener?.OnAdLoaded();
+            listener?.OnVideoCached();
+        }
+
+        /// <summary>The price level the network gave the loaded ad (the stand-in has none: 0).</summary>
+        public int GetECPMLevel() => 0;
+
+        static void ClearShown() => Shown.Clear();
+
+        public void ShowAD()
+        {
+            if (!loaded)
+            {
+                listener?.OnError(new AdError(4014, "ad not loaded"));
+                return;
+            }
+            loaded = false;
+            UnityEngine.EngineHost.Resetting -= ClearShown;
+            UnityEngine.EngineHost.Resetting += ClearShown;
+            Shown.Add(posId);
+            var l = listener;
+            if (l == null) return;
+            l.OnAdShown();
+            l.OnAdExposured();
+            l.OnRewarded();
+            l.OnVideoCompleted();
+            l.OnAdClosed();
+        }
+    }
+}

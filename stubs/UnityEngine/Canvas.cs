@@ -1,0 +1,28 @@
+// Stand-in for the Unity engine's Canvas, RenderMode and CanvasGroup (UnityEngine): written from the game's calls.
+namespace UnityEngine
+{
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay = 0,
+        ScreenSpaceCamera = 1,
+        WorldSpace = 2
+    }
+
+    public class Canvas : Behaviour
+    {
+        public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
+        public Camera worldCamera { get; set; }
+        public int targetDisplay;
+        public int sortingOrder;
+        public bool overrideSorting;
+        public string sortingLayerName = "Default";
+        public float scaleFactor = 1f;
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+    }
+}

@@ -1,0 +1,311 @@
+// Stand-in for the Unity engine's Resources and its asset types Sprite, Texture, Texture2D, Material,
+// Shader, AudioClip, Font and TextAsset (UnityEngine): written from the game's calls.
+// No asset files exist. A text asset is read from <EngineHost.ResourcesPath>/<path>.<any extension>;
+// sprites, textures, clips, materials and fonts are blank placeholders named after the path's last
+// segment. A GameObject path is a view: a prefab asset (no life) carrying the scripts listed for it in
+// <ResourcesPath>/views.txt ("name = Script1, Script2", the full path looked up before its last segment;
+// "Script.field = N" gives an array or list field N blank children), or else the game type named like
+// the last segment, or nothing. Null inspector references of engine types on those scripts get a blank
+// child named after the field carrying that component; null arrays and lists become empty, null
+// strings "".
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+        static Dictionary<string, string[]> s_Views;
+        static Dictionary<string, int> s_FieldCounts;
+        static Dictionary<string, List<KeyValuePair<string, string>>> s_Wires;
+
+        internal static void Clear()
+        {
+            s_Cache.Clear();
+            s_Views = null;
+            s_FieldCounts = null;
+        }
+
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (path == null) return null;
+            path = path.Replace('\\', '/').Trim().Trim('/');
+            Type type = systemTypeInstance ?? typeof(Object);
+            if (type == typeof(Object)) type = TextFile(path) != null ? typeof(TextAsset) : typeof(GameObject);
+            if (type == typeof(TextAsset)) return LoadText(path);
+            if (type == typeof(GameObject)) return LoadView(path);
+            if (typeof(Component).IsAssignableFrom(type)) return LoadView(path).GetComponent(type);
+            if (type == typeof(Texture)) type = typeof(Texture2D);
+            if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null) return null;
+            string key = type.FullName + ":" + path;
+            if (!s_Cache.TryGetValue(key, out Object o))
+            {
+                o = (Object)Activator.CreateInstance(type);
+                o.name = LastSegment(path);
+                s_Cache[key] = o;
+            }
+            return o;
+        }
+
+        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
+
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            ResourceRequest r = new ResourceRequest { m_Asset = Load(path, type) };
+            r.Finish();
+            return r;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            AsyncOperation op = new AsyncOperation();
+            op.Finish();
+            return op;
+        }
+
+        static string LastSegment(string path) => path.Substring(path.LastIndexOf('/') + 1);
+
+        static string TextFile(string path)
+        {
+            string full = Path.Combine(EngineHost.ResourcesPath, path);
+            string dir = Path.GetDirectoryName(full), file = Path.GetFileName(full);
+            if (string.IsNullOrEmpty(file) || !Directory.Exists(dir)) return null;
+            string[] found = Directory.GetFiles(dir, file + ".*");
+            Array.Sort(found, StringComparer.Ordinal);
+            foreach (string f in found)
+                if (Path.GetFileNameWithoutExtension(f) == file && !f.EndsWith(".meta")) return f;
+            return null;
+        }
+
+        static TextAsset LoadText(string path)
+        {
+            string key = "text:" + path;
+            if (s_Cache.TryGetValue(key, out Object o)) return (TextAsset)o;
+            string f = TextFile(path);
+            if (f == null) return null;
+            TextAsset t = new TextAsset(File.ReadAllBytes(f)) { name = LastSegment(path) };
+            s_Cache[key] = t;
+            return t;
+        }
+
+        // ---- views ----
+        static void ReadViews()
+        {
+            if (s_Views != null) return;
+            s_Views = new Dictionary<string, string[]>();
+            s_FieldCounts = new Dictionary<string, int>();
+            s_Wires = new Dictionary<string, List<KeyValuePair<string, string>>>();
+            string f = Path.Combine(EngineHost.ResourcesPath, "views.txt");
+            if (!File.Exists(f)) return;
+            foreach (string raw in File.ReadAllLines(f))
+            {
+                string line = raw;
+                int hash = line.IndexOf('#');
+                if (hash >= 0) line = line.Substring(0, hash);
+                int arrow = line.IndexOf("->");
+                int colon = line.IndexOf(':');
+                if (arrow > colon && colon > 0)
+                {
+                    // <view> : <child path> -> <Method>: the child's button calls the view script's method.
+                    string view = line.Substring(0, colon).Trim();
+                    if (!s_Wires.TryGetValue(view, out var wires)) s_Wires[view] = wires = new List<KeyValuePair<string, string>>();
+                    wires.Add(new KeyValuePair<string, string>(line.Substring(colon + 1, arrow - colon - 1).Trim(), line.Substring(arrow + 2).Trim()));
+                    continue;
+                }
+                int eq = line.IndexOf('=');
+                if (eq < 0) continue;
+                string left = line.Substring(0, eq).Trim(), right = line.Substring(eq + 1).Trim();
+                if (left.Length == 0) continue;
+                if (left.Contains('.') && !left.Contains('/') && int.TryParse(right, out int n))
+                    s_FieldCounts[left] = n;
+                else
+                    s_Views[left.Replace('\\', '/').Trim('/')] = Array.FindAll(Array.ConvertAll(right.Split(','), s => s.Trim()), s => s.Length > 0);
+            }
+        }
+
+        static GameObject LoadView(string path)
+        {
+            string key = "view:" + path;
+            if (s_Cache.TryGetValue(key, out Object cached) && cached) return (GameObject)cached;
+            ReadViews();
+            string last = LastSegment(path);
+            List<Type> scripts = new List<Type>();
+            if (s_Views.TryGetValue(path, out string[] names) || s_Views.TryGetValue(last, out names))
+            {
+                foreach (string n in names)
+                {
+                    Type t = EngineHost.FindComponentType(n);
+                    if (t != null) scripts.Add(t);
+                    else Debug.LogWarning("views.txt: no component type " + n + " (view " + path + ")");
+                }
+            }
+            else
+            {
+                Type t = EngineHost.FindComponentType(last);
+                if (t != null) scripts.Add(t);
+            }
+            GameObject go = new GameObject(last, true, true) { m_View = true };
+            foreach (Type t in scripts)
+            {
+                Component c = go.GetComponentNoGrow(t) ?? go.AddComponent(t);
+                if (!EngineHost.IsStandIn(t)) Fill(c);
+            }
+            if (s_Wires.TryGetValue(path, out var wiring) || s_Wires.TryGetValue(last, out wiring))
+                Wire(go, wiring);
+            s_Cache[key] = go;
+            return go;
+        }
+
+        /// <summary>Each wired child's button calls the method of the view script that has it (a persistent call).</summary>
+        static void Wire(GameObject go, List<KeyValuePair<string, string>> wiring)
+        {
+            foreach (var wire in wiring)
+            {
+                Component target = Array.Find(go.GetComponents<MonoBehaviour>(), m =>
+                    m.GetType().GetMethod(wire.Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+                if (target == null) { Debug.LogWarning("views.txt: no script of " + go.name + " has " + wire.Value); continue; }
+                Transform child = go.transform.Find(wire.Key);
+                UI.Button button = child.GetComponent<UI.Button>();
+                button.onClick.AddPersistentCall(target, wire.Value);
+            }
+        }
+
+        /// <summary>Gives the null inspector fields of a view's script what the view would hold.</summary>
+        static void Fill(Component c)
+        {
+            for (Type t = c.GetType(); t != null && !EngineHost.IsStandIn(t); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Cloner.IsSerialized(f) || f.GetValue(c) != null) continue;
+                    bool shown = !f.IsDefined(typeof(HideInInspector), false);
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(c, "");
+                    else if (IsRef(ft)) { if (shown) f.SetValue(c, Blank(c, f.Name, ft)); }
+                    else if (ft.IsArray || Cloner.IsList(ft))
+                    {
+                        Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+                        int n = shown && IsRef(et) ? Count(c.GetType(), t, f.Name) : 0;
+                        IList items = ft.IsArray ? Array.CreateInstance(et, n) : (IList)Activator.CreateInstance(ft);
+                        for (int i = 0; i < n; i++)
+                        {
+                            Object o = Blank(c, f.Name + i, et);
+                            if (ft.IsArray) items[i] = o; else items.Add(o);
+                        }
+                        f.SetValue(c, items);
+                    }
+                }
+            }
+        }
+
+        static int Count(Type script, Type declaring, string field)
+        {
+            if (s_FieldCounts.TryGetValue(script.Name + "." + field, out int n)) return n;
+            return s_FieldCounts.TryGetValue(declaring.Name + "." + field, out n) ? n : 0;
+        }
+
+        static bool IsRef(Type t) => t == typeof(GameObject) ||
+            (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && EngineHost.IsStandIn(t) &&
+             t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour));
+
+        static Object Blank(Component owner, string name, Type t)
+        {
+            Transform child = EngineHost.BlankChild(owner.transform, name);
+            if (t == typeof(GameObject)) return child.gameObject;
+            if (t == typeof(Transform)) return child;
+            return child.gameObject.AddComponent(t);
+        }
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D() : this(1, 1) { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public class Sprite : Object
+    {
+        /// <summary>The sprite's pixel rectangle in its texture (a placeholder has none).</summary>
+        public Rect rect { get; internal set; }
+    }
+
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
+
+        static Shader() { EngineHost.Resetting += s_Shaders.Clear; }
+
+        /// <summary>A placeholder shader of that name (the same object for the same name).</summary>
+        public static Shader Find(string name)
+        {
+            if (!s_Shaders.TryGetValue(name, out Shader s)) s_Shaders[name] = s = new Shader { name = name };
+            return s;
+        }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+        readonly Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
+
+        public Material() { }
+        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+        public Material(Material source)
+        {
+            shader = source.shader;
+            name = source.name;
+            foreach (var kv in source.m_Floats) m_Floats[kv.Key] = kv.Value;
+            foreach (var kv in source.m_Vectors) m_Vectors[kv.Key] = kv.Value;
+        }
+
+        public Shader shader { get; set; }
+        public void SetFloat(string name, float value) => m_Floats[name] = value;
+        public float GetFloat(string name) => m_Floats.TryGetValue(name, out float v) ? v : 0f;
+        public void SetVector(string name, Vector4 value) => m_Vectors[name] = value;
+        public Vector4 GetVector(string name) => m_Vectors.TryGetValue(name, out Vector4 v) ? v : default;
+    }
+
+    public class AudioClip : Object
+    {
+        public float length { get; set; }
+    }
+
+    public class Font : Object { }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] m_Bytes;
+
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
+
+        public byte[] bytes => (byte[])m_Bytes.Clone();
+
+        public string text
+        {
+            get
+            {
+                int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
+            }
+        }
+
+        public override string ToString() => text;
+    }
+}
