@@ -57,7 +57,6 @@ public static class GameScenes
         Spawn("Town/UI_MainMenu_Bottom", canvas);
         Spawn("Town/UI_Folder_Right", canvas);
         Spawn("Town/task_main_button", canvas);
-        Spawn("Town/CombatSceneManager");
         Spawn("Town/InstanceManager");
         Spawn("Town/RewardVideo");
         Spawn("Town/Purchaser");

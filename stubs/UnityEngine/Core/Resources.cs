@@ -127,6 +127,8 @@ namespace UnityEngine
                 if (left.Length == 0) continue;
                 if (left.Contains('.') && !left.Contains('/') && int.TryParse(right, out int n))
                     s_FieldCounts[left] = n;
+                else if (left.Contains('.') && !left.Contains('/'))
+                    s_FieldCounts[left] = 1; // Script.field = Type: a child carrying the field's script
                 else
                     s_Views[left.Replace('\\', '/').Trim('/')] = Array.FindAll(Array.ConvertAll(right.Split(','), s => s.Trim()), s => s.Length > 0);
             }
@@ -191,14 +193,15 @@ namespace UnityEngine
                     Type ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(c, "");
                     else if (IsRef(ft)) { if (shown) f.SetValue(c, Blank(c, f.Name, ft)); }
+                    else if (IsScript(ft)) { if (shown && Count(c.GetType(), t, f.Name) > 0) f.SetValue(c, Blank(c, f.Name, ft)); }
                     else if (ft.IsArray || Cloner.IsList(ft))
                     {
                         Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
-                        int n = shown && IsRef(et) ? Count(c.GetType(), t, f.Name) : 0;
+                        int n = shown && (IsRef(et) || IsAsset(et)) ? Count(c.GetType(), t, f.Name) : 0;
                         IList items = ft.IsArray ? Array.CreateInstance(et, n) : (IList)Activator.CreateInstance(ft);
                         for (int i = 0; i < n; i++)
                         {
-                            Object o = Blank(c, f.Name + i, et);
+                            Object o = IsAsset(et) ? Placeholder(et, f.Name + i) : Blank(c, f.Name + i, et);
                             if (ft.IsArray) items[i] = o; else items.Add(o);
                         }
                         f.SetValue(c, items);
@@ -217,12 +220,28 @@ namespace UnityEngine
             (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && EngineHost.IsStandIn(t) &&
              t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour));
 
+        // A game script field that views.txt names (Script.field = Type) gets a child carrying it.
+        static bool IsScript(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !EngineHost.IsStandIn(t);
+
+        // Sprites, textures, clips, materials: an array of them that views.txt sizes gets placeholders.
+        static bool IsAsset(Type t) => typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) &&
+            t != typeof(GameObject) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null;
+
+        static Object Placeholder(Type t, string name)
+        {
+            Object o = (Object)Activator.CreateInstance(t);
+            o.name = name;
+            return o;
+        }
+
         static Object Blank(Component owner, string name, Type t)
         {
             Transform child = EngineHost.BlankChild(owner.transform, name);
             if (t == typeof(GameObject)) return child.gameObject;
             if (t == typeof(Transform)) return child;
-            return child.gameObject.AddComponent(t);
+            Component c = child.gameObject.AddComponent(t);
+            if (!EngineHost.IsStandIn(t)) Fill(c);
+            return c;
         }
     }
 
