@@ -49,7 +49,12 @@ public static class GameScenes
 
     static void BuildTown()
     {
-        Spawn("Town/Main Camera").tag = "MainCamera";
+        GameObject camera = Spawn("Town/Main Camera");
+        camera.tag = "MainCamera";
+        // the scene's camera looks at the middle of the map (built in scene 0), where the town hall stands
+        MapBuildingManager map = MapBuildingManager.Instance;
+        Vector3 middle = map.GetWorldPosByMapXY(map.MapRows / 2 - 1, map.MapColumns / 2 - 1);
+        camera.transform.position = new Vector3(middle.x, middle.y, camera.transform.position.z);
         Spawn("Town/EventSystem");
         Spawn("Town/GameMain");
         Transform canvas = Spawn("Town/Canvas").transform;
@@ -57,7 +62,20 @@ public static class GameScenes
         Spawn("Town/UI_MainMenu_Bottom", canvas);
         Spawn("Town/UI_Folder_Right", canvas);
         Spawn("Town/task_main_button", canvas);
+        // the placing panel stays in the scene, hidden, and is shown and hidden by UIManager
+        Spawn("Town/UI_BuildingOption", canvas).GetComponent<UI_BuildingOption>().SetUIState(false);
+        // the confirm and the diamond-cost popups stay in the scene, hidden by their CanvasGroup
+        Spawn("Town/UI_build_hh_submenu_warm", canvas);
+        Spawn("Town/UI_build_submenu_speedup", canvas);
+        // the speed-up / enter buttons over a building under construction, hidden by its CanvasGroup
+        Spawn("Town/UI_build_SpeedupAndEnter", canvas);
+        // the bonus hint over a building that has no panel (houses), hidden by its CanvasGroup
+        Spawn("Town/UI_build_ViewInformation", canvas);
+        // a building's stock list, opened over the production panels and hidden by its CanvasGroup
+        Spawn("Town/UI_build_inventory_common", canvas);
         Spawn("Town/InstanceManager");
+        // hands quest rewards to the bag (it listens to QuestionManager from its Start)
+        Spawn("Town/QuestNotification");
         Spawn("Town/RewardVideo");
         Spawn("Town/Purchaser");
         Spawn("Town/UmengManager");

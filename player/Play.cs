@@ -115,6 +115,8 @@ public static class Play
         {
             Transform child = t.GetChild(i);
             if (!child.gameObject.activeSelf) continue;
+            // a panel hidden by its CanvasGroup (alpha 0) is not on screen
+            if (child.GetComponents<CanvasGroup>().Any(g => g.enabled && g.alpha == 0)) continue;
             foreach (Transform d in Walk(child)) yield return d;
         }
     }

@@ -13,9 +13,11 @@ public abstract class GameTest
 {
     protected readonly string dataFolder = Path.Combine(Path.GetTempPath(), "town-tests", Guid.NewGuid().ToString("N"));
 
-    protected void StartTown()
+    /// <summary>The guide for a new player (GameConfig.OpenGuide) runs only when a test asks for it.</summary>
+    protected void StartTown(bool guide = false)
     {
         Play.Start(dataFolder);
+        GameConfig.OpenGuide = guide;
         Assert.True(Play.WaitFor(TownLoaded, 6000), "the town did not load");
         Play.Wait(30);
     }

@@ -63,7 +63,10 @@ public class CameraControl : MonoBehaviour
         }
     }
 
-    public void OnPinch(PinchGesture gesture)
+    /// <summary>
+    /// 由 MapControl 转来（不叫 OnPinch：手势消息也直接发给镜头物体，缩放会做两次）
+    /// </summary>
+    public void PinchZoom(PinchGesture gesture)
     {
         Camera cam = Cam;
         cam.orthographicSize = Mathf.Clamp(cam.orthographicSize - gesture.Delta * 0.01f, minSize, maxSize);

@@ -58,7 +58,8 @@ public class ControlManager : MonoBehaviour
         {
             if (current != RoadControl.Instance)
             {
-                RoadControl.Instance.Attach();
+                //铺路/拆路按钮已经设好了 RoadControl 的模式，这里只接上它（Attach 会清掉模式）
+                ControlAttach(RoadControl.Instance);
             }
         }
         else if (current == null || current == RoadControl.Instance)

@@ -94,7 +94,12 @@ public static class GameConfig
     public static int[] SoldierIds = { 1, 2, 3, 4, 5 };
     //礼包：每个礼包五个数：物品id, 数量, 价格, 可买次数, 类型
     public static string[] giftItems = { "211", "1", "0.99", "1", "0", "212", "1", "1.99", "1", "1", "213", "1", "2.99", "1", "2" };
-    public static List<GoldShopItem> goldShop = new List<GoldShopItem>();
+    //金币商店：Purchaser 定义的四个商品
+    public static List<GoldShopItem> goldShop = new List<GoldShopItem> {
+        new GoldShopItem { index = 0, payId = "buy_gold_001", count = 10000, iconName = "shop_gold_1", price = "0.99" },
+        new GoldShopItem { index = 1, payId = "buy_gold_002", count = 55000, iconName = "shop_gold_2", price = "4.99" },
+        new GoldShopItem { index = 2, payId = "buy_gold_003", count = 120000, iconName = "shop_gold_3", price = "9.99" },
+        new GoldShopItem { index = 3, payId = "buy_gold_004", count = 250000, iconName = "shop_gold_4", price = "19.99" } };
     public static List<GoldShopItem> diamondShop = new List<GoldShopItem>();
     public const string SoldierIcon = "icon_soldier";
     #endregion

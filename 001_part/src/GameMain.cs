@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// 城镇场景的主脚本：启动时登录并读取存档（GameDataManager），之后每秒推进生产buff。
+/// 城镇场景的主脚本：启动时登录并读取存档（GameDataManager），之后每帧更新英雄、每秒推进生产buff。
 /// 同时负责游戏状态、屏幕坐标到地图格子的换算、地图居中、激励视频。
 /// </summary>
 public class GameMain : MonoBehaviour
@@ -51,6 +51,16 @@ public class GameMain : MonoBehaviour
 
     void Update()
     {
+        //漂浮宝箱没有自己的 Update，每帧由这里推进打捞和刷新
+        PiaoFuXiangZiManager.UpdatePiaoFuBoxTime();
+        //英雄每帧：城里走动，休息时回复体力
+        if (!IsSpawnMapsStep() && MapBuildingManager.Instance.IsMyScene)
+        {
+            for (int i = 0; i < player.herosData.Count; i++)
+            {
+                player.herosData[i].update();
+            }
+        }
         secondTimer += Time.deltaTime;
         if (secondTimer < 1f)
         {
@@ -75,6 +85,10 @@ public class GameMain : MonoBehaviour
         {
             Instance = null;
         }
+        if (adsRewardListening)
+        {
+            EventCenter.RemoveListener<int>(EventCenter.EventType.RewardedAdClosed, GiveAdsReward);
+        }
     }
 
     public bool IsEditState
@@ -95,6 +109,11 @@ public class GameMain : MonoBehaviour
     public void SetGameStep(int step)
     {
         gameStep = step;
+        //进入城镇后打开新手引导（引导完成或关闭时 UI_Guide 自己关掉）
+        if (step == (int)GameConfig.STEP.RUNNING && GameConfig.OpenGuide)
+        {
+            UIManager.Instance.OpenUI(UI_Guide.UINAME);
+        }
     }
 
     /// <summary>
@@ -169,9 +188,41 @@ public class GameMain : MonoBehaviour
         {
             return;
         }
+        // 奖励在广告关闭事件里发；第一次看广告时才监听，排在界面的监听之后（提示按发奖前的次数显示）
+        if (!adsRewardListening)
+        {
+            adsRewardListening = true;
+            EventCenter.AddListener<int>(EventCenter.EventType.RewardedAdClosed, GiveAdsReward);
+        }
         adsCallback = callback;
         adsType = type;
         RewardVideo.Instance.ShowRewardVideoAd();
+    }
+
+    bool adsRewardListening;
+
+    /// <summary>
+    /// 激励视频的奖励：777 金币翻倍一段时间；1099 前5次给钻石，再5次给金币（同UI_HeadInfo的提示）；
+    /// 1..3 生产加速、1000..1002 运输减半（同UI_AdsSpeedupBtn.AdsCallback，正在加速时不叠加）
+    /// </summary>
+    void GiveAdsReward(int type)
+    {
+        if (type == 777)
+        {
+            GameConfig.DoubleCoinsTime = GameConfig.doubleCoinsTime;
+        }
+        else if (type == 1099 && player.adsGetDiamonCount < 10)
+        {
+            if (player.adsGetDiamonCount < 5)
+                player.AddDiamond(GameConfig.AdsRewardDiamondCount, false);
+            else
+                player.AddGoldCoin(GameConfig.AdsRewardDiamondCount * 600, false);
+            player.adsGetDiamonCount++;
+        }
+        else if ((type >= 1 && type <= 3 || type >= 1000 && type <= 1002) && !player.IsProduceBuffRun(type))
+        {
+            player.StartProduceBuff(type);
+        }
     }
 
     /// <summary>

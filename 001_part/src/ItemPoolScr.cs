@@ -26,7 +26,7 @@ public class ItemPoolScr : MonoBehaviour
 
     /// <summary>
     /// 从startPos飞向targetPos，敌方的子弹水平翻转；箭走弧线并沿飞行方向转动；
-    /// 飞行时间为flyTime * flys，到达后回收
+    /// 飞行时间为flyTime * flys，到达后通知战斗远程攻击结束并回收
     /// </summary>
     public void InitOnShow(Vector3 _startPos, Vector3 _targetPos, bool isEnemy, bool isHero, bool _isArcher, float flys)
     {
@@ -71,6 +71,11 @@ public class ItemPoolScr : MonoBehaviour
         if (t >= 1)
         {
             isFlying = false;
+            // 子弹落地：远程一轮结束（只有第一颗生效，见RemoteAttackFinishCallBack）
+            if (CombatSceneManager.Instance != null)
+            {
+                CombatSceneManager.Instance.RemoteAttackFinishCallBack();
+            }
             SetTimeRecycleObj(0);
         }
     }

@@ -8,8 +8,8 @@ using UnityEngine;
 public class JiuguanData
 {
     //免费刷新间隔（秒）
-    public const int RefreshSeconds = 3600;
-    public const int HeroCount = 3;
+    internal const int RefreshSeconds = 3600;
+    internal const int HeroCount = 3;
 
     public List<HeroData> heros = new List<HeroData>();
     //看广告刷新时预先准备好的英雄

@@ -110,7 +110,7 @@ public class MapControl : IControl
         structure.CheckCanPutState();
         GameMain.Instance.SetGameState(GameMain.EGameState.Edit, structure);
         IsHasSelect = true;
-        UIManager.Instance.OpenUI(UI_BuildingOption.UINAME);
+        UIManager.Instance.OpenUI(UI_BuildingOption.UINAME, UIManager.Instance.HideBuilingBtns);
         UI_BuildingOption.Instance.Init(true);
     }
 
@@ -250,6 +250,6 @@ public class MapControl : IControl
 
     public void OnPinch(PinchGesture gesture)
     {
-        CameraControl.Instance.OnPinch(gesture);
+        CameraControl.Instance.PinchZoom(gesture);
     }
 }

@@ -16,6 +16,8 @@ public class RoadList
     {
         RoadNode node = Add(code, (int)pos.x, (int)pos.y, RoadControl.Instance.CurrentRoadLevel);
         node.SetBuildingState();
+        //铺路面板上的总价和繁荣度跟着变
+        UI_MainMenu_Bottom.Instance.RefreshCreateRoadPanel();
         return node;
     }
 
@@ -79,6 +81,7 @@ public class RoadList
         Count--;
         Object.Destroy(node.gameObject);
         CheckAllRoads();
+        UI_MainMenu_Bottom.Instance.RefreshCreateRoadPanel();
     }
 
     public void CheckAllRoads()

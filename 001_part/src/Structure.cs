@@ -175,6 +175,8 @@ public class Structure : MonoBehaviour {
 
         EventCenter.AddListener<int>(EventCenter.EventType.MoveMap, MoveMapProcess);
 
+        EventCenter.AddListener<int[]>(EventCenter.EventType.ChangeStructureState, StateChange);
+
         buildingArmatures = buildingGameObject.GetComponentsInChildren<UnityArmatureComponent>();
         // Captured before any edit lift, so SetControlState_Normal can restore the authored
         // positions.

@@ -9,8 +9,8 @@ using UnityEngine.Events;
 /// </summary>
 public class UIBase : MonoBehaviour
 {
-    //task_main_button的任务头动画播放完成状态，接在它自己的状态1~9后面
-    protected const int STATE_SHOWHAED_FINISHED = 10;
+    //task_main_button的任务头动画播放完成状态：回到0“无状态”（statenames按状态取名，只有0~9）
+    protected const int STATE_SHOWHAED_FINISHED = 0;
 
     //返回（关闭）按钮
     public Button btnClose_Back;

@@ -144,7 +144,8 @@ public class UIManager : MonoBehaviour
 
     public void CheckMainQuestBtn()
     {
-
+        //开局把当前主线任务交给任务面板
+        task_main_button.Instance.InitNextQuest(GameMain.player.mainQuestInstance, true);
     }
 
     /// <summary>

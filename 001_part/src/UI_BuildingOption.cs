@@ -105,6 +105,13 @@ public class UI_BuildingOption : MonoBehaviour
             var id = templateconfig.id;
             if (BuildControl.Instance.CurrentSelBuild.structureData.State_Animation == 1)
             {
+                // The queue is checked before the price, which takes the gold and items.
+                if (!GameMain.player.CanAddBuildingQueue())
+                {
+                    UIManager.Instance.ShowTextRemind(TextConstant.buildqueuefullhint, 2);
+                    return;
+                }
+
                 if (UI_Guide.Instance == null || !UI_Guide.Instance.isGuide)
                 {
                     // A failed price check returns before anything is built.
@@ -112,12 +119,6 @@ public class UI_BuildingOption : MonoBehaviour
                     {
                         return;
                     }
-                }
-
-                if (!GameMain.player.CanAddBuildingQueue())
-                {
-                    UIManager.Instance.ShowTextRemind(TextConstant.buildqueuefullhint, 2);
-                    return;
                 }
                  
                 CreateStructureInstance(id);

@@ -103,14 +103,14 @@ public class UI_Loading : MonoBehaviour
             case State_None:
                 break;
             case State_Loading:
-                // The window closes only once curCount passes MaxCount. UpdateWindow must
-                // therefore be called at least MaxCount times.
+                // The window closes once curCount reaches MaxCount (a fill that lands exactly on it
+                // would otherwise stall). UpdateWindow must therefore be called at least MaxCount times.
                 if (curCount < targetCount)
                 {
                     curCount += Time.deltaTime * speed;
                     ImageFill.fillAmount = curCount / MaxCount;
                 }
-                else if (curCount > MaxCount)
+                else if (curCount >= MaxCount)
                 {
                     // The state is reset before CloseWindow, so the callback runs once.
                     state = State_None;

@@ -1,5 +1,6 @@
 // Stand-in for the Tencent GDT (Guangdiantong) ads SDK's rewarded video (Tencent.GDT), written from
-// the game's calls. There is no ad network: an ad loads at once (OnAdLoaded, OnVideoCached) and,
+// the game's calls. There is no ad network: an ad loads at the end of the frame, as an answer from
+// the network comes after the call (OnAdLoaded, OnVideoCached) and,
 // when shown, plays through at once and calls the listener back as a finished ad would (OnAdShown,
 // OnAdExposured, OnRewarded, OnVideoCompleted, OnAdClosed). Shown ads are counted for tests.
 using System.Collections.Generic;
@@ -53,6 +54,19 @@ namespace Tencent.GDT
 
         public void LoadAd()
         {
+            UnityEngine.EngineHost.FrameEnd += Loaded;
+            UnityEngine.EngineHost.Resetting += CancelLoad;
+        }
+
+        void CancelLoad()
+        {
+            UnityEngine.EngineHost.FrameEnd -= Loaded;
+            UnityEngine.EngineHost.Resetting -= CancelLoad;
+        }
+
+        void Loaded()
+        {
+            CancelLoad();
             loaded = true;
             listener?.OnAdLoaded();
             listener?.OnVideoCached();

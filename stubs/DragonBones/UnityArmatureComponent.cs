@@ -222,8 +222,8 @@ namespace DragonBones
 
     /// <summary>
     /// The armature's component. Built by UnityFactory, or carried by a view: then its armature is
-    /// the one named armatureName (or the object's name) in the data loaded so far or found under
-    /// the Resources folder ("*_ske.*" files).
+    /// the one named armatureName (or the object's name, or else its parent view's name) in the data
+    /// loaded so far or found under the Resources folder ("*_ske.*" files).
     /// </summary>
     public class UnityArmatureComponent : MonoBehaviour
     {
@@ -275,7 +275,11 @@ namespace DragonBones
                 int clone = n.IndexOf("(Clone)", StringComparison.Ordinal);
                 armatureName = (clone >= 0 ? n.Substring(0, clone) : n).Trim();
             }
-            return UnityFactory.factory.GetArmatureData(armatureName) ?? UnityFactory.FindInResources(armatureName);
+            ArmatureData data = UnityFactory.factory.GetArmatureData(armatureName) ?? UnityFactory.FindInResources(armatureName);
+            // a view's blank named after its field (a building's buildingArmature) plays the armature named like the view
+            if (data == null && transform.parent != null)
+                data = UnityFactory.FindInResources(transform.parent.name.Replace("(Clone)", "").Trim());
+            return data;
         }
 
         void Awake()

@@ -210,7 +210,7 @@ public static class FingerGestures
     static TapGesture SendTap(Vector2 position, GameObject selection, int taps, string message)
     {
         var g = new TapGesture { Taps = taps };
-        Init(g, position, selection, new Finger { Index = 0, Position = position, StartPosition = position, PreviousPosition = position });
+        Init(g, position, selection ?? Raycast(position), new Finger { Index = 0, Position = position, StartPosition = position, PreviousPosition = position });
         Input.SimulateTouch(0, position, TouchPhase.Began);
         Input.SimulateTouch(0, position, TouchPhase.Ended);
         Deliver(message, g);
@@ -234,14 +234,28 @@ public static class FingerGestures
         pinch = null;
     }
 
-    /// <summary>The selection first, then every other active object, as the recognizers' message targets.</summary>
+    /// <summary>The screen raycaster: the active object whose 2D box collider lies under the point.</summary>
+    static GameObject Raycast(Vector2 position)
+    {
+        if (Camera.main == null) return null;
+        Vector3 p = Camera.main.ScreenToWorldPoint(position);
+        foreach (var box in Object.FindObjectsOfType<BoxCollider2D>())
+        {
+            Vector3 c = box.transform.position + (Vector3)box.offset, s = box.transform.lossyScale;
+            if (box.gameObject.activeInHierarchy && Mathf.Abs(p.x - c.x) <= box.size.x * s.x / 2 && Mathf.Abs(p.y - c.y) <= box.size.y * s.y / 2) return box.gameObject;
+        }
+        return null;
+    }
+
+    /// <summary>The selection first, then every other active object without a collider (those hear only
+    /// as the raycaster's selection), as the recognizers' message targets.</summary>
     static void Deliver(string message, Gesture g)
     {
         var selection = g.Selection;
         if (selection != null && selection.activeInHierarchy) selection.SendMessage(message, g, SendMessageOptions.DontRequireReceiver);
         foreach (var go in Object.FindObjectsOfType<GameObject>())
         {
-            if (go == null || go == selection || !go.activeInHierarchy) continue;
+            if (go == null || go == selection || !go.activeInHierarchy || go.GetComponents<Collider2D>().Length > 0) continue;
             go.SendMessage(message, g, SendMessageOptions.DontRequireReceiver);
         }
     }

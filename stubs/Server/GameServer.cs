@@ -257,19 +257,23 @@ public class GameServer
         return (int)((Today() - p.checkinStartDay) % 30);
     }
 
-    /// <summary>"today:state x30:bonus x6"; day 0 claimed, 1 today, 2 missed, 3 not yet; bonus 0 not reached, 1 ready, 2 claimed.</summary>
+    /// <summary>"today:state x30:bonus x6"; day 0 not claimed, 1 claimed; bonus 0 not reached, 1 ready, 2 claimed.</summary>
     string CheckinList(PlayerState p)
     {
         int today = CheckinDay(p);
         var fields = new List<string> { today.ToString() };
         for (int d = 0; d < 30; d++)
-            fields.Add((p.checkinClaimed.Contains(d) ? 0 : d == today ? 1 : d < today ? 2 : 3).ToString());
-        for (int k = 0; k < 6; k++)
-            fields.Add((p.checkinSuperClaimed.Contains(k) ? 2 : p.checkinClaimed.Count >= (k + 1) * 5 ? 1 : 0).ToString());
-        return string.Join(":", fields);
+            fields.Add(p.checkinClaimed.Contains(d) ? "1" : "0");
+        return string.Join(":", fields.Concat(SuperStates(p)));
     }
 
-    /// <summary>1 granted; 0 refused; 98 already claimed; 99 not a claimable day.</summary>
+    IEnumerable<string> SuperStates(PlayerState p)
+    {
+        for (int k = 0; k < 6; k++)
+            yield return (p.checkinSuperClaimed.Contains(k) ? 2 : p.checkinClaimed.Count >= (k + 1) * 5 ? 1 : 0).ToString();
+    }
+
+    /// <summary>"1:bonus x6" granted; 0 refused; 98 already claimed; 99 not a claimable day.</summary>
     string Checkin(PlayerState p, int type, int day)
     {
         int today = CheckinDay(p);
@@ -278,7 +282,7 @@ public class GameServer
         if (type == 2 && day >= today) return "0";
         p.checkinClaimed.Add(day);
         Save();
-        return "1";
+        return string.Join(":", new[] { "1" }.Concat(SuperStates(p)));
     }
 
     string CheckinTotal(PlayerState p, int index)

@@ -4,7 +4,10 @@
 // sprites, textures, clips, materials and fonts are blank placeholders named after the path's last
 // segment. A GameObject path is a view: a prefab asset (no life) carrying the scripts listed for it in
 // <ResourcesPath>/views.txt ("name = Script1, Script2", the full path looked up before its last segment;
-// "Script.field = N" gives an array or list field N blank children), or else the game type named like
+// "Script.field = N" gives an array or list field N blank children, "Script.field/child path = N" gives that
+// child of a field's blank N blank children, "Script.field/child path = Type" puts a game script on that
+// child, a * in the path standing for every child, an empty path the blank itself, each element's of an
+// array), or else the game type named like
 // the last segment, or nothing. Null inspector references of engine types on those scripts get a blank
 // child named after the field carrying that component; null arrays and lists become empty, null
 // strings "".
@@ -22,6 +25,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
         static Dictionary<string, string[]> s_Views;
         static Dictionary<string, int> s_FieldCounts;
+        static Dictionary<string, string> s_ChildScripts;
         static Dictionary<string, List<KeyValuePair<string, string>>> s_Wires;
 
         internal static void Clear()
@@ -103,6 +107,7 @@ namespace UnityEngine
             if (s_Views != null) return;
             s_Views = new Dictionary<string, string[]>();
             s_FieldCounts = new Dictionary<string, int>();
+            s_ChildScripts = new Dictionary<string, string>();
             s_Wires = new Dictionary<string, List<KeyValuePair<string, string>>>();
             string f = Path.Combine(EngineHost.ResourcesPath, "views.txt");
             if (!File.Exists(f)) return;
@@ -129,6 +134,10 @@ namespace UnityEngine
                     s_FieldCounts[left] = n;
                 else if (left.Contains('.') && !left.Contains('/'))
                     s_FieldCounts[left] = 1; // Script.field = Type: a child carrying the field's script
+                else if (left.IndexOf('.') > 0 && left.IndexOf('/') > left.IndexOf('.') && int.TryParse(right, out n))
+                    s_FieldCounts[left] = n; // Script.field/child path = N: that child of the field's blank holds N blank children
+                else if (left.IndexOf('.') > 0 && left.IndexOf('/') > left.IndexOf('.'))
+                    s_ChildScripts[left] = right; // Script.field/child path = Type: that child carries the game script (*: every child)
                 else
                     s_Views[left.Replace('\\', '/').Trim('/')] = Array.FindAll(Array.ConvertAll(right.Split(','), s => s.Trim()), s => s.Length > 0);
             }
@@ -192,7 +201,7 @@ namespace UnityEngine
                     bool shown = !f.IsDefined(typeof(HideInInspector), false);
                     Type ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(c, "");
-                    else if (IsRef(ft)) { if (shown) f.SetValue(c, Blank(c, f.Name, ft)); }
+                    else if (IsRef(ft)) { if (shown) { Object o = Blank(c, f.Name, ft); f.SetValue(c, o); Layout(c.GetType(), t, f.Name, o is GameObject g ? g.transform : ((Component)o).transform); } }
                     else if (IsScript(ft)) { if (shown && Count(c.GetType(), t, f.Name) > 0) f.SetValue(c, Blank(c, f.Name, ft)); }
                     else if (ft.IsArray || Cloner.IsList(ft))
                     {
@@ -202,12 +211,41 @@ namespace UnityEngine
                         for (int i = 0; i < n; i++)
                         {
                             Object o = IsAsset(et) ? Placeholder(et, f.Name + i) : Blank(c, f.Name + i, et);
+                            if (!IsAsset(et)) Layout(c.GetType(), t, f.Name, o is GameObject g ? g.transform : ((Component)o).transform); // each element, as a field's blank
                             if (ft.IsArray) items[i] = o; else items.Add(o);
                         }
                         f.SetValue(c, items);
                     }
                 }
             }
+        }
+
+        /// <summary>Gives the children of a field's blank that views.txt sizes (Script.field/child path = N) their N blank children.</summary>
+        static void Layout(Type script, Type declaring, string field, Transform blank)
+        {
+            foreach (var kv in s_FieldCounts)
+            {
+                string key = kv.Key;
+                if (!key.StartsWith(script.Name + "." + field + "/") && !key.StartsWith(declaring.Name + "." + field + "/")) continue;
+                Transform at = blank.Find(key.Substring(key.IndexOf('/') + 1));
+                while (at.childCount < kv.Value) EngineHost.BlankChild(at, "child" + at.childCount);
+            }
+            foreach (var kv in s_ChildScripts)
+            {
+                string key = kv.Key;
+                if (!key.StartsWith(script.Name + "." + field + "/") && !key.StartsWith(declaring.Name + "." + field + "/")) continue;
+                Type t = EngineHost.FindComponentType(kv.Value);
+                foreach (Transform at in Under(blank, key.Substring(key.IndexOf('/') + 1).Split('/'), 0))
+                    if (t != null && at.gameObject.GetComponentNoGrow(t) == null) Fill(at.gameObject.AddComponent(t));
+            }
+        }
+
+        static IEnumerable<Transform> Under(Transform at, string[] parts, int i)
+        {
+            if (i == parts.Length) { yield return at; yield break; }
+            if (parts[i] != "*") { foreach (Transform d in Under(at.Find(parts[i]), parts, i + 1)) yield return d; yield break; }
+            for (int c = 0; c < at.childCount; c++)
+                foreach (Transform d in Under(at.GetChild(c), parts, i + 1)) yield return d;
         }
 
         static int Count(Type script, Type declaring, string field)

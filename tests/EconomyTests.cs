@@ -1,0 +1,144 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 6 to 11: production, warehouse, bank, homes, town hall, tech center. Buildings not in the
+/// first town are placed with the calls the game's own start makes for its first buildings.
+/// </summary>
+public class EconomyTests : GameTest
+{
+    /// <summary>Drags the town until the building is at the screen centre and taps it.</summary>
+    static void TapBuilding(Structure s)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(s.transform.position);
+        Play.Drag(540, 960, 540 - p.x, 960 - p.y);
+        p = Camera.main.WorldToScreenPoint(s.transform.position);
+        Play.Tap(p.x, p.y);
+        Play.Wait(10);
+    }
+
+    static Structure Building(int templateId) =>
+        GameDataManager.buildings.Find(b => b.id == templateId).GetStructure();
+
+    static Structure Place(int templateId, int x, int y)
+    {
+        Structure s = ResourcesManager.LoadBuilding_Map(StructureTemplateManager.GetBuildingData(templateId).sceneModel).GetComponent<Structure>();
+        s.InitBuildData(templateId);
+        s.transform.position = MapBuildingManager.Instance.GetWorldPosByMapXY(x, y);
+        s.transform.SetParent(MapBuildingManager.Instance.GetStructureParent());
+        s.structureData.SetStructureData(new Vector2(x, y), s.transform.position, s.BuildingName);
+        MapBuildingManager.Instance.SetBuildingGridFlag(s.GetGridsMapPosition());
+        GameDataManager.AddBuilding(s);
+        s.SetControlState_Normal();
+        s.SetBuildingState((int)GameConfig.BUILDING_STATE.NONE);
+        return s;
+    }
+
+    static string Text(string path) => Play.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
+    [Fact]
+    public void FarmProducesGoodsIntoItsStockShownOnItsPanel()
+    {
+        StartTown();
+        Structure farm = Place(100011, 14, 18);
+        Play.Wait(30 * 70);
+        TapBuilding(farm);
+
+        string wheat = ItemTemplateManager.GetGameItemTemplate(101).name;
+        Assert.Equal(2, farm.structureData.depot.GetItemCount(101));
+        Assert.Contains(string.Format(TextConstant.stockhint, wheat, 2), Play.Show());
+        // choosing the product already in work is refused with a hint
+        Play.Click("scrollView/item(Clone)/child1/0");
+        Assert.True(Play.Find("UI_build_production(Clone)/go_Remind").activeSelf);
+    }
+
+    [Fact]
+    public void WarehouseListsItsStockAndOpensItsUpgrade()
+    {
+        StartTown();
+        // what a car unloads (Structure.putCarItem2WareDepot)
+        GameMain.player.wareHouseDepot.Add(103, 7);
+        TapBuilding(Building(100022));
+
+        Assert.Equal(string.Format(TextConstant.depot_capacitylabel, GameDataManager.GetWareHouseLimitCout()), Text("UI_build_warehouse(Clone)/TxtHint"));
+        Assert.Contains("\"x7\"", Play.Show());
+        Play.Click("UI_build_warehouse(Clone)/BtnUpgrade");
+        Assert.True(UIManager.Instance.IsUIOpenByName("UI_build_hh_update"));
+    }
+
+    [Fact]
+    public void BankTakeOutMovesStoredCoinsToThePlayerOnce()
+    {
+        StartTown();
+        Bank bank = (Bank)Building(100025);
+        int stored = bank.TempCoinCount, gold = GameMain.player.goldCoin;
+        Assert.True(stored > 0);
+        TapBuilding(bank);
+
+        Play.Click("BtnTackout");
+        Assert.Equal(gold + stored, GameMain.player.goldCoin);
+        Assert.Equal("0", Text("UI_build_bank(Clone)/TxtMoney"));
+        // an empty bank gives nothing
+        Play.Click("BtnTackout");
+        Assert.Equal(gold + stored, GameMain.player.goldCoin);
+    }
+
+    [Fact]
+    public void HomesAddProsperityAndResidents()
+    {
+        StartTown();
+        int prosperity = GameDataManager.ProsperityValue, residents = GameDataManager.GetSoldiersLimitCount_House();
+        TapBuilding(Building(100027));
+        Assert.Equal("+5", Text("UI_build_ViewInformation/item0/child0"));
+
+        Place(100259, 15, 19);
+        Assert.Equal(prosperity + 12, GameDataManager.ProsperityValue);
+        Assert.Equal(residents + 10, GameDataManager.GetSoldiersLimitCount_House());
+    }
+
+    [Fact]
+    public void TownHallRenameCostsDiamondsAndRefusesAnEmptyName()
+    {
+        StartTown();
+        Shizhengting hall = GameDataManager.GetTownHall();
+        TapBuilding(hall);
+        Assert.Equal(GameDataManager.ProsperityValue.ToString(), Text("Grid_CityInfos/child0/child2"));
+        int diamonds = GameMain.player.diamond;
+
+        Play.Click("Btn_EditCityName");
+        Play.Type("Input", "  ");
+        Play.Click("BtnOK");
+        Assert.Equal(diamonds, GameMain.player.diamond);
+
+        Play.Type("Input", "Riverside");
+        Play.Click("BtnOK");
+        Play.Click("UI_build_submenu_speedup/btn_ok");
+        Assert.Equal("Riverside", hall.structureData.StructurName);
+        Assert.Equal("Riverside", Text("Txt_CityName"));
+        Assert.Equal(diamonds - 5, GameMain.player.diamond);
+    }
+
+    [Fact]
+    public void TechCenterStudyCostsGold()
+    {
+        StartTown();
+        Structure center = Place(100024, 15, 19);
+        TapBuilding(center);
+        Play.Click("BuildItem(Clone)/0");
+        TechCenter tc = (TechCenter)center;
+        int price = TechnologyTemplateManager.GetGameItemTemplate(tc.GetTechnologyInstance(100).templateId).pricecount;
+        int gold = GameMain.player.goldCoin;
+        // not enough gold: refused
+        GameMain.player.goldCoin = price - 1;
+        Play.Click("Teches0/100");
+        Assert.Equal(0, tc.GetTechnologyInstance(100).upgradeSeconds);
+
+        GameMain.player.goldCoin = gold;
+        Play.Click("Teches0/100");
+        Assert.Equal(gold - price, GameMain.player.goldCoin);
+        Assert.True(tc.GetTechnologyInstance(100).upgradeSeconds > 0);
+        // one study at a time: the other gold buttons are hidden
+        Assert.Null(Play.Find("Teches1/200"));
+    }
+}

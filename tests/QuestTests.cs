@@ -1,0 +1,44 @@
+using Xunit;
+
+public class QuestTests : GameTest
+{
+    [Fact]
+    public void MainQuestShowsProgressAndPaysTheChildReward()
+    {
+        StartTown();
+        Play.Wait(60);
+        Assert.Contains("Tasks0/child1/child0/child3/child1: \"0/3\"", Play.Show());
+        int gold = GameMain.player.goldCoin;
+
+        // three road confirms (UI_MainMenu_Bottom.Click_ConfirmBuildRoad raises this once each)
+        for (int i = 0; i < 3; i++) MonoSingletion<QuestionManager>.Instance.AddPutRoad(1);
+        Play.Wait(60);
+        Assert.Contains("Tasks0/child1/child0/child3/child1: \"3/3\"", Play.Show());
+        Play.Click("Tasks0/child1/child0/child5");
+        Play.Wait(60);
+
+        QuestionInstance quest = GameMain.player.mainQuestInstance;
+        Assert.Equal(gold + 100, GameMain.player.goldCoin);
+        Assert.True(quest.questConditions[0].isGotReward());
+        Assert.True(quest.questConditions[1].isUnFinished());
+        Assert.Contains("\"Speed up a building\"", Play.Show());
+    }
+
+    [Fact]
+    public void ChildQuestWaitsForItsPredecessorAndCountsOnlyWhenOpen()
+    {
+        StartTown();
+        QuestionInstance quest = GameMain.player.mainQuestInstance;
+        int gold = GameMain.player.goldCoin;
+
+        // speeding up (confirming a diamond cost) before child 0 is rewarded does not count for child 1
+        Play.Click("showBagBtn");
+        Play.Click("BtnAddGrid");
+        Play.Click("UI_build_submenu_speedup/btn_ok");
+        task_main_button.Instance.Click_GetReward(1);
+
+        Assert.True(quest.questConditions[1].isUnAccept());
+        Assert.Equal(0, quest.questConditions[1].nowAmount);
+        Assert.Equal(gold, GameMain.player.goldCoin);
+    }
+}
