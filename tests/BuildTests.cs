@@ -14,6 +14,21 @@ public class BuildTests : GameTest
 
     static Structure At(int x, int y) => MapControl.Instance.FindStructure(new Vector2(x, y));
 
+    static Structure House => GameDataManager.buildings.Find(b => b.id == 100027).GetStructure();
+
+    /// <summary>The first free cell near the town hall with n free cells after it along y.</summary>
+    static Vector2Int FreeLine(int n)
+    {
+        for (int x = 12; x < 20; x++)
+            for (int y = 12; y < 20; y++)
+            {
+                int k = 0;
+                while (k < n && MapBuildingManager.Instance.CanBuild(new Vector2(x, y + k))) k++;
+                if (k == n) return new Vector2Int(x, y);
+            }
+        throw new System.InvalidOperationException("no free cells");
+    }
+
     static string Remind(string path) => Play.Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
     /// <summary>Picks the list's item, creates it, moves it to the cell and confirms; closes the placing panel if it stays.</summary>
@@ -35,16 +50,17 @@ public class BuildTests : GameTest
         StartTown();
         int gold = GameMain.player.goldCoin, diamonds = GameMain.player.diamond, count = GameDataManager.buildings.Count;
         int prosperity = GameDataManager.ProsperityValue;
+        Vector2Int c = FreeLine(2);
 
-        Build(1, 14, 14);   // statue, 300 gold, +6
-        Build(0, 13, 13);   // fountain, 200 gold, +5
-        Structure statue = At(14, 14), fountain = At(13, 13);
+        Build(1, c.x, c.y);       // statue, 300 gold, +6
+        Build(0, c.x, c.y + 1);   // fountain, 200 gold, +5
+        Structure statue = At(c.x, c.y), fountain = At(c.x, c.y + 1);
         Assert.Equal(gold - 500, GameMain.player.goldCoin);
         Assert.Equal(count + 2, GameDataManager.buildings.Count);
         Assert.True(statue.IsCreatingAnimState() && fountain.IsCreatingAnimState());
         Assert.Contains("UI_building_time(Clone)/text_name: \"雕像\"", Play.Show());
 
-        Tap(14, 14);
+        Tap(c.x, c.y);
         Play.Click("BtnSpeedUp");
         Assert.Contains("UI_build_submenu_speedup/text_cost: \"1\"", Play.Show());
         Play.Click("UI_build_submenu_speedup/btn_ok");
@@ -62,12 +78,13 @@ public class BuildTests : GameTest
     public void BuildingIsRefusedAtTheLimitAndWithAFullQueueWithoutTakingGold()
     {
         StartTown();
-        Build(1, 14, 14);
-        Build(1, 13, 13);   // the second statue reaches the limit of 2
-        Build(0, 14, 13);   // three in the building queue
+        Vector2Int c = FreeLine(4);
+        Build(1, c.x, c.y);
+        Build(1, c.x, c.y + 1);   // the second statue reaches the limit of 2
+        Build(0, c.x, c.y + 2);   // three in the building queue
         int gold = GameMain.player.goldCoin, count = GameDataManager.buildings.Count;
 
-        Build(0, 13, 14);
+        Build(0, c.x, c.y + 3);
         Assert.Equal(TextConstant.buildqueuefullhint, Remind("textRemindAuto/child0"));
         Assert.Equal(gold, GameMain.player.goldCoin);
         Assert.Equal(count, GameDataManager.buildings.Count);
@@ -92,24 +109,25 @@ public class BuildTests : GameTest
         Assert.Equal(gold - 6000, GameMain.player.goldCoin);
         Assert.Equal(0, GameMain.player.bag.GetItemCountByTemplateId(103));
 
-        Structure house = At(12, 19);
+        Structure house = House;
+        Vector2Int from = house.structureData.MapPosition(), to = FreeLine(1);
         int count = GameDataManager.buildings.Count, prosperity = GameDataManager.ProsperityValue;
         Play.Click("UI_MainMenu_Bottom/btnExtendArea");
-        Tap(12, 19);
-        Tap(13, 14);
+        Tap(from.x, from.y);
+        Tap(to.x, to.y);
         Play.Click("UI_BuildingOption/btn_rotate");
         Play.Click("UI_BuildingOption/btn_ok");
-        Assert.Equal((13, 14, 1), (house.structureData.mapX, house.structureData.mapY, house.structureData.direction));
-        Assert.True(MapBuildingManager.Instance.CanBuild(new Vector2(12, 19)));
-        Assert.False(MapBuildingManager.Instance.CanBuild(new Vector2(13, 14)));
+        Assert.Equal((to.x, to.y, 1), (house.structureData.mapX, house.structureData.mapY, house.structureData.direction));
+        Assert.True(MapBuildingManager.Instance.CanBuild(from));
+        Assert.False(MapBuildingManager.Instance.CanBuild(to));
 
-        Tap(13, 14);
+        Tap(to.x, to.y);
         Play.Click("UI_BuildingOption/BtnDestroy");
         Play.Click("UI_build_hh_submenu_warm/btn_ok");
         Play.Wait(5);
         Assert.Equal(count - 1, GameDataManager.buildings.Count);
         Assert.Equal(prosperity - house.structureData.GetBuildingTemplate().addProsperity, GameDataManager.ProsperityValue);
-        Assert.Null(At(13, 14));
+        Assert.Null(At(to.x, to.y));
     }
 
     [Fact]
@@ -132,21 +150,22 @@ public class BuildTests : GameTest
         Play.Click("UI_BuildingOption/btn_cancel");
         Play.Wait(15);
 
-        Structure house = At(12, 19);
+        Structure house = House;
+        Vector2Int from = house.structureData.MapPosition();
         Play.Click("UI_MainMenu_Bottom/btnExtendArea");
-        Tap(12, 19);
-        Tap(12, 12);   // the warehouse's cell
+        Tap(from.x, from.y);
+        Tap(15, 15);   // the town hall's cell
         Play.Click("UI_BuildingOption/btn_ok");
         Assert.Equal(TextConstant.CanNotPutdown, Remind("go_Remind/child0"));
         Play.Click("UI_BuildingOption/btn_cancel");
-        Assert.Equal((12, 19), (house.structureData.mapX, house.structureData.mapY));
+        Assert.Equal(from, house.structureData.MapPosition());
     }
 
     [Fact]
     public void TheStateEventShowsTheHintOverItsBuilding()
     {
         StartTown();
-        Structure house = At(12, 19);
+        Structure house = House;
         EventCenter.Broadcast<int[]>(EventCenter.EventType.ChangeStructureState, new int[] { house.structureData.instanceId, 1 });
         BuildingHintFullTechDiamond hint = house.timerPos.GetComponentInChildren<BuildingHintFullTechDiamond>();
         Assert.Same(hint.sprites[2], hint.icon.sprite);
@@ -168,7 +187,8 @@ public class BuildTests : GameTest
         Play.Click("btnRoad");
         Play.Click("roadBtnItem0");
         Play.Wait(30);
-        DragRoad(13, 15, 13);
+        Vector2Int c = FreeLine(3);
+        DragRoad(c.x, c.y + 2, c.y);
         Assert.Contains("createroad_hint/child0/child4: \"30\"", Play.Show());
         Play.Click("btn_createroad_ok");
         Assert.Equal(gold - 30, GameMain.player.goldCoin);
@@ -177,13 +197,13 @@ public class BuildTests : GameTest
 
         Play.Click("btn_buildroad");
         Play.Wait(30);
-        Tap(13, 14);
-        Tap(13, 13);
+        Tap(c.x, c.y + 1);
+        Tap(c.x, c.y);
         Assert.Contains("deleteRoadPanel/child4: \"-2\"", Play.Show());
         Play.Click("btn_createroad_ok");
         Assert.Equal(roads + 1, GameDataManager.roadList.Count);
         Assert.Equal(prosperity + 1, GameDataManager.ProsperityValue);
-        Assert.True(MapBuildingManager.Instance.CanBuild(new Vector2(13, 13)));
+        Assert.True(MapBuildingManager.Instance.CanBuild(c));
     }
 
     [Fact]
@@ -198,7 +218,8 @@ public class BuildTests : GameTest
         int roads = GameDataManager.roadList.Count;
         Play.Click("roadBtnItem0");
         Play.Wait(30);
-        DragRoad(13, 15, 13);   // three cells cost 30
+        Vector2Int c = FreeLine(3);
+        DragRoad(c.x, c.y + 2, c.y);   // three cells cost 30
         Play.Click("btn_createroad_ok");
         Assert.Equal(TextConstant.NotEnoughCoin, Remind("go_Remind/child0"));
         Assert.Equal(20, GameMain.player.goldCoin);

@@ -65,6 +65,8 @@ public class EconomyTests : GameTest
         Assert.Contains("\"x7\"", Play.Show());
         Play.Click("UI_build_warehouse(Clone)/BtnUpgrade");
         Assert.True(UIManager.Instance.IsUIOpenByName("UI_build_hh_update"));
+        // the panel stays on screen when it asks for a town hall level
+        Assert.NotNull(Play.Find("UI_build_hh_update(Clone)"));
     }
 
     [Fact]

@@ -4,7 +4,8 @@
 // sprites, textures, clips, materials and fonts are blank placeholders named after the path's last
 // segment. A GameObject path is a view: a prefab asset (no life) carrying the scripts listed for it in
 // <ResourcesPath>/views.txt ("name = Script1, Script2", the full path looked up before its last segment;
-// "Script.field = N" gives an array or list field N blank children, "Script.field/child path = N" gives that
+// "Script.field = N" gives an array or list field N blank children, "Script.field in child path" puts a
+// field's blank under that child of the view, "Script.field/child path = N" gives that
 // child of a field's blank N blank children, "Script.field/child path = Type" puts a game script on that
 // child, a * in the path standing for every child, an empty path the blank itself, each element's of an
 // array), or else the game type named like
@@ -26,6 +27,7 @@ namespace UnityEngine
         static Dictionary<string, string[]> s_Views;
         static Dictionary<string, int> s_FieldCounts;
         static Dictionary<string, string> s_ChildScripts;
+        static Dictionary<string, string> s_FieldParents;
         static Dictionary<string, List<KeyValuePair<string, string>>> s_Wires;
 
         internal static void Clear()
@@ -108,6 +110,7 @@ namespace UnityEngine
             s_Views = new Dictionary<string, string[]>();
             s_FieldCounts = new Dictionary<string, int>();
             s_ChildScripts = new Dictionary<string, string>();
+            s_FieldParents = new Dictionary<string, string>();
             s_Wires = new Dictionary<string, List<KeyValuePair<string, string>>>();
             string f = Path.Combine(EngineHost.ResourcesPath, "views.txt");
             if (!File.Exists(f)) return;
@@ -127,6 +130,13 @@ namespace UnityEngine
                     continue;
                 }
                 int eq = line.IndexOf('=');
+                int inRow = line.IndexOf(" in ");
+                if (eq < 0 && inRow > 0)
+                {
+                    // Script.field in child path: the field's blank sits under that child of the view.
+                    s_FieldParents[line.Substring(0, inRow).Trim()] = line.Substring(inRow + 4).Trim();
+                    continue;
+                }
                 if (eq < 0) continue;
                 string left = line.Substring(0, eq).Trim(), right = line.Substring(eq + 1).Trim();
                 if (left.Length == 0) continue;
@@ -201,7 +211,7 @@ namespace UnityEngine
                     bool shown = !f.IsDefined(typeof(HideInInspector), false);
                     Type ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(c, "");
-                    else if (IsRef(ft)) { if (shown) { Object o = Blank(c, f.Name, ft); f.SetValue(c, o); Layout(c.GetType(), t, f.Name, o is GameObject g ? g.transform : ((Component)o).transform); } }
+                    else if (IsRef(ft)) { if (shown) { Object o = Blank(c, f.Name, ft, Parent(c, t, f.Name)); f.SetValue(c, o); Layout(c.GetType(), t, f.Name, o is GameObject g ? g.transform : ((Component)o).transform); } }
                     else if (IsScript(ft)) { if (shown && Count(c.GetType(), t, f.Name) > 0) f.SetValue(c, Blank(c, f.Name, ft)); }
                     else if (ft.IsArray || Cloner.IsList(ft))
                     {
@@ -272,9 +282,18 @@ namespace UnityEngine
             return o;
         }
 
-        static Object Blank(Component owner, string name, Type t)
+        /// <summary>The child of the view a field's blank sits under (Script.field in child path), else the script's object.</summary>
+        static Transform Parent(Component c, Type declaring, string field)
         {
-            Transform child = EngineHost.BlankChild(owner.transform, name);
+            if (s_FieldParents.TryGetValue(c.GetType().Name + "." + field, out string path) ||
+                s_FieldParents.TryGetValue(declaring.Name + "." + field, out path))
+                return c.transform.Find(path);
+            return c.transform;
+        }
+
+        static Object Blank(Component owner, string name, Type t, Transform parent = null)
+        {
+            Transform child = EngineHost.BlankChild(parent ?? owner.transform, name);
             if (t == typeof(GameObject)) return child.gameObject;
             if (t == typeof(Transform)) return child;
             Component c = child.gameObject.AddComponent(t);
