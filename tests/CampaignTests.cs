@@ -3,21 +3,6 @@ using Xunit;
 
 public class CampaignTests : GameTest
 {
-    /// <summary>Places a building the way GameDataManager places the starting ones.</summary>
-    static void Place(int templateId, int x, int y)
-    {
-        BuildingTemplate t = StructureTemplateManager.GetBuildingData(templateId);
-        Structure s = ResourcesManager.LoadBuilding_Map(t.sceneModel).GetComponent<Structure>();
-        s.InitBuildData(templateId);
-        s.transform.position = MapBuildingManager.Instance.GetWorldPosByMapXY(x, y);
-        s.transform.SetParent(MapBuildingManager.Instance.GetStructureParent());
-        s.SetControlState_Normal();
-        s.SetBuildingState((int)GameConfig.BUILDING_STATE.NONE);
-        s.structureData.SetStructureData(new Vector2(x, y), s.transform.position, s.BuildingName);
-        MapBuildingManager.Instance.SetBuildingGridFlag(s.GetGridsMapPosition());
-        GameDataManager.AddBuilding(s);
-    }
-
     /// <summary>What the barracks and the tavern give a player: a barracks with trained infantry and
     /// resting heroes (added as UI_Guide hands a hero out).</summary>
     static void Army(int heroes, int soldiers, int strength = 60)
@@ -35,8 +20,6 @@ public class CampaignTests : GameTest
     }
 
     static MapcopyLevelInstance Level(int id) { return MapCopyManager.Instance.GetMapcopy(id); }
-
-    static string Text(string path) { return Play.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
 
     [Fact]
     public void CampaignBattleWinsTheLevelAndItsRewards()

@@ -8,42 +8,13 @@ using Xunit;
 /// </summary>
 public class EconomyTests : GameTest
 {
-    /// <summary>Drags the town until the building is at the screen centre and taps it.</summary>
-    static void TapBuilding(Structure s)
-    {
-        Vector3 p = Camera.main.WorldToScreenPoint(s.transform.position);
-        Play.Drag(540, 960, 540 - p.x, 960 - p.y);
-        p = Camera.main.WorldToScreenPoint(s.transform.position);
-        Play.Tap(p.x, p.y);
-        Play.Wait(10);
-    }
-
-    static Structure Building(int templateId) =>
-        GameDataManager.buildings.Find(b => b.id == templateId).GetStructure();
-
-    static Structure Place(int templateId, int x, int y)
-    {
-        Structure s = ResourcesManager.LoadBuilding_Map(StructureTemplateManager.GetBuildingData(templateId).sceneModel).GetComponent<Structure>();
-        s.InitBuildData(templateId);
-        s.transform.position = MapBuildingManager.Instance.GetWorldPosByMapXY(x, y);
-        s.transform.SetParent(MapBuildingManager.Instance.GetStructureParent());
-        s.structureData.SetStructureData(new Vector2(x, y), s.transform.position, s.BuildingName);
-        MapBuildingManager.Instance.SetBuildingGridFlag(s.GetGridsMapPosition());
-        GameDataManager.AddBuilding(s);
-        s.SetControlState_Normal();
-        s.SetBuildingState((int)GameConfig.BUILDING_STATE.NONE);
-        return s;
-    }
-
-    static string Text(string path) => Play.Find(path).GetComponent<UnityEngine.UI.Text>().text;
-
     [Fact]
     public void FarmProducesGoodsIntoItsStockShownOnItsPanel()
     {
         StartTown();
         Structure farm = Place(100011, 14, 18);
         Play.Wait(30 * 70);
-        TapBuilding(farm);
+        PanAndTap(farm);
 
         string wheat = ItemTemplateManager.GetGameItemTemplate(101).name;
         Assert.Equal(2, farm.structureData.depot.GetItemCount(101));
@@ -59,7 +30,7 @@ public class EconomyTests : GameTest
         StartTown();
         // what a car unloads (Structure.putCarItem2WareDepot)
         GameMain.player.wareHouseDepot.Add(103, 7);
-        TapBuilding(Building(100022));
+        PanAndTap(Building(100022));
 
         Assert.Equal(string.Format(TextConstant.depot_capacitylabel, GameDataManager.GetWareHouseLimitCout()), Text("UI_build_warehouse(Clone)/TxtHint"));
         Assert.Contains("\"x7\"", Play.Show());
@@ -76,7 +47,7 @@ public class EconomyTests : GameTest
         Bank bank = (Bank)Building(100025);
         int stored = bank.TempCoinCount, gold = GameMain.player.goldCoin;
         Assert.True(stored > 0);
-        TapBuilding(bank);
+        PanAndTap(bank);
 
         Play.Click("BtnTackout");
         Assert.Equal(gold + stored, GameMain.player.goldCoin);
@@ -91,7 +62,7 @@ public class EconomyTests : GameTest
     {
         StartTown();
         int prosperity = GameDataManager.ProsperityValue, residents = GameDataManager.GetSoldiersLimitCount_House();
-        TapBuilding(Building(100027));
+        PanAndTap(Building(100027));
         Assert.Equal("+5", Text("UI_build_ViewInformation/item0/child0"));
 
         Place(100259, 15, 19);
@@ -104,7 +75,7 @@ public class EconomyTests : GameTest
     {
         StartTown();
         Shizhengting hall = GameDataManager.GetTownHall();
-        TapBuilding(hall);
+        PanAndTap(hall);
         Assert.Equal(GameDataManager.ProsperityValue.ToString(), Text("Grid_CityInfos/child0/child2"));
         int diamonds = GameMain.player.diamond;
 
@@ -126,7 +97,7 @@ public class EconomyTests : GameTest
     {
         StartTown();
         Structure center = Place(100024, 15, 19);
-        TapBuilding(center);
+        PanAndTap(center);
         Play.Click("BuildItem(Clone)/0");
         TechCenter tc = (TechCenter)center;
         int price = TechnologyTemplateManager.GetGameItemTemplate(tc.GetTechnologyInstance(100).templateId).pricecount;

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -21,6 +23,43 @@ public abstract class GameTest
         Assert.True(Play.WaitFor(TownLoaded, 6000), "the town did not load");
         Play.Wait(30);
     }
+
+    /// <summary>Places a building with the calls the game's start uses for its first buildings.</summary>
+    protected static Structure Place(int templateId, int x, int y)
+    {
+        Structure s = ResourcesManager.LoadBuilding_Map(StructureTemplateManager.GetBuildingData(templateId).sceneModel).GetComponent<Structure>();
+        s.InitBuildData(templateId);
+        s.transform.position = MapBuildingManager.Instance.GetWorldPosByMapXY(x, y);
+        s.transform.SetParent(MapBuildingManager.Instance.GetStructureParent());
+        s.structureData.SetStructureData(new Vector2(x, y), s.transform.position, s.BuildingName);
+        MapBuildingManager.Instance.SetBuildingGridFlag(s.GetGridsMapPosition());
+        GameDataManager.AddBuilding(s);
+        s.SetControlState_Normal();
+        s.SetBuildingState((int)GameConfig.BUILDING_STATE.NONE);
+        s.SetFocus(false);
+        return s;
+    }
+
+    protected static Structure Building(int templateId) =>
+        GameDataManager.buildings.Find(b => b.id == templateId).GetStructure();
+
+    /// <summary>Taps the town where a building stands on screen.</summary>
+    protected static void TapOn(Structure s)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(s.transform.position);
+        Play.Tap(p.x, p.y);
+        Play.Wait(5);
+    }
+
+    /// <summary>Drags the town until the building is at the screen centre and taps it.</summary>
+    protected static void PanAndTap(Structure s)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(s.transform.position);
+        Play.Drag(540, 960, 540 - p.x, 960 - p.y);
+        TapOn(s);
+    }
+
+    protected static string Text(string path) => Play.Find(path).GetComponent<Text>().text;
 
     static bool TownLoaded()
     {

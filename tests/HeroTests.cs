@@ -8,34 +8,6 @@ using Xunit;
 /// </summary>
 public class HeroTests : GameTest
 {
-    static Structure Place(int templateId, int x, int y)
-    {
-        BuildingTemplate t = StructureTemplateManager.GetBuildingData(templateId);
-        Structure s = ResourcesManager.LoadBuilding_Map(t.sceneModel).GetComponent<Structure>();
-        s.InitBuildData(templateId);
-        s.transform.position = MapBuildingManager.Instance.GetWorldPosByMapXY(x, y);
-        s.transform.SetParent(MapBuildingManager.Instance.GetStructureParent());
-        s.SetControlState_Normal();
-        s.SetBuildingState((int)GameConfig.BUILDING_STATE.NONE);
-        s.structureData.SetStructureData(new Vector2(x, y), s.transform.position, s.BuildingName);
-        MapBuildingManager.Instance.SetBuildingGridFlag(s.GetGridsMapPosition());
-        GameDataManager.AddBuilding(s);
-        s.SetFocus(false);
-        return s;
-    }
-
-    static void TapOn(Structure s)
-    {
-        Vector3 p = Camera.main.WorldToScreenPoint(s.transform.position);
-        Play.Tap(p.x, p.y);
-        Play.Wait(5);
-    }
-
-    static string Text(string path)
-    {
-        return Play.Find(path).GetComponent<UnityEngine.UI.Text>().text;
-    }
-
     /// <summary>Buys the first two heroes the tavern offers; returns what they cost.</summary>
     static int BuyTwoHeroes(Structure tavern)
     {

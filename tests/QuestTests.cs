@@ -41,4 +41,19 @@ public class QuestTests : GameTest
         Assert.Equal(0, quest.questConditions[1].nowAmount);
         Assert.Equal(gold, GameMain.player.goldCoin);
     }
+
+    [Fact]
+    public void TheShipOpensTheDailyTasksWithTheDoneStep()
+    {
+        StartTown();
+        // a bag extension confirms a diamond cost: the daily "speed up" task
+        Play.Click("showBagBtn");
+        Play.Click("BtnAddGrid");
+        Play.Click("UI_build_submenu_speedup/btn_ok");
+        Play.Click("UI_bag(Clone)/btnClose_Back");
+
+        PanAndTap(Building(100327));
+        Assert.True(UIManager.Instance.IsUIOpenByName("UI_Daily_task"));
+        Assert.Contains("\"1/1\"", Play.Show());
+    }
 }
