@@ -127,7 +127,7 @@ public class UI_hint_common : MonoBehaviour
 			if (i < itemCounts.Length)
 			{
 				itemCounts[i].gameObject.SetActive(show);
-				itemCounts[i].text = show && current.values != null && i < current.values.Count ? "x" + current.values[i] : "";
+				itemCounts[i].text = show && current.values != null && i < current.values.Count && current.values[i] >= 0 ? "x" + current.values[i] : ""; // -1: a product newly opened, no count
 			}
 			if (show)
 			{

@@ -220,7 +220,7 @@ namespace UnityEngine
                         IList items = ft.IsArray ? Array.CreateInstance(et, n) : (IList)Activator.CreateInstance(ft);
                         for (int i = 0; i < n; i++)
                         {
-                            Object o = IsAsset(et) ? Placeholder(et, f.Name + i) : Blank(c, f.Name + i, et);
+                            Object o = IsAsset(et) ? Placeholder(et, f.Name + i) : Blank(c, f.Name + i, et, Parent(c, t, f.Name));
                             if (!IsAsset(et)) Layout(c.GetType(), t, f.Name, o is GameObject g ? g.transform : ((Component)o).transform); // each element, as a field's blank
                             if (ft.IsArray) items[i] = o; else items.Add(o);
                         }
