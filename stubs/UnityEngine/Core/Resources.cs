@@ -4,7 +4,8 @@
 // sprites, textures, clips, materials and fonts are blank placeholders named after the path's last
 // segment. A GameObject path is a view: a prefab asset (no life) carrying the scripts listed for it in
 // <ResourcesPath>/views.txt ("name = Script1, Script2", the full path looked up before its last segment;
-// "Script.field = N" gives an array or list field N blank children, "Script.field in child path" puts a
+// "Script.field = N" gives an array or list field N blank children, "Script.field = self" makes a field the
+// view object's own component, "Script.field in child path" puts a
 // field's blank under that child of the view, "Script.field/child path = N" gives that
 // child of a field's blank N blank children, "Script.field/child path = Type" puts a game script on that
 // child, a * in the path standing for every child, an empty path the blank itself, each element's of an
@@ -142,6 +143,8 @@ namespace UnityEngine
                 if (left.Length == 0) continue;
                 if (left.Contains('.') && !left.Contains('/') && int.TryParse(right, out int n))
                     s_FieldCounts[left] = n;
+                else if (left.Contains('.') && !left.Contains('/') && right == "self")
+                    s_FieldParents[left] = ""; // Script.field = self: the field is the view object's own component
                 else if (left.Contains('.') && !left.Contains('/'))
                     s_FieldCounts[left] = 1; // Script.field = Type: a child carrying the field's script
                 else if (left.IndexOf('.') > 0 && left.IndexOf('/') > left.IndexOf('.') && int.TryParse(right, out n))
@@ -211,6 +214,7 @@ namespace UnityEngine
                     bool shown = !f.IsDefined(typeof(HideInInspector), false);
                     Type ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(c, "");
+                    else if (IsRef(ft) && Parent(c, t, f.Name) == null) f.SetValue(c, ft == typeof(GameObject) ? c.gameObject : ft == typeof(Transform) ? c.transform : c.gameObject.GetComponent(ft));
                     else if (IsRef(ft)) { if (shown) { Object o = Blank(c, f.Name, ft, Parent(c, t, f.Name)); f.SetValue(c, o); Layout(c.GetType(), t, f.Name, o is GameObject g ? g.transform : ((Component)o).transform); } }
                     else if (IsScript(ft)) { if (shown && Count(c.GetType(), t, f.Name) > 0) f.SetValue(c, Blank(c, f.Name, ft)); }
                     else if (ft.IsArray || Cloner.IsList(ft))
@@ -282,12 +286,13 @@ namespace UnityEngine
             return o;
         }
 
-        /// <summary>The child of the view a field's blank sits under (Script.field in child path), else the script's object.</summary>
+        /// <summary>The child of the view a field's blank sits under (Script.field in child path), null for the view
+        /// object itself (Script.field = self), else the script's object.</summary>
         static Transform Parent(Component c, Type declaring, string field)
         {
             if (s_FieldParents.TryGetValue(c.GetType().Name + "." + field, out string path) ||
                 s_FieldParents.TryGetValue(declaring.Name + "." + field, out path))
-                return c.transform.Find(path);
+                return path == "" ? null : c.transform.Find(path);
             return c.transform;
         }
 
