@@ -88,7 +88,7 @@ public class ServiceTests : GameTest
         Play.Click(TextConstant.Music + "/" + TextConstant.Music);
         Assert.False(GameConfig.IsMusicOn);
 
-        Play.Click("Language/child3");
+        Play.Click(TextConstant.ChooseLanguage + "/child3");
         Play.Click("lanItem(Clone)/child2"); // the last row: traditional Chinese
         Assert.Equal(IDConstant.zhHK, LocalizationManager.GetInstance.curLanguage);
 

@@ -64,7 +64,7 @@ public class TownTests : GameTest
         // A tree of the next area stays until that area is open; a tree of the first area is cut in its five seconds.
         TapOn(Tree(1));
         Play.Wait(3);
-        Assert.DoesNotContain("Collecting", Play.Show());
+        Assert.DoesNotContain(TextConstant.collecting, Play.Show());
         Gather_Tree tree = Tree(0);
         PanTo(tree.transform.position);
         TapOn(tree);
