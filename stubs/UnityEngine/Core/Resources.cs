@@ -4,7 +4,8 @@
 // sprites, textures, clips, materials and fonts are blank placeholders named after the path's last
 // segment. A GameObject path is a view: a prefab asset (no life) carrying the scripts listed for it in
 // <ResourcesPath>/views.txt ("name = Script1, Script2", the full path looked up before its last segment;
-// "Script.field = N" gives an array or list field N blank children, "Script.field = self" makes a field the
+// "Script.field = N" gives an array or list field N blank children ("N grouped": N toggles in one toggle
+// group on the script's object), "Script.field = self" makes a field the
 // view object's own component, "Script.field in child path" puts a
 // field's blank under that child of the view, "Script.field/child path = N" gives that
 // child of a field's blank N blank children, "Script.field/child path = Type" puts a game script on that
@@ -29,6 +30,7 @@ namespace UnityEngine
         static Dictionary<string, int> s_FieldCounts;
         static Dictionary<string, string> s_ChildScripts;
         static Dictionary<string, string> s_FieldParents;
+        static HashSet<string> s_Grouped;
         static Dictionary<string, List<KeyValuePair<string, string>>> s_Wires;
 
         internal static void Clear()
@@ -112,6 +114,7 @@ namespace UnityEngine
             s_FieldCounts = new Dictionary<string, int>();
             s_ChildScripts = new Dictionary<string, string>();
             s_FieldParents = new Dictionary<string, string>();
+            s_Grouped = new HashSet<string>();
             s_Wires = new Dictionary<string, List<KeyValuePair<string, string>>>();
             string f = Path.Combine(EngineHost.ResourcesPath, "views.txt");
             if (!File.Exists(f)) return;
@@ -141,7 +144,12 @@ namespace UnityEngine
                 if (eq < 0) continue;
                 string left = line.Substring(0, eq).Trim(), right = line.Substring(eq + 1).Trim();
                 if (left.Length == 0) continue;
-                if (left.Contains('.') && !left.Contains('/') && int.TryParse(right, out int n))
+                if (left.Contains('.') && !left.Contains('/') && right.EndsWith(" grouped") && int.TryParse(right.Substring(0, right.Length - 8), out int g))
+                {
+                    s_FieldCounts[left] = g; // Script.field = N grouped: N toggles in one ToggleGroup (on the script's object)
+                    s_Grouped.Add(left);
+                }
+                else if (left.Contains('.') && !left.Contains('/') && int.TryParse(right, out int n))
                     s_FieldCounts[left] = n;
                 else if (left.Contains('.') && !left.Contains('/') && right == "self")
                     s_FieldParents[left] = ""; // Script.field = self: the field is the view object's own component
@@ -225,6 +233,8 @@ namespace UnityEngine
                         for (int i = 0; i < n; i++)
                         {
                             Object o = IsAsset(et) ? Placeholder(et, f.Name + i) : Blank(c, f.Name + i, et, Parent(c, t, f.Name));
+                            if (o is UI.Toggle toggle && (s_Grouped.Contains(c.GetType().Name + "." + f.Name) || s_Grouped.Contains(t.Name + "." + f.Name)))
+                                toggle.SetGroup(c.gameObject.GetComponent<UI.ToggleGroup>());
                             if (!IsAsset(et)) Layout(c.GetType(), t, f.Name, o is GameObject g ? g.transform : ((Component)o).transform); // each element, as a field's blank
                             if (ft.IsArray) items[i] = o; else items.Add(o);
                         }
