@@ -131,7 +131,9 @@ public class ServiceTests : GameTest
         AreaExtend area = AreaExtendTemplateManager.GetMapcopyLevelTemplate(GameMain.player.OpenAreaIndex + 1);
         int opened = GameMain.player.OpenAreaIndex, gold = GameMain.player.goldCoin;
         GameMain.player.AddBag(103, 12);
-        Play.Click("Canvas/btnExtendArea");
+        // the sign floating over the next area opens the extension (the next ones stay grey)
+        Play.Wait(60);
+        Play.Click("UI_extendPanel(Clone)/normalButton");
         Play.Wait(5);
         Assert.Equal("Wood", TextAt("needItems0/child0/child0"));
         Assert.Equal("/10", TextAt("needItems0/child0/child1"));
@@ -142,6 +144,9 @@ public class ServiceTests : GameTest
         Assert.Equal(opened + 1, GameMain.player.OpenAreaIndex);
         Assert.Equal(gold - area.expendCoins, GameMain.player.goldCoin);
         Assert.Equal(2, Owned(103));
+        // the opened area's sign goes
+        Play.Wait(60);
+        Assert.DoesNotContain(string.Format(TextConstant.townhall_extendtext, area.needCenterLevel), Play.Show());
     }
 
     [Fact]

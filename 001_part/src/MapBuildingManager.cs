@@ -359,6 +359,21 @@ public class MapBuildingManager
                 areasCenterPos[area] = AreaCenter(cells);
             }
         }
+        //每个还没开放的区域上方挂一个扩建提示（UI_extendPanelScr），下一个可扩建的区域点开扩建界面
+        for (int area = OpenAreaIndex + 1; area <= AreaExtendTemplateManager.GetAreaExtendCount(); area++)
+        {
+            List<Vector2> sides = AreaSideCenters(area);
+            if (sides.Count == 0)
+            {
+                continue;
+            }
+            Transform target = new GameObject("extendTarget_" + area).transform;
+            target.SetParent(GetMapParent(), false);
+            target.localPosition = sides[0];
+            GameObject panel = ResourcesManager.LoadUI("UI_extendPanel");
+            panel.transform.SetParent(UIManager.Instance.HudParent, false);
+            panel.GetComponent<UI_extendPanelScr>().OnInit(target, area);
+        }
     }
 
     /// <summary>
@@ -367,11 +382,16 @@ public class MapBuildingManager
     public void FindAreaCenterPos()
     {
         effectsPos.Clear();
-        List<Vector2Int> cells = GetAreaCells(OpenAreaIndex + 1);
-        if (cells.Count == 0)
-        {
-            return;
-        }
+        effectsPos.AddRange(AreaSideCenters(OpenAreaIndex + 1));
+    }
+
+    /// <summary>
+    /// 区域按上、右、下、左四个方向分块，各块的中心（相对地图）
+    /// </summary>
+    List<Vector2> AreaSideCenters(int area)
+    {
+        List<Vector2> centers = new List<Vector2>();
+        List<Vector2Int> cells = GetAreaCells(area);
         float cx = (MapRows - 1) / 2f;
         float cy = (MapColumns - 1) / 2f;
         List<Vector2Int>[] sides = new List<Vector2Int>[4];
@@ -390,9 +410,10 @@ public class MapBuildingManager
         {
             if (sides[i].Count > 0)
             {
-                effectsPos.Add(AreaCenter(sides[i]));
+                centers.Add(AreaCenter(sides[i]));
             }
         }
+        return centers;
     }
 
     /// <summary>
