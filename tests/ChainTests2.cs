@@ -12,13 +12,7 @@ public class ChainTests2 : GameTest
         StartTown();
         GameMain.player.wareHouseDepot.Add(101, 10);   // wheat a farm's car unloaded
         // a road joins the warehouse (12,12) to the first road (y 17)
-        Play.Click("btnRoad");
-        Play.Click("roadBtnItem0");
-        Play.Wait(30);
-        Vector3 a = Cell(12, 13), b = Cell(12, 16);
-        Play.Drag(a.x, a.y, b.x - a.x, b.y - a.y);
-        Play.Click("btn_createroad_ok");
-        Play.Click("btn_cancelbuildroad");
+        LayRoad(12, 13, 16);
         Play.Wait(30);
 
         Play.Click("btnStructure");

@@ -121,13 +121,7 @@ public class EconomyTests : GameTest
         StartTown();
         Place(100011, 14, 18);
         // the player joins the warehouse (12,12) to the first road (y 17) with a road of its own
-        Play.Click("btnRoad");
-        Play.Click("roadBtnItem0");
-        Play.Wait(30);
-        Vector3 a = Camera.main.WorldToScreenPoint(MapBuildingManager.Instance.GetWorldPosByMapXY(12, 13));
-        Vector3 b = Camera.main.WorldToScreenPoint(MapBuildingManager.Instance.GetWorldPosByMapXY(12, 16));
-        Play.Drag(a.x, a.y, b.x - a.x, b.y - a.y);
-        Play.Click("btn_createroad_ok");
+        LayRoad(12, 13, 16);
 
         Assert.Equal(0, GameMain.player.wareHouseDepot.GetItemCount(101));
         Assert.True(Play.WaitFor(() => GameMain.player.wareHouseDepot.GetItemCount(101) > 0, 30 * 180), "no wheat reached the warehouse");

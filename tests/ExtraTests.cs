@@ -14,14 +14,7 @@ public class ExtraTests : GameTest
         Place(100259, 15, 19);
         Place(100259, 17, 19);
         // a road refreshes the prosperity shown, which opens the gift
-        Play.Click("btnRoad");
-        Play.Click("roadBtnItem0");
-        Play.Wait(30);
-        Vector3 a = Camera.main.WorldToScreenPoint(MapBuildingManager.Instance.GetWorldPosByMapXY(12, 13));
-        Vector3 b = Camera.main.WorldToScreenPoint(MapBuildingManager.Instance.GetWorldPosByMapXY(12, 16));
-        Play.Drag(a.x, a.y, b.x - a.x, b.y - a.y);
-        Play.Click("btn_createroad_ok");
-        Play.Click("btn_cancelbuildroad");
+        LayRoad(12, 13, 16);
         int gold = GameMain.player.goldCoin, diamonds = GameMain.player.diamond;
 
         Play.Click("UI_HeadInfo/btnPropGift");

@@ -59,6 +59,19 @@ public abstract class GameTest
         TapOn(s);
     }
 
+    /// <summary>Lays a level-1 road over the cells (x, y0) .. (x, y1) with a drag, confirms it and leaves road mode.</summary>
+    protected static void LayRoad(int x, int y0, int y1)
+    {
+        Play.Click("btnRoad");
+        Play.Click("roadBtnItem0");
+        Play.Wait(30);
+        Vector3 a = Camera.main.WorldToScreenPoint(MapBuildingManager.Instance.GetWorldPosByMapXY(x, y0));
+        Vector3 b = Camera.main.WorldToScreenPoint(MapBuildingManager.Instance.GetWorldPosByMapXY(x, y1));
+        Play.Drag(a.x, a.y, b.x - a.x, b.y - a.y);
+        Play.Click("btn_createroad_ok");
+        Play.Click("btn_cancelbuildroad");
+    }
+
     protected static string Text(string path) => Play.Find(path).GetComponent<Text>().text;
 
     static bool TownLoaded()
