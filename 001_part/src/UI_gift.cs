@@ -283,10 +283,10 @@ public class UI_gift : UIBase, IStoreListener
     }
     public void OnPurchaseFailed(Product e, PurchaseFailureReason p)
     {
-        ISGoogle = true;
         var dict = MiniJson.JsonDecode(e.receipt) as Dictionary<string, object>;
         String Store = (String)dict["Store"];
         String Payload = (String)dict["Payload"];
+        ISGoogle = true;
         var dictpayload = MiniJson.JsonDecode(Payload) as Dictionary<string, object>;
         String json = (String)dictpayload["json"];
         String signature = (String)dictpayload["signature"];

@@ -35,7 +35,7 @@ public class GameServer
     readonly string stateFile;
     readonly string dataDir;
     readonly string filesDir;
-    readonly Random random = new Random(7);
+    readonly Random random;
     readonly object gate = new object();
     Thread thread;
 
@@ -44,8 +44,10 @@ public class GameServer
     /// <param name="port">the port on 127.0.0.1 (0: GAME_SERVER_PORT, else 8642)</param>
     /// <param name="stateFolder">where player state is kept (default GAME_SERVER_DATA, else ./data/server)</param>
     /// <param name="filesFolder">the file server's root (default the game's StreamingAssets)</param>
-    public GameServer(int port = 0, string stateFolder = null, string filesFolder = null)
+    /// <param name="seed">the wheel's draws (default from the clock)</param>
+    public GameServer(int port = 0, string stateFolder = null, string filesFolder = null, int? seed = null)
     {
+        random = seed.HasValue ? new Random(seed.Value) : new Random();
         if (port == 0)
             port = int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out int p) ? p : DefaultPort;
         BaseUrl = "http://127.0.0.1:" + port + "/";

@@ -1,15 +1,14 @@
 // Stand-in for the Unity engine's Random (UnityEngine): written from the game's calls.
-// A xorshift128 generator with a fixed default seed, so every run (and every EngineHost.Reset)
-// draws the same numbers; Random.InitState seeds it anew.
+// A xorshift128 generator seeded from the clock at the start (and at every EngineHost.Reset), as the
+// engine seeds its own; Random.InitState seeds it anew (a test that needs a repeatable draw).
 namespace UnityEngine
 {
     public static class Random
     {
-        const int DefaultSeed = 5489;
         static uint s0, s1, s2, s3;
         static bool hooked;
 
-        static Random() { Seed(DefaultSeed); }
+        static Random() { Seed(System.Environment.TickCount); }
 
         static void Seed(int seed)
         {
@@ -20,7 +19,7 @@ namespace UnityEngine
             if (!hooked)
             {
                 hooked = true;
-                EngineHost.Resetting += () => Seed(DefaultSeed);
+                EngineHost.Resetting += () => Seed(System.Environment.TickCount);
             }
         }
 
