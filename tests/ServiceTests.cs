@@ -80,7 +80,7 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
-    public void SettingsSwitchMusicLanguageAndRedeemACodeByMail()
+    public void SettingsSwitchMusicLanguageAndHelp()
     {
         StartTown();
         Play.Click("Btn_setting");
@@ -95,15 +95,7 @@ public class ServiceTests : GameTest
         Play.Click("gameHelpScrollView/1/child1");
         Play.Click("gameHelpScrollView/1/child1");
         Assert.Equal(UI_set.gameHelpConfig.GetConfig(1).GetContents(), TextAt("gameHelpTextContentsList"));
-
-        Play.Click("兑换码/child3");
-        Play.Type("input_gamecode", "WELCOME");
-        Play.Click("btnGetReward");
-        Play.Wait(5);
-        Assert.Equal(TextConstant.gamecodewarnninghint1, TextAt("go_Remind/child0"));
-        MailManager.GetAllMaillsByServer();
-        Play.Wait(5);
-        Assert.Contains(LocalDataManager.mails, m => m.id == "code-welcome" && m.items[0].itemId == 270 && m.items[0].count == 20);
+        // a reward code's mail: MailTests
     }
 
     [Fact]

@@ -11,6 +11,8 @@ public class MailManager
     public const int STATE_UNREAD = 0;
     public const int STATE_READED = 1;
     public const int STATE_RECEIVED = 2;
+    //删除：本机移除，服务器留着这个状态，取回时不再加入
+    public const int STATE_DELETED = 3;
 
     /// <summary>
     /// 背包满时把奖励放进邮件
@@ -75,6 +77,11 @@ public class MailManager
         List<MailInfo> serverMails = JsonMapper.ToObject<List<MailInfo>>(text);
         foreach (MailInfo serverMail in serverMails)
         {
+            if (serverMail.state == STATE_DELETED)
+            {
+                LocalDataManager.mails.RemoveAll(m => m.id == serverMail.id);
+                continue;
+            }
             MailInfo local = LocalDataManager.mails.Find(m => m.id == serverMail.id);
             if (local == null)
             {
@@ -90,6 +97,21 @@ public class MailManager
             }
         }
         LocalDataManager.SaveMails();
+        RefreshRedPoint();
+    }
+
+    /// <summary>
+    /// 改邮件的状态（已读、已领取、删除），存到本机并发给服务器
+    /// </summary>
+    public static void SetMailState(MailInfo mail, int state)
+    {
+        mail.state = state;
+        if (state == STATE_DELETED)
+        {
+            LocalDataManager.mails.Remove(mail);
+        }
+        LocalDataManager.SaveMails();
+        NetworkManager.SendSetMailState(JsonMapper.ToJson(mail));
         RefreshRedPoint();
     }
 
@@ -116,7 +138,7 @@ public class MailInfo
     public string content;
     //附带的物品
     public List<OnhookGrid> items;
-    //0 未读，1 已读，2 已领取物品
+    //0 未读，1 已读，2 已领取物品，3 已删除
     public int state;
     //发出时间（服务器时间，秒）
     public int time;
