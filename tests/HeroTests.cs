@@ -161,6 +161,32 @@ public class HeroTests : GameTest
     }
 
     [Fact]
+    public void ExpBooksFromTheItemShopRaiseTheHerosExpAndLevel()
+    {
+        StartTown();
+        Play.Click("Btn_mall");   // a new town's limited goods hold both exp books
+        foreach (int id in new[] { 201, 202 })
+        {
+            Play.Click(id + "/child1");
+            Play.Click("UI_build_hh_submenu_warm/btn_ok");
+        }
+        Play.Click("close_Button");
+        Play.Wait(30);
+        BuyTwoHeroes(Place(100026, 16, 18));
+        Play.Click("btnHeros");
+        HeroData hero = UI_hero_individual.Instance.curHero;
+
+        int need = (270 + 30) * hero.quality;   // exp from level 1 to 2 (a tavern hero's quality is drawn)
+
+        Play.Click("expBookButtons1");   // 500 exp
+        Play.Click("expBookButtons0");   // 100 exp
+        Play.Click("expBookButtons0");   // no book left: refused
+        Assert.Equal(600 >= need ? (2, 600 - need) : (1, 600), (hero.level, hero.exp));
+        Assert.Equal(0, GameDataManager.bag.GetItemCountByTemplateId(201) + GameDataManager.bag.GetItemCountByTemplateId(202));
+        Assert.Contains(TextConstant.levelUpItemNotEnough, Play.Show());
+    }
+
+    [Fact]
     public void MuseumPaysForACompleteCollectionOnce()
     {
         StartTown();

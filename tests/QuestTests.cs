@@ -8,12 +8,15 @@ public class QuestTests : GameTest
         StartTown();
         Play.Wait(60);
         Assert.Contains("Tasks0/child1/child0/child3/child1: \"0/3\"", Play.Show());
-        int gold = GameMain.player.goldCoin;
 
-        // three road confirms (UI_MainMenu_Bottom.Click_ConfirmBuildRoad raises this once each)
-        for (int i = 0; i < 3; i++) MonoSingletion<QuestionManager>.Instance.AddPutRoad(1);
+        // each road confirm counts one, and the bar shows it at once
+        LayRoad(12, 13, 13);
+        Assert.Contains("Tasks0/child1/child0/child3/child1: \"1/3\"", Play.Show());
+        LayRoad(12, 14, 14);
+        LayRoad(12, 15, 15);
         Play.Wait(60);
         Assert.Contains("Tasks0/child1/child0/child3/child1: \"3/3\"", Play.Show());
+        int gold = GameMain.player.goldCoin;
         Play.Click("Tasks0/child1/child0/child5");
         Play.Wait(60);
 
@@ -22,6 +25,30 @@ public class QuestTests : GameTest
         Assert.True(quest.questConditions[0].isGotReward());
         Assert.True(quest.questConditions[1].isUnFinished());
         Assert.Contains("\"Speed up a building\"", Play.Show());
+    }
+
+    [Fact]
+    public void TheTaskButtonsPanelPaysTheQuestOnceEveryStepIsClaimed()
+    {
+        StartTown();
+        for (int y = 13; y <= 15; y++) LayRoad(12, y, y);
+        Play.Click("btnTask");
+        int gold = GameMain.player.goldCoin, wood = GameMain.player.bag.GetItemCountByTemplateId(103);
+
+        Play.Click("btnGetMain");   // its steps are not claimed yet: nothing paid
+        Play.Click("btnMain0");
+        Assert.Equal(gold + 100, GameMain.player.goldCoin);
+        // a bag extension confirms a diamond cost: the "speed up" step
+        Play.Click("showBagBtn");
+        Play.Click("BtnAddGrid");
+        Play.Click("UI_build_submenu_speedup/btn_ok");
+        Play.Click("UI_bag(Clone)/btnClose_Back");
+        Play.Click("btnMain1");
+        Play.Click("btnGetMain");
+
+        Assert.Equal(gold + 600, GameMain.player.goldCoin);
+        Assert.Equal(wood + 10, GameMain.player.bag.GetItemCountByTemplateId(103));
+        Assert.Contains("Tasks0/child1/child0/child1: \"Collect from the bank\"", Play.Show());
     }
 
     [Fact]

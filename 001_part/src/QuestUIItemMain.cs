@@ -105,7 +105,9 @@ public class QuestUIItemMain : MonoBehaviour {
 
     public void SetChildQuest(GameObject childQuestItem, QuestCondition qc,int childindex)
     {
-
+        // Child 0 of a row is the step name; child 1 the progress text, as Modify writes it.
+        childQuestItem.transform.GetChild(0).GetComponent<Text>().text = qc.name;
+        childQuestItem.transform.GetChild(1).GetComponent<Text>().text = string.Format("({0}/{1})", qc.GetNowAmount(), qc.GetTargetAmount());
     }
 
 

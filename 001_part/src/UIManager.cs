@@ -207,7 +207,19 @@ public class UIManager : MonoBehaviour
 
     public void ClickMainTaskPanel()
     {
-      
+        //再点一次收起主线任务面板
+        if (IsUIOpenByName("QuestUIItemMain"))
+        {
+            CloseUI("QuestUIItemMain");
+            return;
+        }
+        //面板和领奖都按任务id从QuestionManager取任务，先把当前主线任务放进去
+        QuestionInstance quest = GameMain.player.mainQuestInstance;
+        MonoSingletion<QuestionManager>.Instance.dictionary[quest.questId] = quest;
+        OpenUI("QuestUIItemMain");
+        QuestEventArgs e = new QuestEventArgs();
+        e.questID = quest.questId;
+        GetUI("QuestUIItemMain").GetComponent<QuestUIItemMain>().Init(e);
     }
 
     public static UIManager Instance { get { return instance; } }

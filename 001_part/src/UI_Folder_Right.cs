@@ -299,6 +299,7 @@ public class UI_Folder_Right : MonoBehaviour
 
     public void Click_Task()
     {
+        UIManager.Instance.ClickMainTaskPanel();
     }
 
     public void Click_Leaderboard()

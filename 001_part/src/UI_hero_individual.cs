@@ -1,10 +1,11 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// 英雄界面（UI_hero_mainmenu）：左边英雄列表，右边选中英雄的信息、属性和五个装备位。
-/// 点装备位打开 UI_hero_equip_select 换装备；满级满经验时可以突破。
+/// 点装备位打开 UI_hero_equip_select 换装备；用背包里的经验书加经验；满级满经验时可以突破。
 /// </summary>
 public class UI_hero_individual : UIBase
 {
@@ -31,6 +32,9 @@ public class UI_hero_individual : UIBase
 	public Button btnBreak;
 	public Button btnClose;
 	public GameObject levelUpEffect;
+	//经验书：物品表里使用效果为加英雄经验的道具，一种一个按钮
+	public Button[] expBookButtons;
+	List<int> expBookIds = new List<int>();
 
 	public HeroData curHero;
 
@@ -50,6 +54,18 @@ public class UI_hero_individual : UIBase
 		{
 			int pos = i;
 			equipButtons[i].onClick.AddListener(() => ClickEquip(pos));
+		}
+		foreach (GameItemTemplate item in ItemTemplateManager.itemtemplates.Values)
+		{
+			if (item.useEffect == GameConfig.ItemUseEffect.AddHeroExp)
+			{
+				expBookIds.Add(item.id);
+			}
+		}
+		for (int i = 0; i < expBookButtons.Length; i++)
+		{
+			int index = i;
+			expBookButtons[i].onClick.AddListener(() => ClickUseExpBook(index));
 		}
 	}
 
@@ -105,6 +121,16 @@ public class UI_hero_individual : UIBase
 	public void InitInfoTab()
 	{
 		HeroData hero = curHero;
+		//经验书按钮：书名和背包里的数量
+		for (int i = 0; i < expBookButtons.Length; i++)
+		{
+			expBookButtons[i].gameObject.SetActive(i < expBookIds.Count);
+			if (i < expBookIds.Count)
+			{
+				GameItemTemplate book = ItemTemplateManager.GetGameItemTemplate(expBookIds[i]);
+				SetText(expBookButtons[i].transform, 0, book.name + " x" + GameMain.player.bag.GetItemCountByTemplateId(book.id));
+			}
+		}
 		if (hero == null)
 		{
 			txtName.text = "";
@@ -188,6 +214,27 @@ public class UI_hero_individual : UIBase
 		}
 		UIManager.Instance.OpenUI(UI_hero_equip_select.UINAME);
 		UI_hero_equip_select.Instance.ShowTargetEquipList(pos, curHero);
+	}
+
+	/// <summary>
+	/// 用一本经验书：从背包扣一本，给当前英雄加它的经验（useValues[0]）；背包里没有就不用
+	/// </summary>
+	public void ClickUseExpBook(int index)
+	{
+		if (curHero == null)
+		{
+			return;
+		}
+		GameItemTemplate book = ItemTemplateManager.GetGameItemTemplate(expBookIds[index]);
+		if (!GameMain.player.bag.UseGameItemByTemplateId(book.id, 1))
+		{
+			UIManager.Instance.ShowRemind(TextConstant.levelUpItemNotEnough);
+			return;
+		}
+		curHero.AddHeroExp(book.useValues[0]);
+		GameDataManager.SavePlayerData();
+		RefreshHeroList();
+		InitInfoTab();
 	}
 
 	public void ClickBreak()

@@ -438,9 +438,18 @@ public class task_main_button : UIBase
     }
     public void Modify(int id, int amount)
     {
+        //刷新这个条件所在子任务的进度
+        for (int i = 0; i < ins.questConditions.Count; i++)
+        {
+            if (ins.questConditions[i].id == id)
+            {
+                RefreshChildItemState(i);
+            }
+        }
     }
     public void RefreshChildTaskPanel(int childIndex, int isFinish)
     {
+        RefreshChildItemState(childIndex);
     }
     public void RfreshMainQuestPanel()//完成任务后刷新下一个任务
     {
