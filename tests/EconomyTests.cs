@@ -28,12 +28,19 @@ public class EconomyTests : GameTest
     public void WarehouseListsItsStockAndOpensItsUpgrade()
     {
         StartTown();
-        // what a car unloads (Structure.putCarItem2WareDepot)
+        // what a car unloads (Structure.putCarItem2WareDepot): wood, a raw material, and flour, a product
         GameMain.player.wareHouseDepot.Add(103, 7);
+        GameMain.player.wareHouseDepot.Add(113, 3);
         PanAndTap(Building(100022));
 
         Assert.Equal(string.Format(TextConstant.depot_capacitylabel, GameDataManager.GetWareHouseLimitCout()), Text("UI_build_warehouse(Clone)/TxtHint"));
         Assert.Contains("\"x7\"", Play.Show());
+        Play.Click("UI_build_warehouse(Clone)/Toggles1");   // raw materials
+        Assert.Contains("\"x7\"", Play.Show());
+        Assert.DoesNotContain("\"x3\"", Play.Show());
+        Play.Click("UI_build_warehouse(Clone)/Toggles2");   // products
+        Assert.Contains("\"x3\"", Play.Show());
+        Assert.DoesNotContain("\"x7\"", Play.Show());
         Play.Click("UI_build_warehouse(Clone)/BtnUpgrade");
         Assert.True(UIManager.Instance.IsUIOpenByName("UI_build_hh_update"));
         // the panel stays on screen when it asks for a town hall level

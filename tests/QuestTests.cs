@@ -56,4 +56,26 @@ public class QuestTests : GameTest
         Assert.True(UIManager.Instance.IsUIOpenByName("UI_Daily_task"));
         Assert.Contains("\"1/1\"", Play.Show());
     }
+
+    [Fact]
+    public void TheFirstDailyChestPaysAfterFiveDailyTasks()
+    {
+        StartTown();
+        Play.Click("showBagBtn");
+        Play.Click("BtnAddGrid");
+        Play.Click("UI_build_submenu_speedup/btn_ok");
+        Play.Click("UI_bag(Clone)/btnClose_Back");
+        // a road confirm, a bank take-out, a sign-in and a wheel spin raise these
+        QuestionManager quests = MonoSingletion<QuestionManager>.Instance;
+        quests.AddPutRoad(1);
+        quests.AddBankGetcount(1);
+        quests.AddCheckin(1);
+        quests.AddChoujiang(1);
+
+        PanAndTap(Building(100327));
+        int diamonds = GameMain.player.diamond;
+        Play.Click("stepQuestObjs0/child2");
+        Assert.Equal(diamonds + GameConfig.dailyQuestStepReward[0], GameMain.player.diamond);
+        Assert.Equal(new[] { 2, 0, 0 }, GameMain.player.dailyQuestStepState);
+    }
 }

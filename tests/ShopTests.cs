@@ -33,6 +33,23 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void AMaterialsPackBoughtForDiamondsPutsItsMaterialsInTheBag()
+    {
+        StartTown();
+        int diamonds = GameMain.player.diamond;
+        Play.Click("Btn_mall");
+        Play.Click("arr_Toggle1");
+        // the pooled row keeps the names the limited tab gave its slots
+        Play.Click("child0/" + LocalDataManager.TimelimitedShop[1] + "/child1");
+        Play.Click("item_Buy_Diamond_Button");
+        Play.Click("UI_build_hh_submenu_warm/btn_ok");
+
+        GameItemTemplate pack = ItemTemplateManager.GetGameItemTemplate(GameConfig.shopitem1[0]);
+        Assert.Equal(diamonds - pack.shopPrice, GameMain.player.diamond);
+        Assert.Equal(pack.useValues[2], GameMain.player.bag.GetItemCountByTemplateId(pack.useValues[1]));
+    }
+
+    [Fact]
     public void BagShowsTheItemAndSellsIt()
     {
         StartTown();

@@ -75,7 +75,7 @@ public static class GameConfig
     public static float[] PowerValueRate = { 1f, 1f, 0.2f, 0.5f, 0.5f };
     public static int[] HeroStarWithLevel = { 0, 10, 20, 30, 40, 50, 60 };
     //英雄职业对应军队的位置
-    public static int[] HeroClazzTypeChange = { 0, 0, 1, 2, 3, 3, 4 };
+    public static int[] HeroClazzTypeChange = { 0, 0, 1, 2, 2, 3, 4 };
     //装备类型对应的装备位置
     public static int[] EquipPos = { 0, 2, 2, 2, 3, 3, 2, 0, 1, 4 };
     public const int CostLimitShopTime = 20;
@@ -86,11 +86,12 @@ public static class GameConfig
     #region 物品表
     public static int[] HeadIconsItemIds = { 1001, 1002, 1003 };
     public static int[] propsGift = { 231, 232, 233 };
-    public static int[] dailyQuestIds = { 9001, 9002, 9003 };
+    public static int[] dailyQuestIds = { 9001, 9002, 9003, 9004, 9005, 9006, 9007, 9008, 9009, 9010, 9011, 9012 };
     public static int[] dailyQuestStepReward = { 10, 20, 30, 50 };
     public static int[] heroRetrunItemIds = { 241, 242, 243, 244, 245, 246 };
-    public static int[] shopitem1 = { 201, 202, 203 };
-    public static int[] shopitem2 = { 211, 212, 213 };
+    //道具商店的两个礼包页：useValues 为 (类型, id, 数量)，钻石购买
+    public static int[] shopitem1 = { 251, 252, 253 };
+    public static int[] shopitem2 = { 211, 212, 254 };
     public static int[] SoldierIds = { 1, 2, 3, 4, 5 };
     //礼包：每个礼包五个数：物品id, 数量, 价格, 可买次数, 类型
     public static string[] giftItems = { "211", "1", "0.99", "1", "0", "212", "1", "1.99", "1", "1", "213", "1", "2.99", "1", "2" };
@@ -100,7 +101,12 @@ public static class GameConfig
         new GoldShopItem { index = 1, payId = "buy_gold_002", count = 55000, iconName = "shop_gold_2", price = "4.99" },
         new GoldShopItem { index = 2, payId = "buy_gold_003", count = 120000, iconName = "shop_gold_3", price = "9.99" },
         new GoldShopItem { index = 3, payId = "buy_gold_004", count = 250000, iconName = "shop_gold_4", price = "19.99" } };
-    public static List<GoldShopItem> diamondShop = new List<GoldShopItem>();
+    //钻石商店：同样四个商品
+    public static List<GoldShopItem> diamondShop = new List<GoldShopItem> {
+        new GoldShopItem { index = 0, payId = "buy_diamond_001", count = 100, iconName = "shop_diamond_1", price = "0.99" },
+        new GoldShopItem { index = 1, payId = "buy_diamond_002", count = 550, iconName = "shop_diamond_2", price = "4.99" },
+        new GoldShopItem { index = 2, payId = "buy_diamond_003", count = 1200, iconName = "shop_diamond_3", price = "9.99" },
+        new GoldShopItem { index = 3, payId = "buy_diamond_004", count = 2500, iconName = "shop_diamond_4", price = "19.99" } };
     public const string SoldierIcon = "icon_soldier";
     #endregion
 
@@ -147,12 +153,13 @@ public static class GameConfig
         Shoe = 24, Hat = 25, ChineseFood = 26, JapaneseFood = 27, WesternFood = 28, Chateau = 29,
         DessertShop = 30, Gather = 54
     }
-    public enum ItemType { Material = 13, Special = 14 }
+    public enum ItemType { Material = 4, Special = 14 }
     public enum ItemUseEffect { AddHeroExp = 1 }
     public enum SpecialSkiillTrigger { EnterHouse = 1 }
     public enum EQUIPMENT_TYPE { LONG_WEAPON = 1, SHORT_WEAPON, ARMOR, HELMET, ARROW, HORSE, ORNAMENTS }
     public enum SoldierType { infantry, archer, gunner, cavalry, HeadMan }
-    public enum ClazzType { NONE, YONGSHI, JIANSHI, GONGJIANSHOU, QIANGSHOU, SHUANGQIANGSHOU, QISHI }
+    //英雄职业，与 ActorsManager.clazzesEn 同序；装备的 clazz 6 为通用
+    public enum ClazzType { YONGSHI, JIANSHI, GONGJIANSHOU, QIANGSHOU, SHUANGQIANGSHOU, QISHI }
     public enum RoleType { Hero, Soldier, Monster, Boss }
     public enum AttrType { OrgValue, EquipValue, AllValue }
     public enum HeroWorkState { NONE, Work, Rest, Onhook }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// 物品模板，itemtemplate.json 的一行
-/// itemType：7 道具，8 博物馆收藏，10 头像，13 材料
+/// itemType：4 原料，7 道具，8 博物馆收藏，10 头像，12 成品，14 商店商品
 /// </summary>
 public class GameItemTemplate
 {
@@ -52,10 +52,10 @@ public class GameItemTemplate
 }
 
 /// <summary>
-/// 物品表 itemType 的取值：7 道具，13 材料（背包分页）
+/// 物品表 itemType 的取值：4 原料，12 成品（仓库和工厂的分页）
 /// </summary>
 public static class ItemType
 {
-    public const int Item = 7;
-    public const int Material = 13;
+    public const int Item = 12;
+    public const int Material = 4;
 }

@@ -204,11 +204,11 @@ public class TechCenter : Structure
     }
 
     /// <summary>
-    /// 没有在研究的科技时，建筑上显示提示
+    /// 没有在研究的科技时，建筑上显示提示（只给自己，不广播到实例id为11的建筑）
     /// </summary>
     public void CheckWorkState()
     {
-        EventCenter.Broadcast<int[]>(EventCenter.EventType.ChangeStructureState, new int[] { (int)TimerType.Click_Texiaoo, IsStudying() ? 0 : 1 });
+        StateChange(new int[] { (int)TimerType.Click_Texiaoo, IsStudying() ? 0 : 1 });
     }
 
     /// <summary>

@@ -1,10 +1,10 @@
 /// <summary>
-/// 计时提示的目标id。Structure.StateChange把目标id和建筑实例id比较，
-/// 所以这些值取负数，不会和实例id相同
+/// 计时提示的目标id。Structure.StateChange把目标id和同一分支里比较的smallType一起判断：
+/// 科技中心界面广播11，博物馆奖励广播5
 /// </summary>
 public enum TimerType
 {
-    Timer_Click_Bank = -1,
-    Click_Texiaoo = -2,
-    Timer_Click_HeroHouse = -3,
+    Timer_Click_Bank = 4,
+    Click_Texiaoo = 11,
+    Timer_Click_HeroHouse = 5,
 }

@@ -113,7 +113,8 @@ public class UI_BuildingList : UIBase
 		{
 			100027,
 			100259,
-			100220
+			100220,
+			100280
 		},
 		new int[]
 		{
