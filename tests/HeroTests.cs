@@ -164,12 +164,12 @@ public class HeroTests : GameTest
     public void ExpBooksFromTheItemShopRaiseTheHerosExpAndLevel()
     {
         StartTown();
-        Play.Click("Btn_mall");   // a new town's limited goods hold both exp books
-        foreach (int id in new[] { 201, 202 })
-        {
-            Play.Click(id + "/child1");
-            Play.Click("UI_build_hh_submenu_warm/btn_ok");
-        }
+        Play.Click("Btn_mall");
+        Play.Click("arr_Toggle2");   // the exp book pack (GameConfig.shopitem2[2]): 5 small, 2 big books
+        // the pooled row keeps the names the limited tab gave its slots
+        Play.Click("child0/" + LocalDataManager.TimelimitedShop[3] + "/child1");
+        Play.Click("item_Buy_Diamond_Button");
+        Play.Click("UI_build_hh_submenu_warm/btn_ok");
         Play.Click("close_Button");
         Play.Wait(30);
         BuyTwoHeroes(Place(100026, 16, 18));
@@ -179,10 +179,11 @@ public class HeroTests : GameTest
         int need = (270 + 30) * hero.quality;   // exp from level 1 to 2 (a tavern hero's quality is drawn)
 
         Play.Click("expBookButtons1");   // 500 exp
-        Play.Click("expBookButtons0");   // 100 exp
-        Play.Click("expBookButtons0");   // no book left: refused
-        Assert.Equal(600 >= need ? (2, 600 - need) : (1, 600), (hero.level, hero.exp));
-        Assert.Equal(0, GameDataManager.bag.GetItemCountByTemplateId(201) + GameDataManager.bag.GetItemCountByTemplateId(202));
+        Assert.Equal(500 >= need ? (2, 500 - need) : (1, 500), (hero.level, hero.exp));
+        Assert.Equal(1, GameDataManager.bag.GetItemCountByTemplateId(202));
+        Play.Click("expBookButtons1");
+        Play.Click("expBookButtons1");   // no big book left: refused
+        Assert.Equal(0, GameDataManager.bag.GetItemCountByTemplateId(202));
         Assert.Contains(TextConstant.levelUpItemNotEnough, Play.Show());
     }
 
