@@ -18,7 +18,7 @@ public static class Program
         {
             line = line.Trim();
             if (line == "" || line.StartsWith("#")) continue;
-            if (line == "quit") break;
+            if (line == "quit") { Application.Quit(); break; }
             try
             {
                 Run(line);

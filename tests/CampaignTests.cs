@@ -5,7 +5,7 @@ public class CampaignTests : GameTest
 {
     /// <summary>What the barracks and the tavern give a player: a barracks with trained infantry and
     /// resting heroes (added as UI_Guide hands a hero out).</summary>
-    static void Army(int heroes, int soldiers, int strength = 60)
+    internal static void Army(int heroes, int soldiers, int strength = 60)
     {
         Place(100060, 24, 12);
         for (int i = 0; i < heroes; i++)

@@ -67,6 +67,8 @@ public class GameMain : MonoBehaviour
             return;
         }
         secondTimer -= 1f;
+        //存档时间 = 服务器时间 + 本次运行的秒数
+        NetworkManager.realTime++;
         if (player != null && player.produceBuffs != null)
         {
             for (int i = 0; i < player.produceBuffs.Length; i++)
@@ -196,6 +198,7 @@ public class GameMain : MonoBehaviour
         }
         adsCallback = callback;
         adsType = type;
+        MtaForGame.TrackStartAds(type);
         RewardVideo.Instance.ShowRewardVideoAd();
     }
 
@@ -203,25 +206,40 @@ public class GameMain : MonoBehaviour
 
     /// <summary>
     /// 激励视频的奖励：777 金币翻倍一段时间；1099 前5次给钻石，再5次给金币（同UI_HeadInfo的提示）；
-    /// 1..3 生产加速、1000..1002 运输减半（同UI_AdsSpeedupBtn.AdsCallback，正在加速时不叠加）
+    /// 1..3 生产加速、1000..1002 运输减半（同UI_AdsSpeedupBtn.AdsCallback，正在加速时不叠加）；
+    /// 397 战斗胜利再得一次关卡奖励，398 战斗失败英雄回复体力，399 挂机加速。其余类型由 ShowAds 的回调或界面的监听发奖
     /// </summary>
     void GiveAdsReward(int type)
     {
+        MtaForGame.TrackEndAds(type);
         if (type == 777)
         {
             GameConfig.DoubleCoinsTime = GameConfig.doubleCoinsTime;
         }
         else if (type == 1099 && player.adsGetDiamonCount < 10)
         {
-            if (player.adsGetDiamonCount < 5)
+            //先计数，发奖时的存档里才是这次之后的次数
+            player.adsGetDiamonCount++;
+            if (player.adsGetDiamonCount <= 5)
                 player.AddDiamond(GameConfig.AdsRewardDiamondCount, false);
             else
                 player.AddGoldCoin(GameConfig.AdsRewardDiamondCount * 600, false);
-            player.adsGetDiamonCount++;
         }
         else if ((type >= 1 && type <= 3 || type >= 1000 && type <= 1002) && !player.IsProduceBuffRun(type))
         {
             player.StartProduceBuff(type);
+        }
+        else if (type == 397)
+        {
+            CombatSceneManager.Instance.SucceedShowABSAction();
+        }
+        else if (type == 398)
+        {
+            CombatSceneManager.Instance.RecoverHeroStrength();
+        }
+        else if (type == 399)
+        {
+            UI_pve_guaji.Instance.AbsAction();
         }
     }
 

@@ -213,6 +213,7 @@ public class MapCopyManager : MonoBehaviour
 		}
 		ins.rewards.Clear();
 		GameDataManager.SavePlayerData();
+		MtaForGame.TrackOnhook_GetReward(templateId);
 	}
 
 	/// <summary>

@@ -67,6 +67,7 @@ public class UI_GiftPackage : UIBase
 			ClickClose();
 			return;
 		}
+		MtaForGame.TrackNormalGiftUIOpen(gift.name);
 		txtTitle.text = TextConstant.ui_gift_title;
 		txtName.text = gift.name;
 		imgIcon.sprite = ResourcesManager.LoadIconSprite(gift.icon);
@@ -125,6 +126,7 @@ public class UI_GiftPackage : UIBase
 
 	public void ClickBuy()
 	{
+		MtaForGame.TrackNormalGiftClickBuy(txtName.text);
 		UIManager.Instance.CloseUI(UINAME);
 		UIManager.Instance.OpenUI(UI_gift.UINAME);
 	}

@@ -63,6 +63,7 @@ public class UI_Guide : UIBase
 		if (fresh)
 		{
 			guideProgress.currentGuideStepIndex = 0;
+			MtaForGame.TrackBeginGuide(0);
 		}
 		EventCenter.AddListener<int[]>(EventCenter.EventType.ChooseSoldierForGuide, OnGuideEvent);
 		EventCenter.AddListener<int[]>(EventCenter.EventType.WaitQuestFinished, OnQuestFinished);
@@ -116,6 +117,10 @@ public class UI_Guide : UIBase
 		canGatherTreeCount = unit.tree;
 		waitStructureComplate = unit.wait == "structure";
 
+		if (fresh)
+		{
+			MtaForGame.TrackGuide(unit.id, guideProgress.currentGuideStepIndex);
+		}
 		if (fresh && unit.hero > 0)
 		{
 			HeroData hero = ActorsManager.SpawnGuideHero(unit.hero);
@@ -164,6 +169,7 @@ public class UI_Guide : UIBase
 		RemoveListeners();
 		if (guideProgress != null)
 		{
+			MtaForGame.TrackEndGuide(0);
 			guideProgress.isGuided = 1;
 			GameDataManager.SavePlayerData();
 		}

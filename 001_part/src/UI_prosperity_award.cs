@@ -42,6 +42,7 @@ public class UI_prosperity_award : UIBase
 	{
 		giftIndex = index;
 		gift = ItemTemplateManager.GetGameItemTemplate(GameConfig.propsGift[index]);
+		MtaForGame.TrackProsperityGift(gift.id);
 		txtTitle.text = TextConstant.ui_prosperity_title;
 		txtName.text = gift.name;
 		imgIcon.sprite = ResourcesManager.LoadIconSprite(gift.icon);
