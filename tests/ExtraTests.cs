@@ -31,6 +31,7 @@ public class ExtraTests : GameTest
     public void ItemShopRefusesAGoodWithoutGoldAndABundleWithoutDiamonds()
     {
         StartTown();
+        UnityEngine.Random.InitState(7);   // a repeatable draw of the limited goods
         Play.Click("Btn_mall");
         int id = LocalDataManager.TimelimitedShop.Skip(1).First(i => ItemTemplateManager.GetGameItemTemplate(i) is GameItemTemplate t && t.buyType == 1);
         GameMain.player.goldCoin = ItemTemplateManager.GetGameItemTemplate(id).shopPrice - 1;

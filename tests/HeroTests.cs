@@ -166,8 +166,7 @@ public class HeroTests : GameTest
         StartTown();
         Play.Click("Btn_mall");
         Play.Click("arr_Toggle2");   // the exp book pack (GameConfig.shopitem2[2]): 5 small, 2 big books
-        // the pooled row keeps the names the limited tab gave its slots
-        Play.Click("child0/" + LocalDataManager.TimelimitedShop[3] + "/child1");
+        Play.Click(Play.PathOf(Play.Find("content_Grid/itemPanelTemplate(Clone)/child0").transform.GetChild(2).GetChild(1)));
         Play.Click("item_Buy_Diamond_Button");
         Play.Click("UI_build_hh_submenu_warm/btn_ok");
         Play.Click("close_Button");

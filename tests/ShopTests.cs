@@ -7,6 +7,7 @@ public class ShopTests : GameTest
     /// <summary>Opens the item shop and buys the first limited good priced in gold; gives its id and price.</summary>
     (int id, int price) BuyFirstGoldGood()
     {
+        UnityEngine.Random.InitState(7);   // a repeatable draw of the limited goods
         Play.Click("Btn_mall");
         int id = LocalDataManager.TimelimitedShop.Skip(1).First(i =>
             ItemTemplateManager.GetGameItemTemplate(i) is GameItemTemplate t ? t.buyType == 1 : GameEquipTemplateManager.GetGameEquipTemplate(i).coinType == 1);
