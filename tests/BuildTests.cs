@@ -162,13 +162,18 @@ public class BuildTests : GameTest
     }
 
     [Fact]
-    public void TheStateEventShowsTheHintOverItsBuilding()
+    public void AnIdleTechCenterShowsItsHintUntilItsPanelOpens()
     {
         StartTown();
-        Structure house = House;
-        EventCenter.Broadcast<int[]>(EventCenter.EventType.ChangeStructureState, new int[] { house.structureData.instanceId, 1 });
-        BuildingHintFullTechDiamond hint = house.timerPos.GetComponentInChildren<BuildingHintFullTechDiamond>();
-        Assert.Same(hint.sprites[2], hint.icon.sprite);
+        Structure center = Place(100024, 15, 19);
+        PanAndTap(center);
+        Play.Click("UI_build_TechCenter(Clone)/btnClose_Back");   // nothing studied: the hint goes up
+        BuildingHintFullTechDiamond hint = center.timerPos.GetComponentInChildren<BuildingHintFullTechDiamond>();
+        Assert.Same(hint.sprites[1], hint.icon.sprite);
+        Assert.Equal(center.timerPos.position.x, hint.transform.position.x, 2);
+
+        TapOn(center);   // the panel's ChangeStructureState 11 reaches the tech center
+        Assert.Equal(-999f, hint.transform.position.x);
     }
 
     /// <summary>Drags a road over the cells (x, y0) .. (x, y1) of the town.</summary>

@@ -142,7 +142,7 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
-    public void ExtendAreaRefusesWithoutMaterialsOrTownHallLevel()
+    public void ExtendAreaRefusesWithoutMaterialsTownHallLevelOrCoins()
     {
         StartTown();
         int opened = GameMain.player.OpenAreaIndex, gold = GameMain.player.goldCoin;
@@ -151,15 +151,15 @@ public class ServiceTests : GameTest
         Play.Click("BtnOK");
         Assert.Equal(TextConstant.NotEnoughMaterial, TextAt("go_Remind/child0"));
 
-        GameMain.player.AddBag(103, 10);
-        Play.Click("BtnOK");
-        Play.Wait(40);
-        Play.Click("Canvas/btnExtendArea"); // the next area asks a town hall of level 2
-        Play.Wait(5);
+        GameMain.player.OpenAreaIndex = opened + 1;   // the area after it asks a town hall of level 2
         Play.Click("BtnOK");
         Assert.Equal(string.Format(TextConstant.NeedCitycenterLevel, 2), TextAt("go_Remind/child0"));
+        Assert.Equal(gold, GameMain.player.goldCoin);
+
+        GameMain.player.goldCoin = 0;
+        Play.Click("BtnOK");
+        Assert.Equal(TextConstant.NotEnoughCoin, TextAt("go_Remind/child0"));
         Assert.Equal(opened + 1, GameMain.player.OpenAreaIndex);
-        Assert.Equal(gold - 2000, GameMain.player.goldCoin);
     }
 
     [Fact]

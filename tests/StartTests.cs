@@ -1,4 +1,4 @@
-using UnityEngine.SceneManagement;
+using System;
 using Xunit;
 
 public class StartTests : GameTest
@@ -8,7 +8,9 @@ public class StartTests : GameTest
     {
         StartTown();
 
-        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        // the server's time, the player's coins on the head bar
+        Assert.InRange((long)NetworkManager.GameStartTime, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+        Assert.Equal(GameMain.player.goldCoin.ToString(), Text("Canvas/TxtCoin"));
         // The town hall from the map data and the starting buildings of GameConfig.
         Assert.Equal(1 + GameConfig.initStructures.Length / 3, GameDataManager.buildings.Count - CountTrees());
         Assert.Contains("UI_MainMenu_Bottom", Play.Show());

@@ -35,11 +35,22 @@ public class TownTests : GameTest
     {
         StartTown();
         int count = GameDataManager.buildings.Count;
+        // a tree of the first area is cut in its five seconds
         Gather_Tree tree = Tree(0);
         PanTo(tree.transform.position);
         TapOn(tree);
-        Play.Wait(240);
+        Play.Wait(3);
+        Assert.Contains("child3: \"00:05\"", Play.Show());
+        Play.Wait(60);
+        Assert.Equal(0, Wood);
+        Play.Wait(100);
         Assert.Equal(5, Wood);
+        Play.Wait(60);
+        Assert.False(tree);
+        // a tree of the next area stays until that area is open
+        TapOn(Tree(1));
+        Play.Wait(3);
+        Assert.DoesNotContain(TextConstant.collecting, Play.Show());
 
         StartTown();
         Assert.Equal(5, Wood);
@@ -53,29 +64,13 @@ public class TownTests : GameTest
     }
 
     [Fact]
-    public void TownsfolkWalkOutOfHomesOnScreenAndTreesAreCutInTime()
+    public void TownsfolkWalkOutOfHomesOnScreen()
     {
         StartTown();
         Structure house = Object.FindObjectsOfType<House>().First();
         Assert.Empty(GameDataManager.npcs);
         PanTo(house.transform.position);
         Assert.Single(GameDataManager.npcs);
-
-        // A tree of the next area stays until that area is open; a tree of the first area is cut in its five seconds.
-        TapOn(Tree(1));
-        Play.Wait(3);
-        Assert.DoesNotContain(TextConstant.collecting, Play.Show());
-        Gather_Tree tree = Tree(0);
-        PanTo(tree.transform.position);
-        TapOn(tree);
-        Play.Wait(3);
-        Assert.Contains("child3: \"00:05\"", Play.Show());
-        Play.Wait(60);
-        Assert.Equal(0, Wood);
-        Play.Wait(100);
-        Assert.Equal(5, Wood);
-        Play.Wait(60);
-        Assert.False(tree);
     }
 
     [Fact]
@@ -136,6 +131,7 @@ public class TownTests : GameTest
         PanTo(box.transform.position);
         Vector3 s = Cam.WorldToScreenPoint(box.transform.position);
         Play.Tap(s.x + 300, s.y);
+        UnityEngine.Random.InitState(3);   // a repeatable draw (a museum piece would go to the museum)
         Play.Tap(s.x, s.y);
         Play.Wait(3);
         Assert.Equal(1, GameDataManager.limitPiaofuwuCount);
@@ -143,6 +139,16 @@ public class TownTests : GameTest
         Assert.False(box.gameObject.activeSelf);
         Assert.Equal(3, LocalDataManager.PiaoFuBoxTodayGetNum);
         Assert.Contains("Event GetFloating", Umeng.Analytics.Recorded);
-        Assert.True(GameMain.player.diamond > diamonds || GameMain.player.goldCoin > coins || GameMain.player.bag.GetHadItemGridsCount() > 0);
+        // its three rolls, each one of the chapter's items with its count
+        PiaoFuBoxRandomTemplate drops = PiaoFuBoxRandomTemplateManager.GetRandomTemplate(GameMain.player.GetPlayerCurrChapterID());
+        int rolls = 0;
+        for (int i = 0; i < drops.itemarrayList.Count; i++)
+        {
+            int id = drops.itemarrayList[i];
+            int got = id == 270 ? GameMain.player.diamond - diamonds : id == 269 ? GameMain.player.goldCoin - coins : GameMain.player.bag.GetItemCountByTemplateId(id);
+            Assert.Equal(0, got % drops.erveryitemcountLst[i]);
+            rolls += got / drops.erveryitemcountLst[i];
+        }
+        Assert.Equal(3, rolls);
     }
 }
