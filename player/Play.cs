@@ -108,6 +108,20 @@ public static class Play
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
+    /// <summary>The path `show` prints: a child that shares its name with siblings gets its index among them, "name[1]".</summary>
+    public static string KeyOf(Transform t)
+    {
+        if (t.parent == null) return t.name;
+        int same = 0, index = 0;
+        for (int i = 0; i < t.parent.childCount; i++)
+        {
+            Transform sibling = t.parent.GetChild(i);
+            if (sibling == t) index = same;
+            if (sibling.name == t.name) same++;
+        }
+        return KeyOf(t.parent) + "/" + (same > 1 ? t.name + "[" + index + "]" : t.name);
+    }
+
     static IEnumerable<Transform> Walk(Transform t)
     {
         yield return t;
@@ -121,14 +135,14 @@ public static class Play
         }
     }
 
-    /// <summary>The active object at a path from its root, or else the last one whose path ends with it.</summary>
+    /// <summary>The active object at a path from its root, or else the last one whose path ends with it
+    /// (a path as `show` prints it, or with plain names).</summary>
     public static GameObject Find(string path)
     {
         List<Transform> all = Roots().SelectMany(r => Walk(r.transform)).ToList();
-        Transform exact = all.FirstOrDefault(t => PathOf(t) == path);
-        if (exact != null) return exact.gameObject;
-        Transform end = all.LastOrDefault(t => PathOf(t).EndsWith("/" + path));
-        return end != null ? end.gameObject : null;
+        Transform found = all.FirstOrDefault(t => KeyOf(t) == path) ?? all.FirstOrDefault(t => PathOf(t) == path)
+            ?? all.LastOrDefault(t => KeyOf(t).EndsWith("/" + path)) ?? all.LastOrDefault(t => PathOf(t).EndsWith("/" + path));
+        return found != null ? found.gameObject : null;
     }
 
     static GameObject Need(string path)
@@ -142,6 +156,27 @@ public static class Play
     public static void Click(string path)
     {
         ExecuteEvents.Execute(Need(path), new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        EngineHost.Step();
+    }
+
+    /// <summary>A finger goes down on a control and stays: its pointer-down handlers run.</summary>
+    public static void Press(string path)
+    {
+        ExecuteEvents.Execute(Need(path), new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+        EngineHost.Step();
+    }
+
+    /// <summary>The finger lifts from a control: its pointer-up handlers run.</summary>
+    public static void Release(string path)
+    {
+        ExecuteEvents.Execute(Need(path), new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
+        EngineHost.Step();
+    }
+
+    /// <summary>Drags a slider to a value: its onValueChanged runs, as a drag would.</summary>
+    public static void Slide(string path, float value)
+    {
+        Has<Slider>(Need(path)).value = value;
         EngineHost.Step();
     }
 
@@ -190,7 +225,7 @@ public static class Play
             foreach (Transform t in Walk(root.transform))
             {
                 string line = Describe(t.gameObject);
-                if (line != null) sb.Append(PathOf(t)).Append(line).Append('\n');
+                if (line != null) sb.Append(KeyOf(t)).Append(line).Append('\n');
             }
         }
         return sb.ToString();
@@ -208,6 +243,8 @@ public static class Play
         if (input != null) return " [input] \"" + input.text + "\"";
         Toggle toggle = Has<Toggle>(go);
         if (toggle != null) return toggle.isOn ? " [toggle on]" : " [toggle off]";
+        Slider slider = Has<Slider>(go);
+        if (slider != null) return FormattableString.Invariant($" [slider {slider.value} of {slider.minValue}..{slider.maxValue}]");
         Button button = Has<Button>(go);
         Text text = Has<Text>(go);
         string said = text != null && !string.IsNullOrEmpty(text.text) ? " \"" + text.text.Replace("\n", "\\n") + "\"" : "";

@@ -12,7 +12,7 @@ public static class Program
     {
         Play.Start();
         Play.Wait(1);
-        Console.WriteLine("ready: type show, click PATH, toggle PATH, type PATH TEXT, tap X Y, drag X Y DX DY, pinch D, wait [N], quit");
+        Console.WriteLine("ready: type show, click PATH, toggle PATH, press PATH, release PATH, slide PATH VALUE, type PATH TEXT, tap X Y, drag X Y DX DY, pinch D, wait [N], quit");
         string line;
         while ((line = Console.ReadLine()) != null && !Application.isQuitRequested)
         {
@@ -47,6 +47,21 @@ public static class Program
                 Play.Click(rest);
                 Play.Wait(10);
                 break;
+            case "press":
+                Play.Press(rest);
+                Play.Wait(10);
+                break;
+            case "release":
+                Play.Release(rest);
+                Play.Wait(10);
+                break;
+            case "slide":
+            {
+                int space = rest.LastIndexOf(' ');
+                Play.Slide(rest.Substring(0, space), F(rest.Substring(space + 1)));
+                Play.Wait(10);
+                break;
+            }
             case "type":
             {
                 int space = rest.IndexOf(' ');

@@ -58,7 +58,7 @@ public class BuildTests : GameTest
         Assert.Equal(gold - 500, GameMain.player.goldCoin);
         Assert.Equal(count + 2, GameDataManager.buildings.Count);
         Assert.True(statue.IsCreatingAnimState() && fountain.IsCreatingAnimState());
-        Assert.Contains("UI_building_time(Clone)/text_name: \"雕像\"", Play.Show());
+        Assert.Contains("UI_building_time(Clone)[0]/text_name: \"雕像\"", Play.Show());
 
         Tap(c.x, c.y);
         Play.Click("BtnSpeedUp");

@@ -116,14 +116,23 @@ public class EconomyTests : GameTest
     }
 
     [Fact]
-    public void AFarmJoinedByARoadSendsItsWheatToTheWarehouse()
+    public void AFarmJoinedByARoadSendsItsWheatToTheWarehouseByCar()
     {
         StartTown();
         Place(100011, 14, 18);
         // the player joins the warehouse (12,12) to the first road (y 17) with a road of its own
         LayRoad(12, 13, 16);
-
         Assert.Equal(0, GameMain.player.wareHouseDepot.GetItemCount(101));
+
+        // once the road counts (a second on), a look over the town brings the farm's car out on it:
+        // it drives to the warehouse and back
+        Play.Wait(60);
+        Play.Drag(540, 960, -200, 0);
+        Play.Wait(5);
+        CarPathFinding car = GameDataManager.cars.Single();
+        Vector2 start = car.transform.position;
+        Assert.True(Play.WaitFor(() => Vector2.Distance(car.transform.position, start) > 2, 30 * 20), "the car did not drive off");
+        Assert.True(Play.WaitFor(() => Vector2.Distance(car.transform.position, start) < 0.01f, 30 * 20), "the car did not come back");
         Assert.True(Play.WaitFor(() => GameMain.player.wareHouseDepot.GetItemCount(101) > 0, 30 * 180), "no wheat reached the warehouse");
     }
 }

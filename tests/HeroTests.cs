@@ -158,6 +158,8 @@ public class HeroTests : GameTest
         HeroData hero = UI_hero_individual.Instance.curHero;
         Assert.Equal(3009, hero.GetEquipByPos(4).GetEquipTemplate().id);
         Assert.Equal(1, GameDataManager.bag.GetItemCountByTemplateId(3009));
+        // the hero panel shows them at once
+        Assert.Equal(GameEquipTemplateManager.GetGameEquipTemplate(3009).GetName(), Text("UI_hero_mainmenu(Clone)/equipNames4"));
     }
 
     [Fact]

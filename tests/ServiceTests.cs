@@ -87,11 +87,21 @@ public class ServiceTests : GameTest
         Play.Wait(5);
         Play.Click(TextConstant.Music + "/" + TextConstant.Music);
         Assert.False(GameConfig.IsMusicOn);
+        // music stays off when the settings open again, and after a restart
+        Play.Click("UI_set(Clone)/btn_Close");
+        Play.Click("Btn_setting");
+        Assert.False(GameConfig.IsMusicOn);
+        StartTown();
+        Play.Click("Btn_setting");
+        Play.Wait(5);
+        Assert.False(GameConfig.IsMusicOn);
+        Assert.Contains(TextConstant.Music + "/" + TextConstant.Music + " [toggle off]", Play.Show());
 
         Play.Click(TextConstant.ChooseLanguage + "/child3");
         Play.Click("lanItem(Clone)/child2"); // the last row: traditional Chinese
         Assert.Equal(IDConstant.zhHK, LocalizationManager.GetInstance.curLanguage);
 
+        Play.Click(TextConstant.GamesHelp + "/child3");
         Play.Click("gameHelpScrollView/1/child1");
         Play.Click("gameHelpScrollView/1/child1");
         Assert.Equal(UI_set.gameHelpConfig.GetConfig(1).GetContents(), TextAt("gameHelpTextContentsList"));

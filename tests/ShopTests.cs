@@ -96,7 +96,7 @@ public class ShopTests : GameTest
         Play.Click("BtnNoviceGift");
         Play.Wait(2);
         GiftForActivity gift = GameDataManager.giftList.Last();   // the path ends at the last pack's button
-        Assert.Contains("listItem(Clone)/child8 [button] \"$0.99\"", Play.Show());
+        Assert.Contains("listItem(Clone)[0]/child8 [button] \"$0.99\"", Play.Show());
 
         Play.Click("UI_gift(Clone)/listTrans/listItem(Clone)/child8");
         Play.Wait(2);

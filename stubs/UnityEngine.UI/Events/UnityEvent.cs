@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's UnityAction delegates and UnityEvent classes (UnityEngine.Events):
-// written from the game's calls. Persistent calls (a target and a method name, as a view's data wires
-// a button to its script; copied with the view) run first, then the runtime listeners (AddListener /
+// written from the game's calls. Persistent calls (a target, a method name and its static argument, as a
+// view's data wires a button or an event trigger to its script; copied with the view) run first, then the runtime listeners (AddListener /
 // RemoveListener / RemoveAllListeners) in the order they were added, on a snapshot of the list, so a
 // listener that adds or removes listeners changes the next Invoke only. An exception thrown by a
 // listener leaves Invoke and stops the listeners after it.
@@ -28,14 +28,15 @@ namespace UnityEngine.Events
         {
             public Object target;
             public string methodName;
+            public object argument;   // an int or an object of the view (pointed at the copy's), or none
         }
 
         // What the view's data wires (kept by a copy, its target pointed at the copy's script).
         private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-        internal void AddPersistentCall(Object target, string methodName)
+        internal void AddPersistentCall(Object target, string methodName, object argument = null)
         {
-            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
 
         protected void InvokePersistent()
@@ -43,8 +44,9 @@ namespace UnityEngine.Events
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
             {
                 if (!call.target) continue;
-                MethodInfo method = call.target.GetType().GetMethod(call.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (method != null) method.Invoke(call.target, null);
+                Type[] signature = call.argument == null ? Type.EmptyTypes : new[] { call.argument.GetType() };
+                MethodInfo method = call.target.GetType().GetMethod(call.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, signature, null);
+                if (method != null) method.Invoke(call.target, call.argument == null ? null : new[] { call.argument });
                 else Debug.LogWarning("no method " + call.methodName + " on " + call.target.GetType().Name);
             }
         }
@@ -106,6 +108,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent();
             foreach (Delegate d in Snapshot())
                 ((UnityAction<T0>)d)(arg0);
         }

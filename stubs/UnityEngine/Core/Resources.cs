@@ -13,7 +13,10 @@
 // array), or else the game type named like
 // the last segment, or nothing. Null inspector references of engine types on those scripts get a blank
 // child named after the field carrying that component; null arrays and lists become empty, null
-// strings "".
+// strings "". "Script.field = null" leaves a field null; "Script.field/child path = on" turns on the toggle
+// there; "view : child path, ... = N" gives those children of the view N blank children each, before its
+// scripts' fields (an empty path: the view itself); "view : child path down -> Method(arg)" (or up) wires
+// a pointer-down (up) event trigger on that child to the method, arg an int, self (the child) or none.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,6 +34,8 @@ namespace UnityEngine
         static Dictionary<string, string> s_ChildScripts;
         static Dictionary<string, string> s_FieldParents;
         static HashSet<string> s_Grouped;
+        static HashSet<string> s_Null;
+        static Dictionary<string, List<KeyValuePair<string, int>>> s_ViewChildren;
         static Dictionary<string, List<KeyValuePair<string, string>>> s_Wires;
 
         internal static void Clear()
@@ -115,6 +120,8 @@ namespace UnityEngine
             s_ChildScripts = new Dictionary<string, string>();
             s_FieldParents = new Dictionary<string, string>();
             s_Grouped = new HashSet<string>();
+            s_Null = new HashSet<string>();
+            s_ViewChildren = new Dictionary<string, List<KeyValuePair<string, int>>>();
             s_Wires = new Dictionary<string, List<KeyValuePair<string, string>>>();
             string f = Path.Combine(EngineHost.ResourcesPath, "views.txt");
             if (!File.Exists(f)) return;
@@ -134,6 +141,15 @@ namespace UnityEngine
                     continue;
                 }
                 int eq = line.IndexOf('=');
+                if (colon > 0 && eq > colon && int.TryParse(line.Substring(eq + 1).Trim(), out int count))
+                {
+                    // <view> : <child path>, ... = N: each of those children of the view holds N blank children.
+                    string view = line.Substring(0, colon).Trim();
+                    if (!s_ViewChildren.TryGetValue(view, out var children)) s_ViewChildren[view] = children = new List<KeyValuePair<string, int>>();
+                    foreach (string child in line.Substring(colon + 1, eq - colon - 1).Split(','))
+                        children.Add(new KeyValuePair<string, int>(child.Trim(), count));
+                    continue;
+                }
                 int inRow = line.IndexOf(" in ");
                 if (eq < 0 && inRow > 0)
                 {
@@ -151,6 +167,8 @@ namespace UnityEngine
                 }
                 else if (left.Contains('.') && !left.Contains('/') && int.TryParse(right, out int n))
                     s_FieldCounts[left] = n;
+                else if (left.Contains('.') && !left.Contains('/') && right == "null")
+                    s_Null.Add(left); // Script.field = null: the field stays null
                 else if (left.Contains('.') && !left.Contains('/') && right == "self")
                     s_FieldParents[left] = ""; // Script.field = self: the field is the view object's own component
                 else if (left.Contains('.') && !left.Contains('/'))
@@ -186,6 +204,12 @@ namespace UnityEngine
                 if (t != null) scripts.Add(t);
             }
             GameObject go = new GameObject(last, true, true) { m_View = true };
+            if (s_ViewChildren.TryGetValue(path, out var sized) || s_ViewChildren.TryGetValue(last, out sized))
+                foreach (var kv in sized)
+                {
+                    Transform at = go.transform.Find(kv.Key);
+                    while (at.childCount < kv.Value) EngineHost.BlankChild(at, "child" + at.childCount);
+                }
             foreach (Type t in scripts)
             {
                 Component c = go.GetComponentNoGrow(t) ?? go.AddComponent(t);
@@ -197,17 +221,28 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>Each wired child's button calls the method of the view script that has it (a persistent call).</summary>
+        /// <summary>Each wired child's button (or event trigger, for "down" and "up") calls the method of the view
+        /// script that has it (a persistent call), with its argument.</summary>
         static void Wire(GameObject go, List<KeyValuePair<string, string>> wiring)
         {
             foreach (var wire in wiring)
             {
+                string path = wire.Key, method = wire.Value, arg = "";
+                string trigger = path.EndsWith(" down") ? "down" : path.EndsWith(" up") ? "up" : null;
+                if (trigger != null) path = path.Substring(0, path.Length - trigger.Length).Trim();
+                int paren = method.IndexOf('(');
+                if (paren > 0) { arg = method.Substring(paren + 1).TrimEnd(')').Trim(); method = method.Substring(0, paren).Trim(); }
+                Transform child = go.transform.Find(path);
+                object argument = arg == "self" ? child.gameObject : int.TryParse(arg, out int n) ? n : null;
+                Type[] signature = argument == null ? Type.EmptyTypes : new[] { argument.GetType() };
                 Component target = Array.Find(go.GetComponents<MonoBehaviour>(), m =>
-                    m.GetType().GetMethod(wire.Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+                    m.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, signature, null) != null);
                 if (target == null) { Debug.LogWarning("views.txt: no script of " + go.name + " has " + wire.Value); continue; }
-                Transform child = go.transform.Find(wire.Key);
-                UI.Button button = child.GetComponent<UI.Button>();
-                button.onClick.AddPersistentCall(target, wire.Value);
+                if (trigger == null) { child.GetComponent<UI.Button>().onClick.AddPersistentCall(target, method, argument); continue; }
+                EventSystems.EventTrigger.Entry entry = new EventSystems.EventTrigger.Entry
+                    { eventID = trigger == "down" ? EventSystems.EventTriggerType.PointerDown : EventSystems.EventTriggerType.PointerUp };
+                entry.callback.AddPersistentCall(target, method, argument);
+                child.GetComponent<EventSystems.EventTrigger>().triggers.Add(entry);
             }
         }
 
@@ -218,7 +253,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!Cloner.IsSerialized(f) || f.GetValue(c) != null) continue;
+                    if (!Cloner.IsSerialized(f) || f.GetValue(c) != null || s_Null.Contains(c.GetType().Name + "." + f.Name) || s_Null.Contains(t.Name + "." + f.Name)) continue;
                     bool shown = !f.IsDefined(typeof(HideInInspector), false);
                     Type ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(c, "");
@@ -260,7 +295,8 @@ namespace UnityEngine
                 if (!key.StartsWith(script.Name + "." + field + "/") && !key.StartsWith(declaring.Name + "." + field + "/")) continue;
                 Type t = EngineHost.FindComponentType(kv.Value);
                 foreach (Transform at in Under(blank, key.Substring(key.IndexOf('/') + 1).Split('/'), 0))
-                    if (t != null && at.gameObject.GetComponentNoGrow(t) == null) Fill(at.gameObject.AddComponent(t));
+                    if (kv.Value == "on") at.GetComponent<UI.Toggle>().isOn = true;
+                    else if (t != null && at.gameObject.GetComponentNoGrow(t) == null) Fill(at.gameObject.AddComponent(t));
             }
         }
 
@@ -308,7 +344,8 @@ namespace UnityEngine
 
         static Object Blank(Component owner, string name, Type t, Transform parent = null)
         {
-            Transform child = EngineHost.BlankChild(parent ?? owner.transform, name);
+            // a child a Find of the view grew already under that name (a row its field sits in) is the field's blank
+            Transform child = (parent ?? owner.transform).FindChild(name, false) ?? EngineHost.BlankChild(parent ?? owner.transform, name);
             if (t == typeof(GameObject)) return child.gameObject;
             if (t == typeof(Transform)) return child;
             Component c = child.gameObject.AddComponent(t);
