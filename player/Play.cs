@@ -108,27 +108,40 @@ public static class Play
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
-    static IEnumerable<Transform> Walk(Transform t)
+    /// <summary>The objects on screen from t down, each with the path `show` prints (a child that shares its
+    /// name with siblings gets its index among them, "name[1]") and its plain path.</summary>
+    static IEnumerable<(Transform t, string key, string plain)> Walk(Transform t, string key, string plain)
     {
-        yield return t;
+        yield return (t, key, plain);
+        Dictionary<string, int> named = new Dictionary<string, int>(), seen = new Dictionary<string, int>();
+        for (int i = 0; i < t.childCount; i++)
+            named[t.GetChild(i).name] = named.GetValueOrDefault(t.GetChild(i).name) + 1;
         for (int i = 0; i < t.childCount; i++)
         {
             Transform child = t.GetChild(i);
+            int index = seen.GetValueOrDefault(child.name);
+            seen[child.name] = index + 1;
             if (!child.gameObject.activeSelf) continue;
             // a panel hidden by its CanvasGroup (alpha 0) is not on screen
             if (child.GetComponents<CanvasGroup>().Any(g => g.enabled && g.alpha == 0)) continue;
-            foreach (Transform d in Walk(child)) yield return d;
+            string name = named[child.name] > 1 ? child.name + "[" + index + "]" : child.name;
+            foreach (var d in Walk(child, key + "/" + name, plain + "/" + child.name)) yield return d;
         }
     }
 
-    /// <summary>The active object at a path from its root, or else the last one whose path ends with it.</summary>
+    static IEnumerable<(Transform t, string key, string plain)> OnScreen()
+    {
+        return Roots().SelectMany(r => Walk(r.transform, r.name, r.name));
+    }
+
+    /// <summary>The active object at a path from its root, or else the last one whose path ends with it
+    /// (a path as `show` prints it, or with plain names).</summary>
     public static GameObject Find(string path)
     {
-        List<Transform> all = Roots().SelectMany(r => Walk(r.transform)).ToList();
-        Transform exact = all.FirstOrDefault(t => PathOf(t) == path);
-        if (exact != null) return exact.gameObject;
-        Transform end = all.LastOrDefault(t => PathOf(t).EndsWith("/" + path));
-        return end != null ? end.gameObject : null;
+        var all = OnScreen().ToList();
+        Transform found = all.FirstOrDefault(e => e.key == path).t ?? all.FirstOrDefault(e => e.plain == path).t
+            ?? all.LastOrDefault(e => e.key.EndsWith("/" + path)).t ?? all.LastOrDefault(e => e.plain.EndsWith("/" + path)).t;
+        return found != null ? found.gameObject : null;
     }
 
     static GameObject Need(string path)
@@ -142,6 +155,27 @@ public static class Play
     public static void Click(string path)
     {
         ExecuteEvents.Execute(Need(path), new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        EngineHost.Step();
+    }
+
+    /// <summary>A finger goes down on a control and stays: its pointer-down handlers run.</summary>
+    public static void Press(string path)
+    {
+        ExecuteEvents.Execute(Need(path), new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+        EngineHost.Step();
+    }
+
+    /// <summary>The finger lifts from a control: its pointer-up handlers run.</summary>
+    public static void Release(string path)
+    {
+        ExecuteEvents.Execute(Need(path), new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
+        EngineHost.Step();
+    }
+
+    /// <summary>Drags a slider to a value: its onValueChanged runs, as a drag would.</summary>
+    public static void Slide(string path, float value)
+    {
+        Has<Slider>(Need(path)).value = value;
         EngineHost.Step();
     }
 
@@ -185,13 +219,10 @@ public static class Play
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
-        foreach (GameObject root in Roots())
+        foreach (var e in OnScreen())
         {
-            foreach (Transform t in Walk(root.transform))
-            {
-                string line = Describe(t.gameObject);
-                if (line != null) sb.Append(PathOf(t)).Append(line).Append('\n');
-            }
+            string line = Describe(e.t.gameObject);
+            if (line != null) sb.Append(e.key).Append(line).Append('\n');
         }
         return sb.ToString();
     }
@@ -208,6 +239,8 @@ public static class Play
         if (input != null) return " [input] \"" + input.text + "\"";
         Toggle toggle = Has<Toggle>(go);
         if (toggle != null) return toggle.isOn ? " [toggle on]" : " [toggle off]";
+        Slider slider = Has<Slider>(go);
+        if (slider != null) return FormattableString.Invariant($" [slider {slider.value} of {slider.minValue}..{slider.maxValue}]");
         Button button = Has<Button>(go);
         Text text = Has<Text>(go);
         string said = text != null && !string.IsNullOrEmpty(text.text) ? " \"" + text.text.Replace("\n", "\\n") + "\"" : "";

@@ -70,6 +70,7 @@ public abstract class GameTest
         Play.Drag(a.x, a.y, b.x - a.x, b.y - a.y);
         Play.Click("btn_createroad_ok");
         Play.Click("btn_cancelbuildroad");
+        Play.Wait(30);   // the main menu comes back
     }
 
     protected static string Text(string path) => Play.Find(path).GetComponent<Text>().text;
