@@ -9,8 +9,8 @@ public static class GameScenes
 {
     public static void Register()
     {
-        EngineHost.RegisterScene(0, "Loading", BuildLoading);
-        EngineHost.RegisterScene(1, "Town", BuildTown);
+        EngineHost.RegisterScene(0, BuildLoading);
+        EngineHost.RegisterScene(1, BuildTown);
     }
 
     static GameObject Spawn(string path, Transform parent = null)

@@ -37,11 +37,6 @@ public class ControlManager : MonoBehaviour
         }
     }
 
-    public IControl Current
-    {
-        get { return current; }
-    }
-
     public void ControlAttach(IControl control)
     {
         if (current != null && current != control)
@@ -79,22 +74,6 @@ public class ControlManager : MonoBehaviour
         if (CanControl)
         {
             GetControl().OnTap(gesture);
-        }
-    }
-
-    public void OnDoubleTap(TapGesture gesture)
-    {
-        if (CanControl)
-        {
-            GetControl().OnDoubleTap(gesture);
-        }
-    }
-
-    public void OnLongPress(LongPressGesture gesture)
-    {
-        if (CanControl)
-        {
-            GetControl().OnLongPress(gesture);
         }
     }
 

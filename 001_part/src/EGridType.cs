@@ -4,9 +4,7 @@
 public enum EGridType
 {
     ProducePoint = 1,
-    Barracks = 2,
     Business = 3,
     HomeCity = 4,       //民居：建好即完成
-    Special = 5,
     Factory = 6,
 }

@@ -4,7 +4,5 @@
 public enum EState_Animation
 {
     None = 0,
-    Structure_Preview = 1,
-    Structure_Create = 2,
     Structure_Upgrade = 3,
 }

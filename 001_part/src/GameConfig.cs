@@ -140,10 +140,10 @@ public static class GameConfig
     #endregion
 
     #region 枚举
-    public enum STEP { NONE, LOADING, RUNNING }
-    public enum BUILDING_STATE { NONE, BUILDING, UPGRADING }
-    public enum BUILDING_GIRD_FLAG { NOBUILDING, ROAD, BUILDING }
-    public enum TileFlag { MAPFLAG_NORMAL, MAPFLAG_DOORLEFT, MAPFLAG_DOORRIGHT }
+    public enum STEP { LOADING = 1, RUNNING }
+    public enum BUILDING_STATE { NONE }
+    public enum BUILDING_GIRD_FLAG { NOBUILDING, ROAD }
+    public enum TileFlag { MAPFLAG_DOORLEFT = 1, MAPFLAG_DOORRIGHT }
     public enum BUILDINGTYPE { Produce = 1, Business = 3, House = 4, BaseBuilding = 5, Factory = 6 }
     public enum SMALLTYPES
     {

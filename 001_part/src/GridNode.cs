@@ -1,10 +1,6 @@
-using UnityEngine;
-
 /// <summary>
 /// 寻路结果中的一个格子
 /// </summary>
 public class GridNode
 {
-    public Vector3Int mapPos;
-    public GridNode parent;
 }

@@ -42,8 +42,6 @@ public class MapBuildingManager
 
     //每个扩建区域随机出来的树的位置
     public Dictionary<int, List<Vector2Int>> areasPosXY = new Dictionary<int, List<Vector2Int>>();
-    //每个区域中心（相对地图父节点）
-    public Dictionary<int, Vector2> areasCenterPos = new Dictionary<int, Vector2>();
     //下一个扩建区域的特效位置（相对地图父节点）
     public List<Vector2> effectsPos = new List<Vector2>();
     public List<UnityArmatureComponent> effects = new List<UnityArmatureComponent>();
@@ -346,19 +344,10 @@ public class MapBuildingManager
     }
 
     /// <summary>
-    /// 记下每个区域的中心
+    /// 给还没开放的区域挂上扩建提示
     /// </summary>
     public void SetAllExtendAreaCenterPos()
     {
-        areasCenterPos.Clear();
-        for (int area = 0; area <= AreaExtendTemplateManager.GetAreaExtendCount(); area++)
-        {
-            List<Vector2Int> cells = GetAreaCells(area);
-            if (cells.Count > 0)
-            {
-                areasCenterPos[area] = AreaCenter(cells);
-            }
-        }
         //每个还没开放的区域上方挂一个扩建提示（UI_extendPanelScr），下一个可扩建的区域点开扩建界面
         for (int area = OpenAreaIndex + 1; area <= AreaExtendTemplateManager.GetAreaExtendCount(); area++)
         {

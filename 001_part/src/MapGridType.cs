@@ -4,6 +4,4 @@
 public enum MapGridType
 {
     nomarl = 0,
-    road = 1,
-    occupied = 2,
 }

@@ -12,8 +12,6 @@ public class MapcopyLevelTemplate
     //中文名（统计用）
     public string nameCn = "";
     public string description = "";
-    public string icon = "";
-    public int quality;
     //第几章，章内第几关
     public int ChapterNumber;
     public int mapcopyNum;

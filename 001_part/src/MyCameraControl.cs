@@ -10,9 +10,7 @@ public class MyCameraControl : MonoBehaviour
 {
     public enum CameraType
     {
-        Left,
-        Right,
-        Center,
+        Center = 2,
     }
 
     private static List<MyCameraControl> all = new List<MyCameraControl>();

@@ -6,7 +6,5 @@ public class PathFinder
     public enum GridStateType
     {
         GRID_UNUSED = 0,
-        GRID_ROAD = 1,
-        GRID_USED = 2,
     }
 }

@@ -5,7 +5,4 @@ public enum ProduceStateType
 {
     STOP = 0,
     RUN = 1,
-    GATHER = 2,
-    OVER = 3,
-    NOROAD = 4,
 }

@@ -11,7 +11,6 @@ public class RoadNode : MonoBehaviour
     public RoadNode PreviousNode;
     public string code = "0000";
     public bool isFriend;
-    public bool ignoreTap;
 
     private SpriteRenderer spriteRenderer;
 
@@ -76,9 +75,9 @@ public class RoadNode : MonoBehaviour
         Renderer.color = Color.white;
     }
 
+    //好友城镇的道路不接收点击：道路没有碰撞体，点击本来就落不到它上面
     public void SetIgnoreLayer()
     {
-        ignoreTap = true;
     }
 
     bool HasRoad(int x, int y)

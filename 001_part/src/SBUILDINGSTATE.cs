@@ -3,8 +3,5 @@
 /// </summary>
 public static class SBUILDINGSTATE
 {
-    public const int NORMAL = 0;
     public const int BUILD = 1;
-    public const int CREATING = 2;
-    public const int UPGRADING = 3;
 }

@@ -34,8 +34,6 @@ public class UI_GiftPackage : UIBase
 	public Button btnBuy;
 	public Button btnClose;
 
-	public GiftType giftType;
-
 	void Awake()
 	{
 		Instance = this;
@@ -54,7 +52,6 @@ public class UI_GiftPackage : UIBase
 
 	public void Init(GiftType type)
 	{
-		giftType = type;
 		int start = (int)type * 5;
 		GameItemTemplate gift = null;
 		if (GameConfig.giftItems.Length >= start + 5)

@@ -67,11 +67,6 @@ public class UI_hint_common : MonoBehaviour
 		}
 	}
 
-	public bool IsShowing
-	{
-		get { return current != null; }
-	}
-
 	public void Show(string title)
 	{
 		Show(title, null, null, null);

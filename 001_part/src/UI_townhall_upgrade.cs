@@ -16,8 +16,6 @@ public class UI_townhall_upgrade : UIBase
 	public Text[] hintContents;
 	public Button btnOk;
 
-	public List<TownHallUpgradeHint> hints = new List<TownHallUpgradeHint>();
-
 	void Awake()
 	{
 		Instance = this;
@@ -35,7 +33,6 @@ public class UI_townhall_upgrade : UIBase
 
 	public void Init(List<TownHallUpgradeHint> hints)
 	{
-		this.hints = hints;
 		txtTitle.text = TextConstant.upgrade_townhallunlockhint;
 		SetText(btnOk.transform, 0, TextConstant.commonbtn_ok);
 		for (int i = 0; i < hintIcons.Length; i++)

@@ -2,8 +2,7 @@
 // the game's calls. There is no ad network: an ad loads at the end of the frame, as an answer from
 // the network comes after the call (OnAdLoaded, OnVideoCached) and,
 // when shown, plays through at once and calls the listener back as a finished ad would (OnAdShown,
-// OnAdExposured, OnRewarded, OnVideoCompleted, OnAdClosed). Shown ads are counted for tests.
-using System.Collections.Generic;
+// OnAdExposured, OnRewarded, OnVideoCompleted, OnAdClosed).
 
 namespace Tencent.GDT
 {
@@ -14,7 +13,6 @@ namespace Tencent.GDT
         void OnAdShown();
         void OnAdExposured();
         void OnRewarded();
-        void OnAdClicked();
         void OnVideoCompleted();
         void OnAdClosed();
         void OnError(AdError error);
@@ -37,20 +35,14 @@ namespace Tencent.GDT
 
     public class RewardVideoAd
     {
-        /// <summary>Placement ids of the ads shown so far (for tests).</summary>
-        public static readonly List<string> Shown = new List<string>();
-
-        readonly string posId;
         IRewardVideoAdListener listener;
         bool loaded;
 
-        public bool VideoMuted { get; private set; }
-
-        public RewardVideoAd(string posId) { this.posId = posId; }
+        public RewardVideoAd(string posId) { }
 
         public void SetListener(IRewardVideoAdListener listener) { this.listener = listener; }
 
-        public void SetVideoMuted(bool muted) { VideoMuted = muted; }
+        public void SetVideoMuted(bool muted) { }
 
         public void LoadAd()
         {
@@ -75,8 +67,6 @@ namespace Tencent.GDT
         /// <summary>The price level the network gave the loaded ad (the stand-in has none: 0).</summary>
         public int GetECPMLevel() => 0;
 
-        static void ClearShown() => Shown.Clear();
-
         public void ShowAD()
         {
             if (!loaded)
@@ -85,9 +75,6 @@ namespace Tencent.GDT
                 return;
             }
             loaded = false;
-            UnityEngine.EngineHost.Resetting -= ClearShown;
-            UnityEngine.EngineHost.Resetting += ClearShown;
-            Shown.Add(posId);
             var l = listener;
             if (l == null) return;
             l.OnAdShown();

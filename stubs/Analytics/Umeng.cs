@@ -11,10 +11,6 @@ namespace Umeng
         /// <summary>Every call made, in order, as "Method arg1, arg2".</summary>
         public static readonly List<string> Recorded = new List<string>();
 
-        public static bool LogEnabled { get; private set; }
-        public static string AppKey { get; private set; }
-        public static string ChannelId { get; private set; }
-
         internal static void Record(string method, params object[] args)
         {
             UnityEngine.EngineHost.Resetting -= Clear;
@@ -25,25 +21,14 @@ namespace Umeng
         static void Clear()
         {
             Recorded.Clear();
-            LogEnabled = false;
-            AppKey = ChannelId = null;
         }
 
         static string Format(object a)
             => a is IDictionary<string, string> d ? "{" + string.Join(", ", d.Select(kv => kv.Key + ": " + kv.Value)) + "}" : a?.ToString() ?? "null";
 
-        public static void StartWithAppKeyAndChannelId(string appKey, string channelId)
-        {
-            AppKey = appKey;
-            ChannelId = channelId;
-            Record("StartWithAppKeyAndChannelId", appKey, channelId);
-        }
+        public static void StartWithAppKeyAndChannelId(string appKey, string channelId) => Record("StartWithAppKeyAndChannelId", appKey, channelId);
 
-        public static void SetLogEnabled(bool value)
-        {
-            LogEnabled = value;
-            Record("SetLogEnabled", value);
-        }
+        public static void SetLogEnabled(bool value) => Record("SetLogEnabled", value);
 
         public static void Event(string eventId) => Record("Event", eventId);
 

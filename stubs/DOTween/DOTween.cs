@@ -12,9 +12,6 @@ namespace DG.Tweening
 
         static readonly List<Tween> tweens = new List<Tween>();
 
-        /// <summary>Live tweens that are not nested in a sequence (for tests).</summary>
-        public static int TotalActiveTweens() => tweens.Count;
-
         internal static void Add(Tween t)
         {
             // Hooked again with every tween, so a reset that dropped the engine's handlers is harmless.
@@ -45,27 +42,27 @@ namespace DG.Tweening
                     continue;
                 }
                 if (!t.playing || t.complete) continue;
-                t.GotoPosition(t.position + (t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime));
+                t.GotoPosition(t.position + Time.deltaTime);
             }
         }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-            => Tweener.Make(getter, setter, endValue, duration, Lerp, (a, b) => a + b);
+            => Tweener.Make(getter, setter, endValue, duration, Lerp);
 
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-            => Tweener.Make(getter, setter, endValue, duration, Lerp, (a, b) => a + b);
+            => Tweener.Make(getter, setter, endValue, duration, Lerp);
 
         internal static Tweener FloatTween(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration, object target)
-            => Tweener.Make(getter, setter, endValue, duration, Lerp, (a, b) => a + b, null, target);
+            => Tweener.Make(getter, setter, endValue, duration, Lerp, null, target);
 
         /// <summary>A tween with no getter: runs setter from startValue to endValue.</summary>
         public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration)
-            => Tweener.Make(() => startValue, setter, endValue, duration, Lerp, (a, b) => a + b);
+            => Tweener.Make(() => startValue, setter, endValue, duration, Lerp);
 
         /// <summary>Tweens only the alpha of a colour.</summary>
         public static Tweener ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
             => Tweener.Make(getter, setter, default(Color), duration,
-                (a, b, p) => new Color(a.r, a.g, a.b, a.a + (b.a - a.a) * p), null,
+                (a, b, p) => new Color(a.r, a.g, a.b, a.a + (b.a - a.a) * p),
                 s => new Color(s.r, s.g, s.b, endValue));
 
         public static Sequence Sequence()
@@ -73,28 +70,6 @@ namespace DG.Tweening
             var s = new Sequence();
             Add(s);
             return s;
-        }
-
-        /// <summary>Kills the tweens whose target is this object; returns how many.</summary>
-        public static int Kill(object targetOrId, bool complete = false)
-        {
-            int n = 0;
-            foreach (var t in tweens.ToArray())
-            {
-                if (t.active && Equals(t.target, targetOrId))
-                {
-                    t.Kill(complete);
-                    n++;
-                }
-            }
-            return n;
-        }
-
-        public static int KillAll(bool complete = false)
-        {
-            var all = tweens.ToArray();
-            foreach (var t in all) t.Kill(complete);
-            return all.Length;
         }
 
         internal static float Lerp(float a, float b, float p) => a + (b - a) * p;

@@ -18,27 +18,11 @@ namespace DG.Tweening
             return t.SetLoops(loops);
         }
 
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { if (!t.started) t.delay = delay; return t; }
-
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
-
-        /// <summary>true: the tween runs on unscaled time.</summary>
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
-
-        /// <summary>The end value is taken as an offset from the start value.</summary>
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { if (!t.started) t.isRelative = isRelative; return t; }
-
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
 
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
 
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
 
     public static class ShortcutExtensions
@@ -55,16 +39,14 @@ namespace DG.Tweening
             => DOTween.FloatTween(() => target.localPosition.x, x => { var p = target.localPosition; p.x = Snap(x, snapping); target.localPosition = p; }, endValue, duration, target);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
-            => Tweener.Make(() => target.localScale, v => target.localScale = v, endValue, duration, DOTween.Lerp, (a, b) => a + b, null, target);
+            => Tweener.Make(() => target.localScale, v => target.localScale = v, endValue, duration, DOTween.Lerp, null, target);
 
         /// <summary>Fast takes the shortest way to each angle; FastBeyond360 turns the full difference.</summary>
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            Func<Vector3, Vector3> endOf;
+            Func<Vector3, Vector3> endOf = null;
             if (mode == RotateMode.Fast) endOf = s => new Vector3(Near(s.x, endValue.x), Near(s.y, endValue.y), Near(s.z, endValue.z));
-            else if (mode == RotateMode.FastBeyond360) endOf = null;
-            else endOf = s => s + endValue;
-            return Tweener.Make(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration, DOTween.Lerp, (a, b) => a + b, endOf, target);
+            return Tweener.Make(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration, DOTween.Lerp, endOf, target);
         }
 
         /// <summary>Turns the local angles to endValue the whole way round (no shortest path).</summary>
@@ -93,7 +75,7 @@ namespace DG.Tweening
                     float at = p * points;
                     int i = Math.Min((int)at, points - 1);
                     return s + DOTween.Lerp(offset(i), offset(i + 1), at - i);
-                }, null, s => s, target).SetEase(Ease.Linear);
+                }, s => s, target).SetEase(Ease.Linear);
         }
 
         /// <summary>
@@ -110,7 +92,7 @@ namespace DG.Tweening
                     float wave = (float)Math.Sin(p * swings * Math.PI);
                     if (wave < 0f) wave *= back;
                     return s + punch * (wave * (1f - p));
-                }, null, s => s, target).SetEase(Ease.Linear);
+                }, s => s, target).SetEase(Ease.Linear);
         }
 
         static float Rand(System.Random r, float range) => (float)(r.NextDouble() * 2 - 1) * range;

@@ -51,7 +51,7 @@ namespace DragonBones
 
         static ArmatureData ParseArmature(JsonElement a, DragonBonesData parent)
         {
-            var arm = new ArmatureData { name = Str(a, "name"), parent = parent, frameRate = Num(a, "frameRate", parent.frameRate) };
+            var arm = new ArmatureData { name = Str(a, "name"), frameRate = Num(a, "frameRate", parent.frameRate) };
             if (a.TryGetProperty("animation", out var anims) && anims.ValueKind == JsonValueKind.Array)
             {
                 foreach (var an in anims.EnumerateArray())
@@ -83,16 +83,7 @@ namespace DragonBones
                     arm.animationNames.Add(clip.name);
                 }
             }
-            string skinName = "default";
-            if (a.TryGetProperty("skin", out var skins) && skins.ValueKind == JsonValueKind.Array)
-            {
-                foreach (var s in skins.EnumerateArray())
-                {
-                    skinName = Str(s, "name") ?? skinName;
-                    break;
-                }
-            }
-            arm.defaultSkin = new SkinData { name = string.IsNullOrEmpty(skinName) ? "default" : skinName, armature = arm };
+            arm.defaultSkin = new SkinData();
             if (a.TryGetProperty("defaultActions", out var acts) && acts.ValueKind == JsonValueKind.Array)
             {
                 foreach (var act in acts.EnumerateArray())
@@ -114,7 +105,6 @@ namespace DragonBones
     public class ArmatureData
     {
         public string name;
-        public DragonBonesData parent;
         public float frameRate = 24f;
         public string defaultAnimation;
         public SkinData defaultSkin;
@@ -133,14 +123,10 @@ namespace DragonBones
 
     public class SkinData
     {
-        public string name;
-        public ArmatureData armature;
     }
 
-    /// <summary>A loaded texture atlas (only its name is kept: nothing is drawn).</summary>
+    /// <summary>A loaded texture atlas (nothing is kept: nothing is drawn).</summary>
     public class UnityTextureAtlasData
     {
-        public string name;
-        public string imagePath;
     }
 }

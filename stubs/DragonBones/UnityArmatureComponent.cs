@@ -17,10 +17,7 @@ namespace DragonBones
         public const string COMPLETE = "complete";
         public const string FRAME_EVENT = "frameEvent";
 
-        public string type;
         public string name;
-        public Armature armature;
-        public AnimationState animationState;
     }
 
     public class AnimationState
@@ -44,11 +41,8 @@ namespace DragonBones
     {
         public string name;
         public bool flipX;
-        public bool flipY;
         public readonly ArmatureData armatureData;
         public readonly ArmatureAnimation animation;
-        /// <summary>The skins put on by UnityFactory.ReplaceSkin, in order.</summary>
-        public readonly List<SkinData> skins = new List<SkinData>();
         internal readonly UnityArmatureComponent component;
         readonly Dictionary<string, List<ListenerDelegate<EventObject>>> listeners = new Dictionary<string, List<ListenerDelegate<EventObject>>>();
 
@@ -76,7 +70,7 @@ namespace DragonBones
         internal void Dispatch(string type, AnimationState state, string eventName = null)
         {
             if (!listeners.TryGetValue(type, out var list) || list.Count == 0) return;
-            var evt = new EventObject { type = type, name = eventName ?? state?.name, armature = this, animationState = state };
+            var evt = new EventObject { name = eventName ?? state?.name };
             foreach (var l in list.ToArray()) l(type, evt);
         }
     }
@@ -95,12 +89,6 @@ namespace DragonBones
         static readonly List<string> none = new List<string>();
 
         public string lastAnimationName => state?.name;
-        public AnimationState lastAnimationState => state;
-        public bool isPlaying => state != null && state.isPlaying && !state.isCompleted;
-        public bool isCompleted => state != null && state.isCompleted;
-
-        public bool HasAnimation(string animationName)
-            => Knows() ? armature.armatureData.animations.ContainsKey(animationName ?? "") : !string.IsNullOrEmpty(animationName);
 
         /// <summary>Whether the data lists the clips; an armature without that list plays any clip name.</summary>
         bool Knows() => armature.armatureData != null && armature.armatureData.animations.Count > 0;
@@ -233,7 +221,6 @@ namespace DragonBones
         public string armatureName;
         /// <summary>The clip played when the component wakes, and by PlayDefaultAnimation...</summary>
         public string animationName;
-        public bool isUGUI;
         [SerializeField] int _sortingOrder;
         public int sortingOrder { get => _sortingOrder; set => _sortingOrder = value; }
 
@@ -254,8 +241,6 @@ namespace DragonBones
         public void AddEventListener(string type, ListenerDelegate<EventObject> listener) => armature.AddListener(type, listener);
 
         public void RemoveEventListener(string type, ListenerDelegate<EventObject> listener) => armature.RemoveListener(type, listener);
-
-        public bool HasEventListener(string type) => armature.HasListener(type);
 
         public AnimationState PlayDefaultAnimationLoop() => animation.Play(animationName, 0);
 

@@ -68,12 +68,12 @@ namespace DragonBones
             return data;
         }
 
-        /// <summary>Records the atlas at a Resources path (nothing is drawn, so only its name counts).</summary>
+        /// <summary>Records the atlas at a Resources path (nothing is drawn).</summary>
         public UnityTextureAtlasData LoadTextureAtlasData(string textureAtlasJSONPath, string name = "", float scale = 1f, bool isUGUI = false)
         {
             string key = string.IsNullOrEmpty(name) ? textureAtlasJSONPath : name;
             if (atlasMap.TryGetValue(key, out var known)) return known;
-            var atlas = new UnityTextureAtlasData { name = key, imagePath = textureAtlasJSONPath };
+            var atlas = new UnityTextureAtlasData();
             atlasMap[key] = atlas;
             return atlas;
         }
@@ -112,19 +112,13 @@ namespace DragonBones
                 finally { UnityArmatureComponent.building = false; }
             }
             component.armatureName = armatureName;
-            component.isUGUI = isUGUI;
             component.Build(data);
             return component;
         }
 
-        /// <summary>Puts a skin on an armature (recorded in armature.skins).</summary>
+        /// <summary>Puts a skin on an armature (nothing is drawn, so nothing changes).</summary>
         public bool ReplaceSkin(Armature armature, SkinData skin, bool isOverride = false, List<string> exclude = null)
-        {
-            if (armature == null || skin == null) return false;
-            if (isOverride) armature.skins.Clear();
-            armature.skins.Add(skin);
-            return true;
-        }
+            => armature != null && skin != null;
 
         /// <summary>The armature of that name in the "*_ske.*" data files under the Resources folder.</summary>
         internal static ArmatureData FindInResources(string armatureName)

@@ -1,30 +1,26 @@
 // Stand-in for the FingerGestures input plug-in (global namespace): the gesture classes and the
 // recognizers' messages, written from the game's calls. There is no touch screen: the player and
 // the tests raise gestures with the static methods below, and each one is delivered as the
-// recognizers would, by SendMessage("OnTap"/"OnDoubleTap"/"OnLongPress"/"OnDrag"/"OnPinch", gesture)
-// to the selected object (if one is given) and to every active GameObject. The fingers are also
-// put on UnityEngine.Input's touches, as the touch screen would show them.
+// recognizers would, by SendMessage("OnTap"/"OnDrag"/"OnPinch", gesture) to the selected object (if
+// one is given) and to every active GameObject. The fingers are also put on UnityEngine.Input's
+// touches, as the touch screen would show them.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum ContinuousGesturePhase { None, Started, Updated, Ended }
+public enum ContinuousGesturePhase { Started = 1, Updated, Ended }
 
 public class Gesture
 {
     /// <summary>Screen position of the gesture now.</summary>
     public Vector2 Position { get; internal set; }
-    public Vector2 StartPosition { get; internal set; }
     public FingerGestures.FingerList Fingers { get; internal set; }
     /// <summary>The object under the finger, when the caller names one.</summary>
     public GameObject Selection { get; internal set; }
-    public GameObject StartSelection { get; internal set; }
-    public float ElapsedTime { get; internal set; }
 }
 
 public class TapGesture : Gesture
 {
-    public int Taps { get; internal set; }
 }
 
 public class LongPressGesture : Gesture
@@ -38,10 +34,6 @@ public class ContinuousGesture : Gesture
 
 public class DragGesture : ContinuousGesture
 {
-    /// <summary>Movement since the last update.</summary>
-    public Vector2 DeltaMove { get; internal set; }
-    /// <summary>Movement since the drag started.</summary>
-    public Vector2 TotalMove { get; internal set; }
 }
 
 public class PinchGesture : ContinuousGesture
@@ -58,9 +50,6 @@ public static class FingerGestures
     {
         public int Index { get; internal set; }
         public Vector2 Position { get; internal set; }
-        public Vector2 StartPosition { get; internal set; }
-        public Vector2 PreviousPosition { get; internal set; }
-        public bool IsDown { get; internal set; }
     }
 
     public class FingerList : IEnumerable<Finger>
@@ -70,32 +59,20 @@ public static class FingerGestures
         internal FingerList(params Finger[] list) { fingers.AddRange(list); }
 
         public Finger this[int index] => fingers[index];
-        public int Count => fingers.Count;
         public IEnumerator<Finger> GetEnumerator() => fingers.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => fingers.GetEnumerator();
     }
 
-    /// <summary>Long-press length in seconds reported on the gesture.</summary>
-    public static float LongPressDuration = 1f;
-
     static DragGesture drag;
     static PinchGesture pinch;
 
-    public static DragGesture CurrentDrag => drag;
-    public static PinchGesture CurrentPinch => pinch;
-
-    public static TapGesture Tap(Vector2 position, GameObject selection = null) => SendTap(position, selection, 1, "OnTap");
-
-    public static TapGesture DoubleTap(Vector2 position, GameObject selection = null) => SendTap(position, selection, 2, "OnDoubleTap");
-
-    public static LongPressGesture LongPress(Vector2 position, GameObject selection = null)
+    public static TapGesture Tap(Vector2 position, GameObject selection = null)
     {
-        var g = new LongPressGesture { ElapsedTime = LongPressDuration };
-        Init(g, position, selection, new Finger { Index = 0, Position = position, StartPosition = position, PreviousPosition = position, IsDown = true });
+        var g = new TapGesture();
+        Init(g, position, selection ?? Raycast(position), new Finger { Index = 0, Position = position });
         Input.SimulateTouch(0, position, TouchPhase.Began);
-        Deliver("OnLongPress", g);
         Input.SimulateTouch(0, position, TouchPhase.Ended);
-        g.Fingers[0].IsDown = false;
+        Deliver("OnTap", g);
         return g;
     }
 
@@ -103,7 +80,7 @@ public static class FingerGestures
     public static DragGesture BeginDrag(Vector2 position, GameObject selection = null, int fingerIndex = 0)
     {
         if (drag != null) EndDrag();
-        var finger = new Finger { Index = fingerIndex, Position = position, StartPosition = position, PreviousPosition = position, IsDown = true };
+        var finger = new Finger { Index = fingerIndex, Position = position };
         drag = new DragGesture { Phase = ContinuousGesturePhase.Started };
         Init(drag, position, selection, finger);
         Input.SimulateTouch(fingerIndex, position, TouchPhase.Began);
@@ -116,20 +93,13 @@ public static class FingerGestures
     {
         if (drag == null) BeginDrag(new Vector2(Screen.width / 2f, Screen.height / 2f));
         var finger = drag.Fingers[0];
-        finger.PreviousPosition = finger.Position;
         finger.Position = finger.Position + delta;
         drag.Phase = ContinuousGesturePhase.Updated;
-        drag.DeltaMove = delta;
-        drag.TotalMove = finger.Position - drag.StartPosition;
         drag.Position = finger.Position;
-        drag.ElapsedTime += Time.deltaTime;
         Input.SimulateTouch(finger.Index, finger.Position, TouchPhase.Moved);
         Deliver("OnDrag", drag);
         return drag;
     }
-
-    /// <summary>The dragging finger moves to a screen position.</summary>
-    public static DragGesture DragTo(Vector2 position) => Drag(position - (drag != null ? drag.Position : position));
 
     /// <summary>The dragging finger lifts (phase Ended).</summary>
     public static DragGesture EndDrag()
@@ -138,8 +108,6 @@ public static class FingerGestures
         if (g == null) return null;
         drag = null;
         g.Phase = ContinuousGesturePhase.Ended;
-        g.DeltaMove = Vector2.zero;
-        g.Fingers[0].IsDown = false;
         Input.SimulateTouch(g.Fingers[0].Index, g.Position, TouchPhase.Ended);
         Deliver("OnDrag", g);
         return g;
@@ -149,8 +117,8 @@ public static class FingerGestures
     public static PinchGesture BeginPinch(Vector2 finger0, Vector2 finger1, GameObject selection = null)
     {
         if (pinch != null) EndPinch();
-        var a = new Finger { Index = 0, Position = finger0, StartPosition = finger0, PreviousPosition = finger0, IsDown = true };
-        var b = new Finger { Index = 1, Position = finger1, StartPosition = finger1, PreviousPosition = finger1, IsDown = true };
+        var a = new Finger { Index = 0, Position = finger0 };
+        var b = new Finger { Index = 1, Position = finger1 };
         pinch = new PinchGesture { Phase = ContinuousGesturePhase.Started, Gap = Vector2.Distance(finger0, finger1) };
         Init(pinch, (finger0 + finger1) * 0.5f, selection, a, b);
         Input.SimulateTouch(0, finger0, TouchPhase.Began);
@@ -174,8 +142,6 @@ public static class FingerGestures
         var b = pinch.Fingers[1];
         Vector2 dir = b.Position - a.Position;
         dir = dir.sqrMagnitude > 0f ? dir.normalized : new Vector2(1f, 0f);
-        a.PreviousPosition = a.Position;
-        b.PreviousPosition = b.Position;
         a.Position = a.Position - dir * (delta / 2f);
         b.Position = b.Position + dir * (delta / 2f);
         float gap = Vector2.Distance(a.Position, b.Position);
@@ -183,7 +149,6 @@ public static class FingerGestures
         pinch.Delta = gap - pinch.Gap;
         pinch.Gap = gap;
         pinch.Position = (a.Position + b.Position) * 0.5f;
-        pinch.ElapsedTime += Time.deltaTime;
         Input.SimulateTouch(0, a.Position, TouchPhase.Moved);
         Input.SimulateTouch(1, b.Position, TouchPhase.Moved);
         Deliver("OnPinch", pinch);
@@ -199,21 +164,8 @@ public static class FingerGestures
         g.Phase = ContinuousGesturePhase.Ended;
         g.Delta = 0f;
         foreach (var f in g.Fingers)
-        {
-            f.IsDown = false;
             Input.SimulateTouch(f.Index, f.Position, TouchPhase.Ended);
-        }
         Deliver("OnPinch", g);
-        return g;
-    }
-
-    static TapGesture SendTap(Vector2 position, GameObject selection, int taps, string message)
-    {
-        var g = new TapGesture { Taps = taps };
-        Init(g, position, selection ?? Raycast(position), new Finger { Index = 0, Position = position, StartPosition = position, PreviousPosition = position });
-        Input.SimulateTouch(0, position, TouchPhase.Began);
-        Input.SimulateTouch(0, position, TouchPhase.Ended);
-        Deliver(message, g);
         return g;
     }
 
@@ -222,10 +174,8 @@ public static class FingerGestures
         EngineHost.Resetting -= OnReset;
         EngineHost.Resetting += OnReset;
         g.Position = position;
-        g.StartPosition = position;
         g.Fingers = new FingerList(fingers);
         g.Selection = selection;
-        g.StartSelection = selection;
     }
 
     static void OnReset()

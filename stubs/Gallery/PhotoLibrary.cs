@@ -16,7 +16,7 @@ namespace DeviceGallery
         {
             if (onPicked != null)
             {
-                onPicked(new Texture2D(1, 1));
+                onPicked(new Texture2D());
             }
         }
     }

@@ -7,7 +7,5 @@ namespace cakeslice
 {
     public class Outline : MonoBehaviour
     {
-        /// <summary>Index of the outline colour in the effect's palette.</summary>
-        public int color;
     }
 }

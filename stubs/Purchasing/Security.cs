@@ -7,21 +7,17 @@ namespace UnityEngine.Purchasing.Security
 {
     public class IAPSecurityException : Exception
     {
-        public IAPSecurityException() { }
         public IAPSecurityException(string message) : base(message) { }
     }
 
     public interface IPurchaseReceipt
     {
         string productID { get; }
-        string transactionID { get; }
-        DateTime purchaseDate { get; }
     }
 
     public class AppleInAppPurchaseReceipt : IPurchaseReceipt
     {
         public string productID { get; set; }
-        public string transactionID { get; set; }
         public DateTime purchaseDate { get; set; }
         public string originalTransactionIdentifier { get; set; }
         public DateTime subscriptionExpirationDate { get; set; }

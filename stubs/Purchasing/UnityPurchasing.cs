@@ -20,13 +20,13 @@ namespace UnityEngine.Purchasing.Extension
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { NoProductsAvailable = 1 }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum PurchaseFailureReason { ExistingPurchasePending = 1, ProductUnavailable = 2, PaymentDeclined = 5 }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     /// <summary>A product's id in each store: new IDs { { "id", "GooglePlay" } }.</summary>
     public class IDs : IEnumerable<KeyValuePair<string, string>>
@@ -48,29 +48,20 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; private set; }
         public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
-        public bool enabled { get; private set; } = true;
 
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        public ProductDefinition(string id, string storeSpecificId)
         {
             this.id = id;
             this.storeSpecificId = storeSpecificId;
-            this.type = type;
         }
-
-        public ProductDefinition(string id, ProductType type) : this(id, id, type) { }
 
         public override bool Equals(object obj) => obj is ProductDefinition d && d.id == id;
         public override int GetHashCode() => id == null ? 0 : id.GetHashCode();
     }
 
-    /// <summary>What the store says of a product (the stand-in store has no price list: empty).</summary>
+    /// <summary>What the store says of a product (the stand-in store has no price list: zero).</summary>
     public class ProductMetadata
     {
-        public string localizedPriceString { get; internal set; } = "";
-        public string localizedTitle { get; internal set; } = "";
-        public string localizedDescription { get; internal set; } = "";
-        public string isoCurrencyCode { get; internal set; } = "";
         public decimal localizedPrice { get; internal set; }
     }
 
@@ -81,8 +72,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase { get; internal set; }
         /// <summary>The store's receipt of the last purchase (JSON: Store, TransactionID, Payload); null when unpaid.</summary>
         public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
 
         internal Product(ProductDefinition definition)
         {
@@ -98,12 +87,9 @@ namespace UnityEngine.Purchasing
         internal ProductCollection(IEnumerable<Product> products) { list.AddRange(products); }
 
         public Product[] all => list.ToArray();
-        public HashSet<Product> set => new HashSet<Product>(list);
 
         /// <summary>The product of that id, or null when the game did not define it.</summary>
         public Product WithID(string id) => list.Find(p => p.definition.id == id);
-
-        public Product WithStoreSpecificID(string id) => list.Find(p => p.definition.storeSpecificId == id);
     }
 
     public interface IStoreListener
@@ -118,8 +104,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreExtension
@@ -156,22 +140,13 @@ namespace UnityEngine.Purchasing
     public class ConfigurationBuilder
     {
         public HashSet<ProductDefinition> products { get; private set; } = new HashSet<ProductDefinition>();
-        internal readonly List<IPurchasingModule> modules = new List<IPurchasingModule>();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
-        {
-            var b = new ConfigurationBuilder();
-            b.modules.Add(first);
-            b.modules.AddRange(rest);
-            return b;
-        }
-
-        public ConfigurationBuilder AddProduct(string id, ProductType type) => AddProduct(id, type, null);
+        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) => new ConfigurationBuilder();
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             string store = StandardPurchasingModule.Instance().storeName;
-            var definition = new ProductDefinition(id, storeIDs?.For(store) ?? id, type);
+            var definition = new ProductDefinition(id, storeIDs?.For(store) ?? id);
             products.Remove(definition);
             products.Add(definition);
             return this;
@@ -249,8 +224,6 @@ namespace UnityEngine.Purchasing
                 products = new ProductCollection(list);
             }
 
-            public void InitiatePurchase(string productId) => InitiatePurchase(products.WithID(productId));
-
             public void InitiatePurchase(Product product)
             {
                 PurchaseRequests.Add(product?.definition.id);
@@ -274,16 +247,10 @@ namespace UnityEngine.Purchasing
                 Later(() =>
                 {
                     string tid = "GPA." + Guid.NewGuid().ToString("N");
-                    product.transactionID = tid;
                     product.receipt = Receipt(product, tid);
                     var result = listener.ProcessPurchase(new PurchaseEventArgs(product));
                     if (result == PurchaseProcessingResult.Complete) pending = null;
                 });
-            }
-
-            public void ConfirmPendingPurchase(Product product)
-            {
-                if (product != null && product == pending) pending = null;
             }
 
             public T GetExtension<T>() where T : IStoreExtension => this is T t ? t : default(T);

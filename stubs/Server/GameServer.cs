@@ -79,11 +79,6 @@ public class GameServer
         thread.Start();
     }
 
-    public void Stop()
-    {
-        listener.Stop();
-    }
-
     static string FindUp(string relative)
     {
         foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })

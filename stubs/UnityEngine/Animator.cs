@@ -1,20 +1,14 @@
 // Stand-in for the Unity engine's Animator, AnimatorStateInfo and Animation (UnityEngine): written
 // from the game's calls. There are no clips: every state lasts one second, and its normalizedTime
-// grows with Time.time (times speed) from the moment it was played, past 1 once it has ended.
-using System.Collections.Generic;
-
+// grows with Time.time from the moment it was played, past 1 once it has ended.
 namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal string m_Name;
         internal float m_NormalizedTime;
-        internal float m_Speed;
 
         public float normalizedTime => m_NormalizedTime;
         public float length => Animator.StateLength;
-        public float speed => m_Speed;
-        public bool IsName(string name) => name == m_Name || (name != null && name.EndsWith("." + m_Name));
     }
 
     public class Animator : Behaviour
@@ -24,22 +18,14 @@ namespace UnityEngine
         string m_State = "";
         float m_Normalized;
         float m_Since = -1f;
-        float m_Speed = 1f;
-        readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
 
         // Brings the current state's time up to now.
         void Advance()
         {
             float now = Time.time;
             if (m_Since < 0f) m_Since = now;
-            m_Normalized += (now - m_Since) * m_Speed / StateLength;
+            m_Normalized += (now - m_Since) / StateLength;
             m_Since = now;
-        }
-
-        public float speed
-        {
-            get => m_Speed;
-            set { Advance(); m_Speed = value; }
         }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -72,34 +58,13 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             Advance();
-            return new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = m_Normalized, m_Speed = m_Speed };
+            return new AnimatorStateInfo { m_NormalizedTime = m_Normalized };
         }
-
-        public void SetTrigger(string name) => m_Parameters[name] = true;
-        public void SetBool(string name, bool value) => m_Parameters[name] = value;
-        public void SetInteger(string name, int value) => m_Parameters[name] = value;
-        public void SetFloat(string name, float value) => m_Parameters[name] = value;
     }
 
-    // The legacy animation component: Play runs its clip for one second.
+    // The legacy animation component: there is no clip to run.
     public class Animation : Behaviour
     {
-        string m_Playing;
-        float m_Start;
-
-        public bool isPlaying => m_Playing != null && Time.time - m_Start < Animator.StateLength;
-
-        public bool Play() => Play("");
-
-        public bool Play(string animation)
-        {
-            m_Playing = animation ?? "";
-            m_Start = Time.time;
-            return true;
-        }
-
-        public bool IsPlaying(string name) => isPlaying && m_Playing == name;
-
-        public void Stop() => m_Playing = null;
+        public bool Play() => true;
     }
 }

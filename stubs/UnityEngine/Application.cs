@@ -10,60 +10,17 @@ namespace UnityEngine
     {
         OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
+        Android = 11
     }
 
     public enum SystemLanguage
     {
-        Afrikaans = 0,
-        Arabic = 1,
-        Basque = 2,
-        Belarusian = 3,
-        Bulgarian = 4,
-        Catalan = 5,
         Chinese = 6,
-        Czech = 7,
-        Danish = 8,
-        Dutch = 9,
         English = 10,
-        Estonian = 11,
-        Faroese = 12,
-        Finnish = 13,
-        French = 14,
-        German = 15,
-        Greek = 16,
-        Hebrew = 17,
-        Hungarian = 18,
-        Icelandic = 19,
-        Indonesian = 20,
-        Italian = 21,
-        Japanese = 22,
-        Korean = 23,
-        Latvian = 24,
-        Lithuanian = 25,
-        Norwegian = 26,
-        Polish = 27,
-        Portuguese = 28,
-        Romanian = 29,
-        Russian = 30,
-        SerboCroatian = 31,
-        Slovak = 32,
-        Slovenian = 33,
-        Spanish = 34,
-        Swedish = 35,
-        Thai = 36,
-        Turkish = 37,
-        Ukrainian = 38,
-        Vietnamese = 39,
         ChineseSimplified = 40,
-        ChineseTraditional = 41,
-        Unknown = 42
+        ChineseTraditional = 41
     }
 
     public enum NetworkReachability
@@ -79,11 +36,8 @@ namespace UnityEngine
 
         public static string persistentDataPath => EngineHost.PersistentDataPath;
         public static string streamingAssetsPath => EngineHost.StreamingAssetsPath;
-        // The folder that holds the game's assets (StreamingAssets sits inside it).
-        public static string dataPath => Path.GetDirectoryName(Path.GetFullPath(EngineHost.StreamingAssetsPath).TrimEnd('/', '\\'));
 
         public static string identifier => "com.citybuilder.game";
-        public static string version => "1.0.0";
 
         // Settings: the device's language and network state. Tests may set them.
         public static SystemLanguage systemLanguage { get; set; } = LanguageFromEnvironment();
@@ -116,14 +70,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1080;
-        public static int height { get; private set; } = 1920;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
+        public static int width { get; } = 1080;
+        public static int height { get; } = 1920;
     }
 
     public static class SystemInfo

@@ -5,33 +5,17 @@ namespace UnityEngine
 {
     public enum AudioType
     {
-        UNKNOWN = 0,
-        ACC = 1,
-        AIFF = 2,
-        IT = 10,
-        MOD = 12,
-        MPEG = 13,
-        OGGVORBIS = 14,
-        S3M = 17,
-        WAV = 20,
-        XM = 21,
-        XMA = 22,
-        VAG = 23,
-        AUDIOQUEUE = 24
+        WAV = 20
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
         public bool mute;
 
         bool m_Playing;
         float m_Start;
-
-        // The last clip given to PlayOneShot (tests look at what was played).
-        public AudioClip lastOneShot { get; private set; }
 
         public bool isPlaying
         {
@@ -51,7 +35,6 @@ namespace UnityEngine
 
         public void Stop() => m_Playing = false;
 
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale) => lastOneShot = clip;
+        public void PlayOneShot(AudioClip clip) { }
     }
 }

@@ -6,10 +6,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
-        public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-        public float depth;
-        public int cullingMask = -1;
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;

@@ -3,9 +3,7 @@ namespace UnityEngine
 {
     public enum RenderMode
     {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
+        ScreenSpaceOverlay = 0
     }
 
     public class Canvas : Behaviour
@@ -13,9 +11,6 @@ namespace UnityEngine
         public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera { get; set; }
         public int targetDisplay;
-        public int sortingOrder;
-        public bool overrideSorting;
-        public string sortingLayerName = "Default";
         public float scaleFactor = 1f;
     }
 

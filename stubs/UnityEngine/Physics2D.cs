@@ -5,8 +5,7 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic = 0,
-        Kinematic = 1,
-        Static = 2
+        Kinematic = 1
     }
 
     public class Collider2D : Behaviour

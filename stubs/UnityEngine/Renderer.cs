@@ -3,16 +3,12 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public Material material;
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 }

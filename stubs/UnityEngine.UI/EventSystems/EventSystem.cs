@@ -54,10 +54,5 @@ namespace UnityEngine.EventSystems
         {
             return PointerOverGameObject;
         }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            return PointerOverGameObject;
-        }
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for the Unity engine's ExecuteEvents (UnityEngine.EventSystems): written from the game's calls.
 // Execute sends an event to every component of the target object that implements the handler interface
 // and is enabled (a Behaviour must be active and enabled); an exception from a handler is logged
-// (Debug.LogException), not thrown to the caller; ExecuteHierarchy sends it to the first object,
-// from the target up its parents, that has such a component.
+// (Debug.LogException), not thrown to the caller.
 using System;
 using System.Collections.Generic;
 
@@ -23,11 +22,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d));
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown(ValidateEventData<PointerEventData>(d));
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp(ValidateEventData<PointerEventData>(d));
-        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter(ValidateEventData<PointerEventData>(d));
-        public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit(ValidateEventData<PointerEventData>(d));
-        public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, d) => h.OnBeginDrag(ValidateEventData<PointerEventData>(d));
-        public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag(ValidateEventData<PointerEventData>(d));
-        public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d));
         public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
 
         private static List<T> GetHandlers<T>(GameObject go) where T : IEventSystemHandler
@@ -64,32 +58,6 @@ namespace UnityEngine.EventSystems
                 }
             }
             return handlers.Count > 0;
-        }
-
-        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler
-        {
-            return GetHandlers<T>(go).Count > 0;
-        }
-
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            Transform t = root == null ? null : root.transform;
-            while (t != null)
-            {
-                if (CanHandleEvent<T>(t.gameObject))
-                    return t.gameObject;
-                t = t.parent;
-            }
-            return null;
-        }
-
-        /// <summary>Sends the event to the first object from root up its parents that handles it.</summary>
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-        {
-            GameObject handler = GetEventHandler<T>(root);
-            if (handler != null)
-                Execute(handler, eventData, callbackFunction);
-            return handler;
         }
     }
 }

@@ -1,9 +1,9 @@
 // Stand-in for the Unity engine's UnityAction delegates and UnityEvent classes (UnityEngine.Events):
 // written from the game's calls. Persistent calls (a target, a method name and its static argument, as a
 // view's data wires a button or an event trigger to its script; copied with the view) run first, then the runtime listeners (AddListener /
-// RemoveListener / RemoveAllListeners) in the order they were added, on a snapshot of the list, so a
-// listener that adds or removes listeners changes the next Invoke only. An exception thrown by a
-// listener leaves Invoke and stops the listeners after it.
+// RemoveAllListeners) in the order they were added, on a snapshot of the list, so a listener that adds
+// or removes listeners changes the next Invoke only. An exception thrown by a listener leaves Invoke
+// and stops the listeners after it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -12,9 +12,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -62,13 +59,6 @@ namespace UnityEngine.Events
                 Calls.Add(call);
         }
 
-        protected void RemoveCall(Delegate call)
-        {
-            // Every call to the same method on the same target goes.
-            if (call != null)
-                Calls.RemoveAll(c => c.Equals(call));
-        }
-
         protected Delegate[] Snapshot()
         {
             return Calls.ToArray();
@@ -78,19 +68,12 @@ namespace UnityEngine.Events
         {
             Calls.Clear();
         }
-
-        /// <summary>Number of runtime listeners (stand-in: lets the player and tests see them).</summary>
-        public int listenerCount
-        {
-            get { return Calls.Count; }
-        }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
 
         public void Invoke()
         {
@@ -104,52 +87,12 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 
         public void Invoke(T0 arg0)
         {
             InvokePersistent();
             foreach (Delegate d in Snapshot())
                 ((UnityAction<T0>)d)(arg0);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (Delegate d in Snapshot())
-                ((UnityAction<T0, T1>)d)(arg0, arg1);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
-
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-        {
-            foreach (Delegate d in Snapshot())
-                ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2, T3> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { RemoveCall(call); }
-
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
-        {
-            foreach (Delegate d in Snapshot())
-                ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3);
         }
     }
 }

@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine's CanvasScaler, GraphicRaycaster, Mask and RectMask2D
-// (UnityEngine.UI): written from the game's calls. They hold their settings; there is no drawing,
-// scaling or raycasting (clicks reach controls through ExecuteEvents).
+// Stand-in for the Unity engine's CanvasScaler (UnityEngine.UI): written from the game's calls. It
+// holds its settings; there is no scaling.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -24,27 +23,5 @@ namespace UnityEngine.UI
             get { return m_MatchWidthOrHeight; }
             set { m_MatchWidthOrHeight = Mathf.Clamp01(value); }
         }
-    }
-
-    [RequireComponent(typeof(Canvas))]
-    public class GraphicRaycaster : UIBehaviour
-    {
-    }
-
-    [RequireComponent(typeof(RectTransform))]
-    public class Mask : UIBehaviour
-    {
-        [SerializeField] private bool m_ShowMaskGraphic = true;
-
-        public bool showMaskGraphic
-        {
-            get { return m_ShowMaskGraphic; }
-            set { m_ShowMaskGraphic = value; }
-        }
-    }
-
-    [RequireComponent(typeof(RectTransform))]
-    public class RectMask2D : UIBehaviour
-    {
     }
 }

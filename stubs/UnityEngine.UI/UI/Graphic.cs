@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's Graphic and MaskableGraphic (UnityEngine.UI): written from the game's
-// calls. Holds colour, material and raycastTarget. Nothing is drawn: the Set*Dirty methods only mark
-// that the canvas would rebuild; PopulateMesh (stand-in control) builds the mesh the canvas would build,
-// through the graphic's OnPopulateMesh, so the player and tests can look at it.
+// calls. Holds colour and material. Nothing is drawn: the Set*Dirty methods only mark that the canvas
+// would rebuild, and no mesh is built.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -13,7 +12,6 @@ namespace UnityEngine.UI
 
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
 
         /// <summary>The material every UI graphic uses when none is set (shared, as the engine's is).</summary>
         public static Material defaultGraphicMaterial
@@ -36,12 +34,6 @@ namespace UnityEngine.UI
                 m_Color = value;
                 SetVerticesDirty();
             }
-        }
-
-        public virtual bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
         }
 
         public virtual Material defaultMaterial
@@ -95,34 +87,10 @@ namespace UnityEngine.UI
             return point;
         }
 
-        /// <summary>Fills vh with one quad covering the rect in the graphic's colour.</summary>
-        protected virtual void OnPopulateMesh(VertexHelper vh)
-        {
-            vh.Clear();
-            RectTransform rt = rectTransform;
-            Rect r = rt != null ? rt.rect : new Rect(0f, 0f, 0f, 0f);
-            UIVertex[] quad = new UIVertex[4];
-            Vector3[] corners =
-            {
-                new Vector3(r.xMin, r.yMin, 0f), new Vector3(r.xMin, r.yMax, 0f),
-                new Vector3(r.xMax, r.yMax, 0f), new Vector3(r.xMax, r.yMin, 0f)
-            };
-            for (int i = 0; i < 4; i++)
-            {
-                quad[i].position = corners[i];
-                quad[i].color = color;
-            }
-            vh.AddUIVertexQuad(quad);
-        }
-
-        /// <summary>Stand-in control: builds into vh the mesh the canvas would build for this graphic.</summary>
-        public void PopulateMesh(VertexHelper vh)
-        {
-            OnPopulateMesh(vh);
-        }
+        protected virtual void OnPopulateMesh(VertexHelper vh) { }
     }
 
-    /// <summary>A graphic a Mask or RectMask2D can clip (no clipping here: nothing is drawn).</summary>
+    /// <summary>A graphic a mask can clip (no clipping here: nothing is drawn).</summary>
     public abstract class MaskableGraphic : Graphic
     {
     }

@@ -1,11 +1,10 @@
-// Stand-in for the Unity engine's Image and RawImage (UnityEngine.UI): written from the game's calls.
-// They hold what they show (sprite, fill amount, texture); nothing is drawn.
+// Stand-in for the Unity engine's Image (UnityEngine.UI): written from the game's calls.
+// It holds what it shows (sprite, fill amount); nothing is drawn.
 namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic
     {
         [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private bool m_PreserveAspect;
         [SerializeField] private float m_FillAmount = 1f;
         [System.NonSerialized] private Sprite m_OverrideSprite;
 
@@ -32,16 +31,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool preserveAspect
-        {
-            get { return m_PreserveAspect; }
-            set
-            {
-                m_PreserveAspect = value;
-                SetVerticesDirty();
-            }
-        }
-
         /// <summary>How much of a filled image shows, kept between 0 and 1.</summary>
         public float fillAmount
         {
@@ -65,24 +54,6 @@ namespace UnityEngine.UI
                 return;
             rt.sizeDelta = new Vector2(s.rect.width, s.rect.height);
             SetAllDirty();
-        }
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        [SerializeField] private Texture m_Texture;
-
-        public Texture texture
-        {
-            get { return m_Texture; }
-            set
-            {
-                if (m_Texture == value)
-                    return;
-                m_Texture = value;
-                SetVerticesDirty();
-                SetMaterialDirty();
-            }
         }
     }
 }

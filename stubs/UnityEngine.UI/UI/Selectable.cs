@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Selectable and Button (UnityEngine.UI): written from the game's calls.
-// A Button runs its onClick listeners on a click (IPointerClickHandler, left button) or a submit
+// A Button runs its onClick listeners on a click (IPointerClickHandler) or a submit
 // (ISubmitHandler), when it is enabled, its object active in the hierarchy and it is interactable
 // (its own flag and every CanvasGroup above it), as a tap on the screen would.
 using System;
@@ -18,12 +18,6 @@ namespace UnityEngine.UI
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
-        }
-
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
         }
 
         /// <summary>
@@ -82,8 +76,6 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left)
-                return;
             Press();
         }
 

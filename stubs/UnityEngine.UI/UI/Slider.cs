@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Slider (UnityEngine.UI): written from the game's calls.
-// value stays between minValue and maxValue (rounded when wholeNumbers); setting it, or a change of the
-// limits that moves it, raises onValueChanged when it changes. The player drags by setting value.
+// value stays between minValue and maxValue; setting it, or a change of the limits that moves it,
+// raises onValueChanged when it changes. The player drags by setting value.
 using System;
 using UnityEngine.Events;
 
@@ -15,7 +15,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private float m_MinValue = 0f;
         [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
@@ -49,18 +48,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set
-            {
-                if (m_WholeNumbers == value)
-                    return;
-                m_WholeNumbers = value;
-                Set(m_Value, true);
-            }
-        }
-
         public virtual float value
         {
             get { return m_Value; }
@@ -69,8 +56,7 @@ namespace UnityEngine.UI
 
         private float ClampValue(float input)
         {
-            float v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
-            return m_WholeNumbers ? Mathf.Round(v) : v;
+            return Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
         }
 
         protected virtual void Set(float input, bool sendCallback)

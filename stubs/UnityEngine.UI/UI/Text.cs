@@ -1,8 +1,7 @@
 // Stand-in for the Unity engine's Text (UnityEngine.UI): written from the game's calls (the panels,
-// ArtNumText). Holds the text and its settings; OnPopulateMesh builds glyph quads from TextGenerator's
-// layout (see TextGenerator.cs for the fixed metrics used in place of font files).
+// ArtNumText). Holds the text and its settings; TextGenerator lays it out (see TextGenerator.cs for the
+// fixed metrics used in place of font files).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.UI
 {
@@ -104,7 +103,6 @@ namespace UnityEngine.UI
             RectTransform rt = rectTransform;
             TextGenerationSettings settings = new TextGenerationSettings();
             settings.font = font;
-            settings.color = color;
             settings.fontSize = fontSize;
             settings.lineSpacing = lineSpacing;
             settings.richText = supportRichText;
@@ -120,39 +118,6 @@ namespace UnityEngine.UI
         public static Vector2 GetTextAnchorPivot(TextAnchor anchor)
         {
             return TextGenerator.AnchorPivot(anchor);
-        }
-
-        protected override void OnPopulateMesh(VertexHelper toFill)
-        {
-            toFill.Clear();
-            if (font == null)
-                return;
-            m_DisableFontTextureRebuiltCallback = true;
-
-            RectTransform rt = rectTransform;
-            Rect r = rt != null ? rt.rect : new Rect(0f, 0f, 0f, 0f);
-            cachedTextGenerator.Populate(text, GetGenerationSettings(r.size));
-
-            // The corner of the rect the text is aligned to goes onto the pixel grid; every glyph
-            // moves with it.
-            Vector2 pivot = GetTextAnchorPivot(alignment);
-            Vector2 anchorPoint = new Vector2(pivot.x == 1f ? r.xMax : r.xMin, pivot.y == 0f ? r.yMin : r.yMax);
-            Vector2 offset = PixelAdjustPoint(anchorPoint) - anchorPoint;
-
-            IList<UIVertex> verts = cachedTextGenerator.verts;
-            float unitsPerPixel = 1f / pixelsPerUnit;
-            UIVertex[] quad = new UIVertex[4];
-            // The generator's final quad marks the end of the text and is not drawn.
-            for (int q = 0; q + 4 < verts.Count; q += 4)
-            {
-                for (int k = 0; k < 4; k++)
-                {
-                    quad[k] = verts[q + k];
-                    quad[k].position = quad[k].position * unitsPerPixel + new Vector3(offset.x, offset.y, 0f);
-                }
-                toFill.AddUIVertexQuad(quad);
-            }
-            m_DisableFontTextureRebuiltCallback = false;
         }
     }
 }

@@ -13,20 +13,17 @@ namespace UnityEngine
 {
     public enum HorizontalWrapMode
     {
-        Wrap = 0,
-        Overflow = 1
+        Wrap = 0
     }
 
     public enum VerticalWrapMode
     {
-        Truncate = 0,
-        Overflow = 1
+        Truncate = 0
     }
 
     public struct TextGenerationSettings
     {
         public Font font;
-        public Color color;
         public int fontSize;
         public float lineSpacing;
         public bool richText;
@@ -43,38 +40,16 @@ namespace UnityEngine
         private static readonly Regex s_Tags = new Regex("</?(b|i|size|color|material|quad)(=[^>]*)?>");
 
         private readonly List<UIVertex> m_Verts = new List<UIVertex>();
-        private int m_LineCount;
 
         public IList<UIVertex> verts
         {
             get { return m_Verts; }
         }
 
-        public int vertexCount
-        {
-            get { return m_Verts.Count; }
-        }
-
-        public int lineCount
-        {
-            get { return m_LineCount; }
-        }
-
         /// <summary>x: 0 left, 0.5 centre, 1 right; y: 0 lower, 0.5 middle, 1 upper.</summary>
         internal static Vector2 AnchorPivot(TextAnchor anchor)
         {
-            switch (anchor)
-            {
-                case TextAnchor.UpperLeft: return new Vector2(0f, 1f);
-                case TextAnchor.UpperCenter: return new Vector2(0.5f, 1f);
-                case TextAnchor.UpperRight: return new Vector2(1f, 1f);
-                case TextAnchor.MiddleLeft: return new Vector2(0f, 0.5f);
-                case TextAnchor.MiddleCenter: return new Vector2(0.5f, 0.5f);
-                case TextAnchor.MiddleRight: return new Vector2(1f, 0.5f);
-                case TextAnchor.LowerLeft: return new Vector2(0f, 0f);
-                case TextAnchor.LowerCenter: return new Vector2(0.5f, 0f);
-                default: return new Vector2(1f, 0f);
-            }
+            return anchor == TextAnchor.MiddleCenter ? new Vector2(0.5f, 0.5f) : new Vector2(0f, 1f);
         }
 
         private static float Advance(char c, float size)
@@ -95,7 +70,6 @@ namespace UnityEngine
         public bool Populate(string str, TextGenerationSettings settings)
         {
             m_Verts.Clear();
-            m_LineCount = 0;
             if (settings.font == null)
                 return false;
 
@@ -140,14 +114,11 @@ namespace UnityEngine
                 if (fit < lines.Count)
                     lines.RemoveRange(fit, lines.Count - fit);
             }
-            m_LineCount = lines.Count;
-
             Vector2 ap = AnchorPivot(settings.textAnchor);
             float top = bottom + height * ap.y + lines.Count * lineHeight * (1f - ap.y);
             float penX = left + width * ap.x;
             float penY = top;
             UIVertex v = new UIVertex();
-            v.color = settings.color;
             for (int li = 0; li < lines.Count; li++)
             {
                 string line = lines[li];

@@ -19,7 +19,7 @@ namespace UnityEngine
     {
         const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -38,17 +38,14 @@ namespace UnityEngine
 
             Transform t = copy.m_Transform;
             Transform st = src.m_Transform;
-            if (st.m_Parent != null && (parent == null || worldStays))
+            if (st.m_Parent != null && parent == null)
             {
                 // the copy starts where the original is in the world
                 t.m_Pos = st.WorldPos;
                 t.m_Rot = st.WorldRot;
                 t.m_EulerHint = null;
-                if (worldStays) t.m_Scale = st.WorldScale;
             }
-            if (parent != null) t.Attach(parent, worldStays);
-            if (position.HasValue) t.position = position.Value;
-            if (rotation.HasValue) t.rotation = rotation.Value;
+            if (parent != null) t.Attach(parent, false);
 
             if (parent == null || !parent.m_GameObject.m_Asset)
             {

@@ -8,13 +8,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
     internal sealed class LifeMethods
     {
-        public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, Quit, Pause;
+        public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, Quit;
     }
 
     public static class EngineHost
@@ -78,7 +77,7 @@ namespace UnityEngine
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
-        internal static readonly Dictionary<int, KeyValuePair<string, Action>> s_Scenes = new Dictionary<int, KeyValuePair<string, Action>>();
+        internal static readonly Dictionary<int, Action> s_Scenes = new Dictionary<int, Action>();
         static readonly List<PendingScene> s_PendingScenes = new List<PendingScene>();
         static readonly Dictionary<Type, LifeMethods> s_Life = new Dictionary<Type, LifeMethods>();
         static Dictionary<string, Type> s_TypesByName;
@@ -91,14 +90,13 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public string name;
-            public double due, rate;
+            public double due;
             public bool cancelled;
         }
 
         sealed class PendingScene
         {
             public int index, frame;
-            public LoadSceneMode mode;
             public AsyncOperation op;
         }
 
@@ -130,10 +128,10 @@ namespace UnityEngine
             Resetting?.Invoke();
         }
 
-        /// <summary>What SceneManager.LoadScene(index or name) builds.</summary>
-        public static void RegisterScene(int index, string name, Action build)
+        /// <summary>What SceneManager.LoadScene(index) builds.</summary>
+        public static void RegisterScene(int index, Action build)
         {
-            s_Scenes[index] = new KeyValuePair<string, Action>(name, build);
+            s_Scenes[index] = build;
         }
 
         public static void Run(int frames)
@@ -152,9 +150,6 @@ namespace UnityEngine
             return done();
         }
 
-        /// <summary>Sends OnApplicationPause(paused) to every live component that has it.</summary>
-        public static void Pause(bool paused) => SendAll(l => l.Pause, new object[] { paused });
-
         public static void Step()
         {
             if (s_InFrame) throw new InvalidOperationException("EngineHost.Step inside a frame");
@@ -163,9 +158,7 @@ namespace UnityEngine
             {
                 double dt = FrameTime;
                 Time.s_Frame++;
-                Time.s_UnscaledDelta = dt;
-                Time.s_Delta = dt * Time.s_TimeScale;
-                Time.s_Unscaled += dt;
+                Time.s_Delta = dt;
                 Time.s_Realtime += dt;
                 Time.s_Time += Time.s_Delta;
 
@@ -243,18 +236,6 @@ namespace UnityEngine
             foreach (Component c in s_Components.ToArray())
                 if (!c.m_Destroyed && !c.m_GameObject.m_Asset && type.IsInstanceOfType(c) && c.m_GameObject.activeInHierarchy)
                     yield return c;
-        }
-
-        internal static int RootIndex(Transform t)
-        {
-            int i = 0;
-            foreach (GameObject go in LiveObjects())
-            {
-                if (go.m_Transform.m_Parent != null) continue;
-                if (go.m_Transform == t) return i;
-                i++;
-            }
-            return 0;
         }
 
         internal static Component Create(Type type, GameObject go)
@@ -343,7 +324,6 @@ namespace UnityEngine
                 OnDisable = Method(type, "OnDisable"),
                 OnDestroy = Method(type, "OnDestroy"),
                 Quit = Method(type, "OnApplicationQuit"),
-                Pause = Method(type, "OnApplicationPause", typeof(bool)),
             };
             s_Life[type] = l;
             return l;
@@ -533,7 +513,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { m_Owner = mb, m_Root = routine, m_Method = method };
+            Coroutine co = new Coroutine { m_Owner = mb, m_Method = method };
             co.m_Stack.Add(routine);
             s_Coroutines.Add(co);
             Advance(co);
@@ -608,28 +588,25 @@ namespace UnityEngine
         }
 
         // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour mb, string name, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour mb, string name, float time)
         {
-            s_Invokes.Add(new InvokeEntry { owner = mb, name = name, due = Time.s_Time + time, rate = rate });
+            s_Invokes.Add(new InvokeEntry { owner = mb, name = name, due = Time.s_Time + time });
         }
 
-        internal static void CancelInvoke(MonoBehaviour mb, string name)
+        internal static void CancelInvoke(MonoBehaviour mb)
         {
             foreach (InvokeEntry e in s_Invokes)
-                if (e.owner == (object)mb && (name == null || e.name == name)) e.cancelled = true;
+                if (e.owner == (object)mb) e.cancelled = true;
         }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string name) =>
-            s_Invokes.Exists(e => !e.cancelled && e.owner == (object)mb && (name == null || e.name == name));
 
         static void RunInvokes()
         {
             foreach (InvokeEntry e in s_Invokes.ToArray())
             {
-                for (int n = 0; n < 1000 && !e.cancelled && e.due <= Time.s_Time + 1e-6; n++)
+                if (!e.cancelled && e.due <= Time.s_Time + 1e-6)
                 {
-                    if (!Object.Alive(e.owner)) { e.cancelled = true; break; }
-                    if (e.rate > 0) e.due += e.rate; else e.cancelled = true;
+                    e.cancelled = true;
+                    if (!Object.Alive(e.owner)) continue;
                     MethodInfo m = FindMethod(e.owner.GetType(), e.name, null);
                     if (m == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
                     else Call(e.owner, m, m.GetParameters().Length == 1 ? new object[] { null } : null);
@@ -639,23 +616,14 @@ namespace UnityEngine
         }
 
         // ---- scenes ----
-        internal static string SceneName(int index) => s_Scenes.TryGetValue(index, out var s) ? s.Key : "";
-
-        internal static int SceneIndex(string name)
-        {
-            foreach (var kv in s_Scenes)
-                if (kv.Value.Key == name) return kv.Key;
-            return -1;
-        }
-
-        internal static void QueueScene(int index, LoadSceneMode mode, AsyncOperation op)
+        internal static void QueueScene(int index, AsyncOperation op)
         {
             if (!s_Scenes.ContainsKey(index))
             {
                 Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been registered");
                 return;
             }
-            s_PendingScenes.Add(new PendingScene { index = index, mode = mode, op = op, frame = Time.s_Frame });
+            s_PendingScenes.Add(new PendingScene { index = index, op = op, frame = Time.s_Frame });
         }
 
         static void ProcessScenes()
@@ -665,15 +633,13 @@ namespace UnityEngine
             if (p.op != null)
             {
                 if (p.frame >= Time.s_Frame) return;
-                p.op.m_Progress = 0.9f;
                 if (!p.op.allowSceneActivation) return;
             }
             s_PendingScenes.RemoveAt(0);
-            if (p.mode == LoadSceneMode.Single)
-                foreach (GameObject go in LiveObjects())
-                    if (go.m_Transform.m_Parent == null && !go.m_DontDestroy) DestroyNow(go);
+            foreach (GameObject go in LiveObjects())
+                if (go.m_Transform.m_Parent == null && !go.m_DontDestroy) DestroyNow(go);
             s_ActiveScene = p.index;
-            try { s_Scenes[p.index].Value?.Invoke(); }
+            try { s_Scenes[p.index]?.Invoke(); }
             catch (Exception e) { Debug.LogException(e); }
             p.op?.Finish();
         }

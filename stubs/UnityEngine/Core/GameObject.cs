@@ -23,12 +23,7 @@ namespace UnityEngine
         internal bool m_View;         // made from a view: grows engine components, blank children
         internal bool m_DontDestroy;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool asset, bool rect = false)
         {
@@ -71,8 +66,7 @@ namespace UnityEngine
             if (type == typeof(RectTransform)) return EngineHost.MakeRect(this);
             if (typeof(Transform).IsAssignableFrom(type)) return m_Transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && !req.IsAbstract && GetComponentNoGrow(req) == null) AddComponent(req);
+                if (!rc.m_Type.IsAbstract && GetComponentNoGrow(rc.m_Type) == null) AddComponent(rc.m_Type);
             Component c = EngineHost.Create(type, this);
             m_Components.Add(c);
             if (!m_Asset)
@@ -94,20 +88,11 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => GetComponentNoGrow(type) ?? Grow(type);
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-                if (!c.m_Destroyed && c.GetType().Name == type) return c;
-            Type t = EngineHost.FindComponentType(type);
-            return t == null ? null : Grow(t);
-        }
 
         public T[] GetComponents<T>() => Collect<T>(false, false, false);
-        public Component[] GetComponents(Type type) => Collect<Component>(false, false, false, type);
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             Component[] found = Collect<Component>(true, includeInactive, true, type);
@@ -117,8 +102,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() => Collect<T>(true, false, false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect<T>(true, includeInactive, false);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(Collect<T>(true, includeInactive, false)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Collect<Component>(true, includeInactive, false, type);
 
         public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
         public Component GetComponentInParent(Type type)
@@ -158,64 +141,10 @@ namespace UnityEngine
         }
 
         // ---- messages ----
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!EngineHost.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool any = Broadcast(this, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
-        static bool Broadcast(GameObject go, string methodName, object value)
-        {
-            bool any = EngineHost.Send(go, methodName, value);
-            foreach (Transform t in go.m_Transform.m_Children.ToArray())
-                any |= Broadcast(t.m_GameObject, methodName, value);
-            return any;
-        }
-
-        // ---- finding ----
-        /// <summary>An active object by name, or by path "a/b" ("/a/b": a is a root).</summary>
-        public static GameObject Find(string name)
-        {
-            if (string.IsNullOrEmpty(name)) return null;
-            bool rooted = name.StartsWith("/");
-            string[] parts = name.Trim('/').Split('/');
-            foreach (GameObject go in EngineHost.LiveObjects())
-            {
-                if (go.name != parts[0] || !go.activeInHierarchy) continue;
-                if (rooted && go.m_Transform.m_Parent != null) continue;
-                Transform t = go.m_Transform;
-                for (int i = 1; i < parts.Length && t != null; i++)
-                    t = t.FindChild(parts[i], false);
-                if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in EngineHost.LiveObjects())
-                if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
         }
     }
 }

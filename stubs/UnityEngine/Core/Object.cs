@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's Object (UnityEngine): written from the game's calls.
 // A destroyed object compares equal to null and converts to false, as in the engine; Destroy takes
-// effect at the end of the frame (or after its delay), DestroyImmediate at once. Instantiate makes a
-// deep copy (see Cloner below); FindObjectOfType(s) search the live objects that are active.
+// effect at the end of the frame (or after its delay). Instantiate makes a deep copy (see Cloner);
+// FindObjectOfType(s) search the live objects that are active.
 using System;
 using System.Collections.Generic;
 
@@ -19,8 +19,6 @@ namespace UnityEngine
             get { return m_Name; }
             set { m_Name = value; }
         }
-
-        public int GetInstanceID() => m_Id;
 
         internal static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.m_Destroyed;
 
@@ -43,8 +41,6 @@ namespace UnityEngine
         // ---- destruction ----
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (Alive(obj)) EngineHost.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (Alive(obj)) EngineHost.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -68,19 +64,9 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type) => new List<Object>(EngineHost.FindLive(type)).ToArray();
-
         // ---- copies ----
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
 
         internal Object ShallowCopy()
         {

@@ -69,21 +69,11 @@ namespace UnityEngine
             return o;
         }
 
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             ResourceRequest r = new ResourceRequest { m_Asset = Load(path, type) };
             r.Finish();
             return r;
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.Finish();
-            return op;
         }
 
         static string LastSegment(string path) => path.Substring(path.LastIndexOf('/') + 1);
@@ -356,14 +346,10 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D() : this(1, 1) { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object
@@ -386,26 +372,14 @@ namespace UnityEngine
         }
     }
 
+    // Nothing is drawn, so the values a material is given are not kept.
     public class Material : Object
     {
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
-
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            foreach (var kv in source.m_Floats) m_Floats[kv.Key] = kv.Value;
-            foreach (var kv in source.m_Vectors) m_Vectors[kv.Key] = kv.Value;
-        }
+        public Material(Shader shader) { name = shader != null ? shader.name : ""; }
 
-        public Shader shader { get; set; }
-        public void SetFloat(string name, float value) => m_Floats[name] = value;
-        public float GetFloat(string name) => m_Floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetVector(string name, Vector4 value) => m_Vectors[name] = value;
-        public Vector4 GetVector(string name) => m_Vectors.TryGetValue(name, out Vector4 v) ? v : default;
+        public void SetFloat(string name, float value) { }
+        public void SetVector(string name, Vector4 value) { }
     }
 
     public class AudioClip : Object
@@ -419,11 +393,8 @@ namespace UnityEngine
     {
         readonly byte[] m_Bytes;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+        public TextAsset() { m_Bytes = new byte[0]; }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
-
-        public byte[] bytes => (byte[])m_Bytes.Clone();
 
         public string text
         {

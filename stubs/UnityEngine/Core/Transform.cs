@@ -21,7 +21,6 @@ namespace UnityEngine
         // ---- local values ----
         public Vector3 localPosition { get => m_Pos.V; set => m_Pos = new D3(value); }
         public Vector3 localScale { get => m_Scale.V; set => m_Scale = new D3(value); }
-        public Quaternion localRotation { get => m_Rot.ToQuaternion(); set { m_Rot = Q.From(value); m_EulerHint = null; } }
 
         public Vector3 localEulerAngles
         {
@@ -64,17 +63,14 @@ namespace UnityEngine
 
         public Vector3 lossyScale => WorldScale.V;
         public Vector3 right => WorldRot.Rotate(new D3(1, 0, 0)).V;
-        public Vector3 up => WorldRot.Rotate(new D3(0, 1, 0)).V;
-        public Vector3 forward => WorldRot.Rotate(new D3(0, 0, 1)).V;
 
         public Vector3 TransformPoint(Vector3 p) => PointToWorld(new D3(p)).V;
         public Vector3 InverseTransformPoint(Vector3 p) => PointToLocal(new D3(p)).V;
-        public Vector3 TransformDirection(Vector3 d) => WorldRot.Rotate(new D3(d)).V;
 
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(Vector3 translation, Space relativeTo)
         {
-            D3 d = relativeTo == Space.World ? new D3(translation) : WorldRot.Rotate(new D3(translation));
+            D3 d = WorldRot.Rotate(new D3(translation));
             position = D3.Add(WorldPos, d).V;
         }
 
@@ -164,8 +160,6 @@ namespace UnityEngine
             return blank && Go.m_View ? EngineHost.BlankChild(this, n) : null;
         }
 
-        public int GetSiblingIndex() => m_Parent == null ? EngineHost.RootIndex(this) : m_Parent.m_Children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null) return;
@@ -174,13 +168,7 @@ namespace UnityEngine
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
         }
 
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true);
-        }
 
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
@@ -238,12 +226,6 @@ namespace UnityEngine
                 Vector2 a = AnchorReference;
                 m_Pos = new D3(a.x + value.x, a.y + value.y, m_Pos.z);
             }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, (float)m_Pos.z); }
-            set { anchoredPosition = new Vector2(value.x, value.y); m_Pos = new D3(m_Pos.x, m_Pos.y, value.z); }
         }
 
         /// <summary>Corners in world space: bottom-left, top-left, top-right, bottom-right.</summary>

@@ -48,7 +48,6 @@ namespace UnityEngine.Networking
     {
         Texture2D m_Texture;
 
-        public DownloadHandlerTexture() { }
         public DownloadHandlerTexture(bool readable) { }
 
         public Texture2D texture => m_Texture;
@@ -56,7 +55,7 @@ namespace UnityEngine.Networking
         internal override void Receive(byte[] body, string url)
         {
             base.Receive(body, url);
-            m_Texture = new Texture2D(2, 2) { name = NameOf(url) };
+            m_Texture = new Texture2D { name = NameOf(url) };
         }
     }
 
@@ -88,7 +87,7 @@ namespace UnityEngine.Networking
         internal override void Receive(byte[] body, string url)
         {
             base.Receive(body, url);
-            m_Bundle = new AssetBundle { bytes = body, name = NameOf(url) };
+            m_Bundle = new AssetBundle { name = NameOf(url) };
         }
     }
 

@@ -28,8 +28,6 @@ namespace UnityEngine.Networking
                 return done;
             }
         }
-
-        public override float progress => webRequest.isDone ? 1f : webRequest.downloadProgress;
     }
 
     public class UnityWebRequest : IDisposable
@@ -59,7 +57,6 @@ namespace UnityEngine.Networking
         Task<Response> m_Task;
         bool m_Done;
 
-        public UnityWebRequest() : this(null, kHttpVerbGET) { }
         public UnityWebRequest(string url) : this(url, kHttpVerbGET) { }
         public UnityWebRequest(string url, string method) : this(url, method, null, null) { }
 
