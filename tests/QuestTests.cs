@@ -8,6 +8,11 @@ public class QuestTests : GameTest
         StartTown();
         Play.Wait(60);
         Assert.Contains("Tasks0/child1/child0/child3/child1: \"0/3\"", Play.Show());
+        // the step's reward shows while its button is held
+        Play.Press("Btns_ShowRewards0");
+        Assert.Contains("Panel_Rewards0/child1/child1/child0/child1: \"x100\"", Play.Show());
+        Play.Release("Btns_ShowRewards0");
+        Assert.DoesNotContain("Panel_Rewards0", Play.Show());
 
         // each road confirm counts one, and the bar shows it at once
         LayRoad(12, 13, 13);

@@ -150,5 +150,9 @@ public class TownTests : GameTest
             rolls += got / drops.erveryitemcountLst[i];
         }
         Assert.Equal(3, rolls);
+
+        // the player's quit is the engine's: UmengManager's quit handler runs
+        Application.Quit();
+        Assert.Contains("onKillProcess", Umeng.Analytics.Recorded);
     }
 }
