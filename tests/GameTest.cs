@@ -75,7 +75,7 @@ public abstract class GameTest
 
     protected static string Text(string path) => Play.Find(path).GetComponent<Text>().text;
 
-    static bool TownLoaded()
+    protected static bool TownLoaded()
     {
         return SceneManager.GetActiveScene().buildIndex == 1 && GameMain.Instance != null
             && GameDataManager.gameData != null && GameDataManager.GetTownHall() != null;

@@ -13,11 +13,13 @@ public class MailTests : GameTest
         StartTown();
         int diamonds = GameMain.player.diamond;
         Play.Click("Btn_setting");
+        Assert.Null(Play.Find("input_gamecode"));   // the code panel shows only after 兑换码
         Play.Click("兑换码/child3");
         Play.Type("input_gamecode", "WELCOME");
         Play.Click("btnGetReward");
         Play.Wait(5);
         Assert.True(RedPoint);
+        Assert.Null(Play.Find("input_gamecode"));   // a good code closes it
 
         Play.Click("Btn_mail");
         Play.Wait(5);

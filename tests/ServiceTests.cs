@@ -114,6 +114,7 @@ public class ServiceTests : GameTest
         StartTown();
         Play.Click("Btn_setting");
         Play.Wait(5);
+        Play.Click("兑换码/child3");
         Play.Type("input_gamecode", "NOPE");
         Play.Click("btnGetReward");
         Play.Wait(5);
@@ -121,6 +122,7 @@ public class ServiceTests : GameTest
         Play.Type("input_gamecode", "builder");
         Play.Click("btnGetReward");
         Play.Wait(40);
+        Play.Click("兑换码/child3");   // the good code closed the panel
         Play.Click("btnGetReward");
         Play.Wait(5);
         Assert.Equal(TextConstant.gamecodewarnninghint2, TextAt("go_Remind/child0"));

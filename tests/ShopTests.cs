@@ -34,6 +34,23 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void LimitedTabFillsEveryGoodWhenTheRarestQualityIsDrawn()
+    {
+        StartTown();
+        UnityEngine.Random.InitState(1);   // a draw that holds the quality-6 equipment
+        Play.Click("Btn_mall");
+
+        Assert.Contains(3011, LocalDataManager.TimelimitedShop);
+        string shown = Play.Show();
+        foreach (int id in LocalDataManager.TimelimitedShop.Skip(1))
+        {
+            string name = ItemTemplateManager.GetGameItemTemplate(id)?.name ?? GameEquipTemplateManager.GetGameEquipTemplate(id).GetName();
+            Assert.Contains("/" + id + "/child0: \"<color=", shown);
+            Assert.Contains(name + "</color>\"", shown);
+        }
+    }
+
+    [Fact]
     public void AMaterialsPackBoughtForDiamondsPutsItsMaterialsInTheBag()
     {
         StartTown();

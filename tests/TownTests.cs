@@ -130,7 +130,11 @@ public class TownTests : GameTest
         PiaoFuXiangZi box = Object.FindObjectsOfType<PiaoFuXiangZi>().First();
         PanTo(box.transform.position);
         Vector3 s = Cam.WorldToScreenPoint(box.transform.position);
-        Play.Tap(s.x + 300, s.y);
+        // a tap beside the box, where no other box floats, takes no slot
+        Vector2 beside = new[] { new Vector2(300, 0), new Vector2(-300, 0), new Vector2(0, 300), new Vector2(0, -300) }
+            .Select(d => new Vector2(s.x, s.y) + d)
+            .First(p => Object.FindObjectsOfType<PiaoFuXiangZi>().All(b => Vector2.Distance(p, Cam.WorldToScreenPoint(b.transform.position)) > 200));
+        Play.Tap(beside.x, beside.y);
         UnityEngine.Random.InitState(3);   // a repeatable draw (a museum piece would go to the museum)
         Play.Tap(s.x, s.y);
         Play.Wait(3);

@@ -112,10 +112,11 @@ public static class GameConfig
 
     #region 文字和颜色
     public static string[] loadingTipStr = new string[0];
+    // 按品质0-6索引，限时商店按品质1-6抽取
     public static string[] QualityColor = {
         "<color=#ffffff>{0}</color>", "<color=#7bd66d>{0}</color>", "<color=#5aa9ff>{0}</color>",
-        "<color=#c77dff>{0}</color>", "<color=#ffae3c>{0}</color>", "<color=#ff4d4d>{0}</color>" };
-    public static string[] QualityOutlineColor = { "#3b3b3b", "#1f5a17", "#143e6b", "#4a1f6b", "#6b4012", "#6b1212" };
+        "<color=#c77dff>{0}</color>", "<color=#ffae3c>{0}</color>", "<color=#ff4d4d>{0}</color>", "<color=#ffd700>{0}</color>" };
+    public static string[] QualityOutlineColor = { "#3b3b3b", "#1f5a17", "#143e6b", "#4a1f6b", "#6b4012", "#6b1212", "#6b5a00" };
     public static string[] qualityDesc = { "white", "green", "blue", "purple", "orange", "red" };
     public const string RedColorStr = "<color=#ff0000>{0}</color>";
     public const string ItemCountNotEnough = "<color=#ff0000>{0}</color>";

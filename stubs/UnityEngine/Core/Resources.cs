@@ -13,10 +13,11 @@
 // array), or else the game type named like
 // the last segment, or nothing. Null inspector references of engine types on those scripts get a blank
 // child named after the field carrying that component; null arrays and lists become empty, null
-// strings "". "Script.field = null" leaves a field null; "Script.field/child path = on" turns on the toggle
-// there; "view : child path, ... = N" gives those children of the view N blank children each, before its
-// scripts' fields (an empty path: the view itself); "view : child path down -> Method(arg)" (or up) wires
-// a pointer-down (up) event trigger on that child to the method, arg an int, self (the child) or none.
+// strings "". "Script.field = null" leaves a field null; "Script.field = hidden" starts its blank hidden;
+// "Script.field/child path = on" turns on the toggle there; "view : child path, ... = N" gives those
+// children of the view N blank children each, before its scripts' fields (an empty path: the view
+// itself); "view : child path down -> Method(arg)" (or up) wires a pointer-down (up) event trigger on
+// that child to the method, arg an int, self (the child) or none.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,6 +36,7 @@ namespace UnityEngine
         static Dictionary<string, string> s_FieldParents;
         static HashSet<string> s_Grouped;
         static HashSet<string> s_Null;
+        static HashSet<string> s_Hidden;
         static Dictionary<string, List<KeyValuePair<string, int>>> s_ViewChildren;
         static Dictionary<string, List<KeyValuePair<string, string>>> s_Wires;
 
@@ -111,6 +113,7 @@ namespace UnityEngine
             s_FieldParents = new Dictionary<string, string>();
             s_Grouped = new HashSet<string>();
             s_Null = new HashSet<string>();
+            s_Hidden = new HashSet<string>();
             s_ViewChildren = new Dictionary<string, List<KeyValuePair<string, int>>>();
             s_Wires = new Dictionary<string, List<KeyValuePair<string, string>>>();
             string f = Path.Combine(EngineHost.ResourcesPath, "views.txt");
@@ -159,6 +162,8 @@ namespace UnityEngine
                     s_FieldCounts[left] = n;
                 else if (left.Contains('.') && !left.Contains('/') && right == "null")
                     s_Null.Add(left); // Script.field = null: the field stays null
+                else if (left.Contains('.') && !left.Contains('/') && right == "hidden")
+                    s_Hidden.Add(left); // Script.field = hidden: the field's blank starts hidden, as the view saves it
                 else if (left.Contains('.') && !left.Contains('/') && right == "self")
                     s_FieldParents[left] = ""; // Script.field = self: the field is the view object's own component
                 else if (left.Contains('.') && !left.Contains('/'))
@@ -248,7 +253,15 @@ namespace UnityEngine
                     Type ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(c, "");
                     else if (IsRef(ft) && Parent(c, t, f.Name) == null) f.SetValue(c, ft == typeof(GameObject) ? c.gameObject : ft == typeof(Transform) ? c.transform : c.gameObject.GetComponent(ft));
-                    else if (IsRef(ft)) { if (shown) { Object o = Blank(c, f.Name, ft, Parent(c, t, f.Name)); f.SetValue(c, o); Layout(c.GetType(), t, f.Name, o is GameObject g ? g.transform : ((Component)o).transform); } }
+                    else if (IsRef(ft))
+                    {
+                        if (!shown) continue;
+                        Object o = Blank(c, f.Name, ft, Parent(c, t, f.Name));
+                        f.SetValue(c, o);
+                        Transform blank = o is GameObject g ? g.transform : ((Component)o).transform;
+                        Layout(c.GetType(), t, f.Name, blank);
+                        if (s_Hidden.Contains(c.GetType().Name + "." + f.Name) || s_Hidden.Contains(t.Name + "." + f.Name)) blank.gameObject.SetActive(false);
+                    }
                     else if (IsScript(ft)) { if (shown && Count(c.GetType(), t, f.Name) > 0) f.SetValue(c, Blank(c, f.Name, ft)); }
                     else if (ft.IsArray || Cloner.IsList(ft))
                     {
