@@ -248,7 +248,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!Cloner.IsSerialized(f) || f.GetValue(c) != null || s_Null.Contains(c.GetType().Name + "." + f.Name) || s_Null.Contains(t.Name + "." + f.Name)) continue;
+                    if (!Cloner.IsSerialized(f) || f.GetValue(c) != null || Listed(s_Null, c.GetType(), t, f.Name)) continue;
                     bool shown = !f.IsDefined(typeof(HideInInspector), false);
                     Type ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(c, "");
@@ -260,7 +260,7 @@ namespace UnityEngine
                         f.SetValue(c, o);
                         Transform blank = o is GameObject g ? g.transform : ((Component)o).transform;
                         Layout(c.GetType(), t, f.Name, blank);
-                        if (s_Hidden.Contains(c.GetType().Name + "." + f.Name) || s_Hidden.Contains(t.Name + "." + f.Name)) blank.gameObject.SetActive(false);
+                        if (Listed(s_Hidden, c.GetType(), t, f.Name)) blank.gameObject.SetActive(false);
                     }
                     else if (IsScript(ft)) { if (shown && Count(c.GetType(), t, f.Name) > 0) f.SetValue(c, Blank(c, f.Name, ft)); }
                     else if (ft.IsArray || Cloner.IsList(ft))
@@ -271,7 +271,7 @@ namespace UnityEngine
                         for (int i = 0; i < n; i++)
                         {
                             Object o = IsAsset(et) ? Placeholder(et, f.Name + i) : Blank(c, f.Name + i, et, Parent(c, t, f.Name));
-                            if (o is UI.Toggle toggle && (s_Grouped.Contains(c.GetType().Name + "." + f.Name) || s_Grouped.Contains(t.Name + "." + f.Name)))
+                            if (o is UI.Toggle toggle && Listed(s_Grouped, c.GetType(), t, f.Name))
                                 toggle.SetGroup(c.gameObject.GetComponent<UI.ToggleGroup>());
                             if (!IsAsset(et)) Layout(c.GetType(), t, f.Name, o is GameObject g ? g.transform : ((Component)o).transform); // each element, as a field's blank
                             if (ft.IsArray) items[i] = o; else items.Add(o);
@@ -310,6 +310,10 @@ namespace UnityEngine
             for (int c = 0; c < at.childCount; c++)
                 foreach (Transform d in Under(at.GetChild(c), parts, i + 1)) yield return d;
         }
+
+        /// <summary>Whether views.txt names the field, by the script's own type or the type that declares it.</summary>
+        static bool Listed(HashSet<string> set, Type script, Type declaring, string field) =>
+            set.Contains(script.Name + "." + field) || set.Contains(declaring.Name + "." + field);
 
         static int Count(Type script, Type declaring, string field)
         {
