@@ -285,17 +285,18 @@ namespace UnityEngine
         /// <summary>Gives the children of a field's blank that views.txt sizes (Script.field/child path = N) their N blank children.</summary>
         static void Layout(Type script, Type declaring, string field, Transform blank)
         {
+            bool OfField(string key) => key.StartsWith(script.Name + "." + field + "/") || key.StartsWith(declaring.Name + "." + field + "/");
             foreach (var kv in s_FieldCounts)
             {
                 string key = kv.Key;
-                if (!key.StartsWith(script.Name + "." + field + "/") && !key.StartsWith(declaring.Name + "." + field + "/")) continue;
+                if (!OfField(key)) continue;
                 Transform at = blank.Find(key.Substring(key.IndexOf('/') + 1));
                 while (at.childCount < kv.Value) EngineHost.BlankChild(at, "child" + at.childCount);
             }
             foreach (var kv in s_ChildScripts)
             {
                 string key = kv.Key;
-                if (!key.StartsWith(script.Name + "." + field + "/") && !key.StartsWith(declaring.Name + "." + field + "/")) continue;
+                if (!OfField(key)) continue;
                 Type t = EngineHost.FindComponentType(kv.Value);
                 foreach (Transform at in Under(blank, key.Substring(key.IndexOf('/') + 1).Split('/'), 0))
                     if (kv.Value == "on") at.GetComponent<UI.Toggle>().isOn = true;
@@ -315,11 +316,11 @@ namespace UnityEngine
         static bool Listed(HashSet<string> set, Type script, Type declaring, string field) =>
             set.Contains(script.Name + "." + field) || set.Contains(declaring.Name + "." + field);
 
-        static int Count(Type script, Type declaring, string field)
-        {
-            if (s_FieldCounts.TryGetValue(script.Name + "." + field, out int n)) return n;
-            return s_FieldCounts.TryGetValue(declaring.Name + "." + field, out n) ? n : 0;
-        }
+        /// <summary>The value views.txt gives the field, by the script's own type or else the type that declares it.</summary>
+        static bool Named<T>(Dictionary<string, T> map, Type script, Type declaring, string field, out T value) =>
+            map.TryGetValue(script.Name + "." + field, out value) || map.TryGetValue(declaring.Name + "." + field, out value);
+
+        static int Count(Type script, Type declaring, string field) => Named(s_FieldCounts, script, declaring, field, out int n) ? n : 0;
 
         static bool IsRef(Type t) => t == typeof(GameObject) ||
             (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && EngineHost.IsStandIn(t) &&
@@ -343,8 +344,7 @@ namespace UnityEngine
         /// object itself (Script.field = self), else the script's object.</summary>
         static Transform Parent(Component c, Type declaring, string field)
         {
-            if (s_FieldParents.TryGetValue(c.GetType().Name + "." + field, out string path) ||
-                s_FieldParents.TryGetValue(declaring.Name + "." + field, out path))
+            if (Named(s_FieldParents, c.GetType(), declaring, field, out string path))
                 return path == "" ? null : c.transform.Find(path);
             return c.transform;
         }
