@@ -81,6 +81,11 @@ public class HeroTests : GameTest
         Assert.Equal(gold - 1500, GameMain.player.goldCoin);
         Assert.Equal(diamonds - 10, GameMain.player.diamond);
         Assert.Equal(3, ((Jiuguan)tavern).jiuguanData.heros.Count);
+
+        Play.Click("Btn_Help");
+        Assert.Equal(TextConstant.tavern_helptitle, Text("txtHelpTitle"));
+        Play.Click("BtnCloseHelp");
+        Assert.Null(Play.Find("txtHelpContent"));
     }
 
     [Fact]

@@ -101,10 +101,15 @@ public class ServiceTests : GameTest
         Play.Click("lanItem(Clone)/child2"); // the last row: traditional Chinese
         Assert.Equal(IDConstant.zhHK, LocalizationManager.GetInstance.curLanguage);
 
+        Assert.Null(Play.Find("btn_Close_GameHelpContent"));
         Play.Click(TextConstant.GamesHelp + "/child3");
         Play.Click("gameHelpScrollView/1/child1");
         Play.Click("gameHelpScrollView/1/child1");
         Assert.Equal(UI_set.gameHelpConfig.GetConfig(1).GetContents(), TextAt("gameHelpTextContentsList"));
+        // its close takes the text off the page; the help list stays
+        Play.Click("btn_Close_GameHelpContent");
+        Assert.Null(Play.Find("gameHelpTextContentsList"));
+        Assert.NotNull(Play.Find("btn_Close_GameHelp"));
         // a reward code's mail: MailTests
     }
 
