@@ -153,20 +153,21 @@ namespace UnityEngine
                 if (eq < 0) continue;
                 string left = line.Substring(0, eq).Trim(), right = line.Substring(eq + 1).Trim();
                 if (left.Length == 0) continue;
-                if (left.Contains('.') && !left.Contains('/') && right.EndsWith(" grouped") && int.TryParse(right.Substring(0, right.Length - 8), out int g))
+                bool field = left.Contains('.') && !left.Contains('/'); // Script.field, no child path
+                if (field && right.EndsWith(" grouped") && int.TryParse(right.Substring(0, right.Length - 8), out int g))
                 {
                     s_FieldCounts[left] = g; // Script.field = N grouped: N toggles in one ToggleGroup (on the script's object)
                     s_Grouped.Add(left);
                 }
-                else if (left.Contains('.') && !left.Contains('/') && int.TryParse(right, out int n))
+                else if (field && int.TryParse(right, out int n))
                     s_FieldCounts[left] = n;
-                else if (left.Contains('.') && !left.Contains('/') && right == "null")
+                else if (field && right == "null")
                     s_Null.Add(left); // Script.field = null: the field stays null
-                else if (left.Contains('.') && !left.Contains('/') && right == "hidden")
+                else if (field && right == "hidden")
                     s_Hidden.Add(left); // Script.field = hidden: the field's blank starts hidden, as the view saves it
-                else if (left.Contains('.') && !left.Contains('/') && right == "self")
+                else if (field && right == "self")
                     s_FieldParents[left] = ""; // Script.field = self: the field is the view object's own component
-                else if (left.Contains('.') && !left.Contains('/'))
+                else if (field)
                     s_FieldCounts[left] = 1; // Script.field = Type: a child carrying the field's script
                 else if (left.IndexOf('.') > 0 && left.IndexOf('/') > left.IndexOf('.') && int.TryParse(right, out n))
                     s_FieldCounts[left] = n; // Script.field/child path = N: that child of the field's blank holds N blank children
