@@ -19,6 +19,15 @@ public class EconomyTests : GameTest
         string wheat = ItemTemplateManager.GetGameItemTemplate(101).name;
         Assert.Equal(2, farm.structureData.depot.GetItemCount(101));
         Assert.Contains(string.Format(TextConstant.stockhint, wheat, 2), Play.Show());
+        // its depot view lists the same rows on every open, after OK and after its back close
+        foreach (string close in new[] { "btn_Ok", "btnClose_Back", "btn_Ok" })
+        {
+            Play.Click("btn_ViewDepot");
+            Assert.Single(Play.Find("UI_build_inventory_common/grid").GetComponentsInChildren<UnityEngine.UI.Button>());
+            Play.Click("UI_build_inventory_common/" + close);
+            Play.Wait(2);
+            PanAndTap(farm);
+        }
         // choosing the product already in work is refused with a hint
         Play.Click("scrollView/item(Clone)/child1/0");
         Assert.True(Play.Find("UI_build_production(Clone)/go_Remind").activeSelf);

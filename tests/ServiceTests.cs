@@ -104,6 +104,8 @@ public class ServiceTests : GameTest
         Assert.Null(Play.Find("btn_Close_GameHelpContent"));
         Play.Click(TextConstant.GamesHelp + "/child3");
         Play.Click("gameHelpScrollView/1/child1");
+        // a type's entries do not list the type
+        Assert.DoesNotContain("\"" + UI_set.gameHelpConfig.helpTypeTitles[1] + "\"", Play.Show());
         Play.Click("gameHelpScrollView/1/child1");
         Assert.Equal(UI_set.gameHelpConfig.GetConfig(1).GetContents(), TextAt("gameHelpTextContentsList"));
         // its close takes the text off the page; the help list stays
