@@ -68,7 +68,7 @@ public class AreaExtend
     {
         if(itemIds==null)
         {
-            string[] itemidAndCount = expendItems.Split(',');
+            string[] itemidAndCount = expendItems.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
             itemIds = new int[itemidAndCount.Length / 2];
             itemCount = new int[itemidAndCount.Length / 2];
             for (int i = 0; i < itemidAndCount.Length; i += 2)
