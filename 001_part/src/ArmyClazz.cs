@@ -343,7 +343,10 @@ public class ArmyClazz
             {
                 if (AllSoliderScrList[i].heroInfo.Hp <= 0)
                     if (AllSoliderScrList[i].SetSoliderDeath())
+                    {
                         AllSoliderScrList.Remove(AllSoliderScrList[i]);
+                        i--;
+                    }
             }
 
         }
