@@ -267,7 +267,7 @@ public class LocalRoleInfo : LoaclArmyBase
             // restart or rewind it.
             if (handTween == null)
             {
-                handTween = HpHandEffectObj.transform.parent.DOPunchScale(tweenScale, 4, 2, 1);
+                handTween = HpHandEffectObj.transform.parent.DOPunchScale(tweenScale, 4, 2, 1).SetAutoKill(false);
                 oldTweenScal = HpHandEffectObj.transform.localScale;
             }
             if (State)
