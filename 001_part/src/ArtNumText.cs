@@ -41,9 +41,10 @@ public class ArtNumText : Text
         int vertCount = verts.Count - 4;
 
         toFill.Clear();
-        // When a pixel-rounding offset exists, this branch adds no extra spacing between glyphs.
+        // When a pixel-rounding offset exists, this branch applies the offset along with the letter spacing.
         if (roundingOffset != Vector2.zero)
         {
+            int lineSpacingAdd = (int)lineSpacing;
             for (int i = 0; i < vertCount; ++i)
             {
                 // i & 3 cycles through 0 to 3, filling one quad, which is emitted when its fourth
@@ -53,8 +54,12 @@ public class ArtNumText : Text
                 m_TempVerts[tempVertsIndex].position *= unitsPerPixel;
                 m_TempVerts[tempVertsIndex].position.x += roundingOffset.x;
                 m_TempVerts[tempVertsIndex].position.y += roundingOffset.y;
+                m_TempVerts[tempVertsIndex].position += new Vector3(lineSpacingAdd, 0);
                 if (tempVertsIndex == 3)
+                {
                     toFill.AddUIVertexQuad(m_TempVerts);
+                    lineSpacingAdd += (int)lineSpacing;
+                }
             }
         }
         else
