@@ -549,8 +549,9 @@ public class Bag
             }
             return false;
         }
-        // Equipment (maxCount 1) and any item type other than 0 and 1 (maxCount 0) take exactly
-        // one empty grid, whatever count is. Only this path sets the new-gear time mark.
+        // Equipment (maxCount 1) and any item type other than 0 and 1 (maxCount 0) take one empty
+        // grid per unit, at least one. Only this path sets the new-gear time mark.
+        int placed = 0;
         for (int i = 0; i < grids.Count; i++)
         {
             BagGrid grid = grids[i];
@@ -558,7 +559,7 @@ public class Bag
             {
                 if (isCommit)
                 {
-                    grid.item = gameItem;
+                    grid.item = placed == 0 ? gameItem : new GameItem(gameItem.itemType, GetItemNewInstanceId(), gameItem.templateId);
                     grid.count = 1;
                     if (isRedTip)
                     {
@@ -566,7 +567,11 @@ public class Bag
                         EventCenter.Broadcast(EventCenter.EventType.GetNewEquip, true);
                     }
                 }
-                return true;
+                placed++;
+                if (placed >= count)
+                {
+                    return true;
+                }
             }
         }
         return false;
