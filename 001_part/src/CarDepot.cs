@@ -35,18 +35,19 @@ public class CarDepot  {
     }
 
     /// <summary>
-    /// Returns the first grid with the id. Add never merges, so further grids with that id are not
-    /// counted.
+    /// Returns the summed count of all grids with the id. Add never merges, so one id may span
+    /// several grids.
     /// </summary>
     public int GetItemCount(int _id)
     {
+        int total = 0;
         foreach (StructureDepotGrid g in _grids)
         {
             if (g.id == _id) {
-                return g.count;
+                total += g.count;
             }
         }
-        return 0;
+        return total;
     }
 
     /// <summary>
