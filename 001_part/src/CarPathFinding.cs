@@ -316,6 +316,9 @@ public class CarPathFinding : MonoBehaviour
                     if (depot == null)
                     {
                         Debug.Log("------------------------找不到仓库");
+                        model.gameObject.SetActive(false);
+                        SetHeroAiState(CarAiState.FindStartNode);
+                        return;
                     }
                     List<RoadNode> roadNodes = GameDataManager.GetShortestRoadNodes(structureInsId, depot.structureData.instanceId);
 
