@@ -85,8 +85,8 @@ public class Effect : MonoBehaviour {
     void FixedUpdate() {
         if (state == State_Moving)
         {
-            transform.position = Vector3.Lerp(transform.position, new Vector3(dest.x, transform.position.y, transform.position.z), speed * Time.deltaTime);
-            if (transform.position.x > dest.x)
+            transform.position = Vector3.MoveTowards(transform.position, new Vector3(dest.x, transform.position.y, transform.position.z), speed * Time.deltaTime);
+            if (transform.position.x >= dest.x)
             {
                 // The next FixedUpdate destroys the object, so the end animation gets at most one
                 // fixed step.
