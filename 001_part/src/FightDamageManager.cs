@@ -76,10 +76,10 @@ public class FightDamageManager{
             }
             else
             {
-                info.heroValue += value;
-                if (info.heroCount == 0)
+                info.soliderValue += value;
+                if (info.soliderCount == 0)
                 {
-                    info.heroCount = count;
+                    info.soliderCount = count;
                 }
             }
         }
@@ -95,10 +95,10 @@ public class FightDamageManager{
             }
             else
             {
-                info.heroValue += value;
-                if (info.heroCount == 0)
+                info.soliderValue += value;
+                if (info.soliderCount == 0)
                 {
-                    info.heroCount = count;
+                    info.soliderCount = count;
                 }
             }
         }
