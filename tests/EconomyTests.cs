@@ -71,6 +71,13 @@ public class EconomyTests : GameTest
         // an empty bank gives nothing
         Play.Click("BtnTackout");
         Assert.Equal(gold + stored, GameMain.player.goldCoin);
+
+        // a start sooner than the time played brings no offline gold, whatever the gold average
+        Play.Wait(300);
+        GameMain.player.GoldcoinAverageValue = 5;
+        GameDataManager.SavePlayerData();
+        StartTown();
+        Assert.DoesNotContain(TextConstant.commonbtn_offlinerewardtitle, Play.Show());
     }
 
     [Fact]

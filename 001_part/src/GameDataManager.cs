@@ -1672,7 +1672,7 @@ public class GameDataManager
         int offlinegoldcount = (int)(offlineAverage * offlineTime * 0.5f);
         if (offlinegoldcount < 0)
         {
-            offlinegoldcount = Int32.MaxValue;
+            offlinegoldcount = 0;
         }
         Debug.Log("offlinegoldcount =========== offlineAverage = " + offlineAverage + "  offlineTime = " + offlineTime + " offlinegoldcount =" + offlinegoldcount);
         Debugger.Log(">>>>>>>>>>>>>5>>>>>>>>>>>>>:" + Time.realtimeSinceStartup, Debugger.DebuggerColor.Blue);
