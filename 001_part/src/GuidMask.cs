@@ -13,6 +13,7 @@ public class GuidMask : MonoBehaviour
     public Button btn1;
     public Button btn2;
     private bool bOnce = true;
+    private bool bForwarding = false;   // 正在转发点击，防止重入
 
     private Vector4 clipRect = new Vector4();     // 裁剪范围
     public Canvas mCanvas;        // 画布；用来计算点击是否在裁剪范围内
@@ -21,7 +22,8 @@ public class GuidMask : MonoBehaviour
     public RectTransform mLable;            // 提示的label
 	void Start ()
     {
-        mMaterial = maskImg.defaultMaterial;
+        mMaterial = new Material(maskImg.material);
+        maskImg.material = mMaterial;
         btn1.onClick.AddListener(Click);
         btn2.onClick.AddListener(Click);
     }
@@ -36,6 +38,7 @@ public class GuidMask : MonoBehaviour
         if (bOnce)
         {
             btn1.GetComponent<RectTransform>().GetWorldCorners(corners);
+            bOnce = false;
         }
         else
         {
@@ -60,13 +63,21 @@ public class GuidMask : MonoBehaviour
 
         // A click counts only on the frame the left button is released inside clipRect. It is then
         // forwarded to btn1 as a submit event.
-        if (Input.GetMouseButtonUp(0))
+        if (Input.GetMouseButtonUp(0) && !bForwarding)
         {
             Vector2 clickPoint = Input.mousePosition;
             if (clickPoint.x >= clipRect.x && clickPoint.y >= clipRect.y && clickPoint.x <= clipRect.z && clickPoint.y <= clipRect.w)
             {
                 // 在点击范围内
-                ExecuteEvents.Execute(btn1.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.submitHandler);
+                bForwarding = true;
+                try
+                {
+                    ExecuteEvents.Execute(btn1.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.submitHandler);
+                }
+                finally
+                {
+                    bForwarding = false;
+                }
             }
         }
     }

@@ -395,6 +395,7 @@ namespace UnityEngine
     {
         public Material() { }
         public Material(Shader shader) { name = shader != null ? shader.name : ""; }
+        public Material(Material source) { name = source != null ? source.name : ""; }
 
         public void SetFloat(string name, float value) { }
         public void SetVector(string name, Vector4 value) { }
