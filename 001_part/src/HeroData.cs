@@ -414,11 +414,11 @@ public class HeroData : RoleData
 		// spends 300, then 330, and leaves 20 after gaining two levels.
 		while (exp >= GetTargetLeveExp(level + addTargetLevel))
 		{
-			// This tests the level before this call. At the cap, exp is held at expMax, which
-			// BreakStarlevel requires.
-			if (level == targetStarsLevel)
+			// This tests the level reached so far. At the cap, exp is held at that level's expMax,
+			// which BreakStarlevel requires.
+			if (level + addTargetLevel >= targetStarsLevel)
 			{
-				exp =  expMax;
+				exp =  GetTargetLeveExp(level + addTargetLevel);
 				break;
 			}
 			exp -= GetTargetLeveExp(level + addTargetLevel);
@@ -444,13 +444,12 @@ public class HeroData : RoleData
 	void HeroLevelUp(int addLevel=1)
 	{
 		int targetStarsLevel = GameConfig.HeroStarWithLevel[stars];
-		// All levels are added in one step, and AttrUpOnLevelUp runs once per call whatever
-		// addLevel is.
+		// All levels are added in one step, and AttrUpOnLevelUp runs once for each level added.
 		if (level < targetStarsLevel)
 		{
 			level+=addLevel;
 			LeveUpEffect();
-			AttrUpOnLevelUp();
+			for (int i = 0; i < addLevel; i++) AttrUpOnLevelUp();
 
 			//保存数据
 			GameMain.player.HeroUpgrade(instanceId);
