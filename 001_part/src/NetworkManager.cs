@@ -310,7 +310,7 @@ public class NetworkManager
     public static IEnumerator _GetAssetBundle(string url, Action<AssetBundle> actionResult)
     {
         var www = new UnityWebRequest(url);
-        var handler = new DownloadHandlerAssetBundle(www.url, uint.MaxValue);
+        var handler = new DownloadHandlerAssetBundle(www.url, 0);
         www.downloadHandler = handler;
         yield return www.SendWebRequest();
         AssetBundle assetBundle = null;
