@@ -72,6 +72,9 @@ public class PiaoFuXiangZi : MonoBehaviour, IControl
         if (!PiaoFuXiangZiManager.CheckIsCanGetReward())
             return;
 
+        if (isUpdate)
+            return;
+
         // Shared count of salvages in progress across all crates, capped at 3; a slot is taken
         // here and released when a salvage completes.
         if (GameDataManager.limitPiaofuwuCount < 3)
