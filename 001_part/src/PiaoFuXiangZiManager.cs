@@ -194,7 +194,7 @@ public class PiaoFuXiangZiManager
 
         int currTotalCanGetNum = piaoFuBoxRandomTemplate.limitarray;
 
-        if (LocalDataManager.PiaoFuBoxTodayGetNum > currTotalCanGetNum)
+        if (LocalDataManager.PiaoFuBoxTodayGetNum >= currTotalCanGetNum)
         {
             //今日飘浮箱可领取次数已经用完，请明日再来。
 
