@@ -454,7 +454,7 @@ public class QuestionInstance
                         }
                         
                     }
-                    task_main_button.Instance?.Modify(e.id, questCondition.nowAmount);
+                    task_main_button.Instance?.Modify(questCondition.id, questCondition.nowAmount);
                 }
             }
 
