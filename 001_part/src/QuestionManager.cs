@@ -488,8 +488,6 @@ public class QuestionManager : MonoSingletion<QuestionManager>
         int param = structureType;
         int newTri = MathTools.GetInt(trigger, param);
         AddQuestEvent(newTri, count);
-        // Raised twice, so each call adds 2 × count to matching goals.
-        AddQuestEvent(newTri, count);
     }
 
     /// <summary>
