@@ -106,8 +106,11 @@ public class RewardVideo : MonoBehaviour
             Debug.unityLogger.Log(Constants.tagForLog, text);
         }
 
+        private bool completed = false;
+
         public void OnVideoCompleted()
         {
+            completed = true;
             string text = "OnVideoCompleted";
             // The reward callback runs on completion, not in OnRewarded, which only logs.
             GameMain.Instance.adsCallback?.Invoke();
@@ -121,6 +124,11 @@ public class RewardVideo : MonoBehaviour
         public void OnAdClosed()
         {
             string text = "OnAdClosed";
+            // An ad closed before its end is spent; the next one is loaded, and no reward is given.
+            if (!completed)
+            {
+                RewardVideo.Instance.LoadRewardVideoAd();
+            }
             Debug.unityLogger.Log(Constants.tagForLog, text);
         }
 
