@@ -143,7 +143,8 @@ public class SoliderHpTweenScr : MonoBehaviour
                 // The cast truncates toward zero. While counting down, temp becomes targetValue
                 // once it is below targetValue + 1; for example, 50.3 with a target of 50 gives
                 // 50.
-                CurrHp = (int)temp;
+                // While counting up, Ceil is used instead so the value can reach targetValue.
+                CurrHp = temp < targetValue ? Mathf.CeilToInt(temp) : (int)temp;
                 Hptext.text = CurrHp.ToString();
                 if (CurrHp == targetValue)
                 {
