@@ -489,7 +489,14 @@ public class SoliderScr : MonoBehaviour
         {
             CombatSceneManager.Instance.ScreenShake(true);
             BeAttackShowDamageUI();
+            bool wasRushing = currSoliderState == SoliderState.Move && MoveEndCallBack == (Action)SoliderRushEnd;
             SetSoliderState(SoliderState.Death);
+            if (wasRushing)
+            {
+                MoveEndCallBack = null;
+                transform.GetComponent<Rigidbody2D>().simulated = false;
+                CombatSceneManager.Instance.RiderFinishCallBack();
+            }
             if (isHero)
             {
                 heroInfo.SetSkillEffectState(false);
