@@ -22,10 +22,10 @@ public class TestScaleWorld2UGUI : MonoBehaviour {
 
     void Update()
     {
-        // aspectRatio is replaced by its product with orthographicSize, so it compounds each frame
-        // unless that size is 1.
-        aspectRatio = Camera.main.orthographicSize * aspectRatio;
-        image.GetComponent<RectTransform>().sizeDelta = initSize / (1f - aspectRatio);
+        // The image keeps the one-off shrink by aspectRatio and scales inversely with
+        // orthographicSize relative to its value at Start.
+        float sizeRatio = oldsize / Camera.main.orthographicSize;
+        image.GetComponent<RectTransform>().sizeDelta = initSize / aspectRatio * sizeRatio;
 
     }
 
