@@ -42,7 +42,7 @@ public class UIDamageHpScr : MonoBehaviour {
 			CriticalStrikeObj.SetActive (true);
 			selectText = CriticalStrikeObj.GetComponent<Text> ();
 		}
-		selectText.text = Num.ToString () + "/t";
+		selectText.text = Num.ToString () + "\t";
 		// Cleared before the tween so a reused object does not fade while it rises.
 		state = State_None;
 		SetTextMove (Pos);
