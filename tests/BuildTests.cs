@@ -72,6 +72,13 @@ public class BuildTests : GameTest
         Play.Wait(31 * 30);
         Assert.True(fountain.IsNormalAnimState());
         Assert.Equal(prosperity + 11, GameDataManager.ProsperityValue);
+
+        // another tab's list creates its first building, whatever was picked before
+        Play.Click("btnStructure");
+        Play.Click("housesParent/2/Button");
+        Play.Click("tabs1");
+        Play.Click("BtnCreate");
+        Assert.Equal(100011, MapControl.Instance.CurrentSelBuild.structureData.id);   // the farm
     }
 
     [Fact]

@@ -543,6 +543,7 @@ public class UI_BuildingList : UIBase
 			{
 				this.SetSelectedBorder(temp, true);
 				this.lastHouseInfo = temp;
+				this.houseIndex = 0;
 				this.SetStructureTitle(building.id);
 			}
 			// Dictionary.Add throws on a duplicate id, which is why OnTabValueChange clears the
