@@ -304,7 +304,11 @@ public class UI_BuyorSell_other : UIBase
         }
 
         // The count check above covers the whole bag by template id, but only the grid captured in
-        // InitForBag is reduced.
+        // InitForBag is reduced, so the sale must also fit within that grid.
+        if (currBagGrid.count < sellCount)
+        {
+            return false;
+        }
         GameMain.player.bag.DelGameItemByBagGrid(currBagGrid, sellCount);
 
         MtaForGame.TrackCoinsGet("BagItemSell", totalPrice);
