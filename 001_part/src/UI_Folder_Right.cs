@@ -229,7 +229,7 @@ public class UI_Folder_Right : MonoBehaviour
             for (int i = 0; i < InitShowIcons.Count; i++)
             {
                 //遮挡一半藏起来
-                if (InitShowIcons[i].transform.localPosition.y < btnImage.transform.localPosition.y + btnImage.rectTransform.sizeDelta.y / 2)
+                if (InitShowIcons[i].transform.position.y < btnImage.transform.position.y + btnImage.rectTransform.sizeDelta.y / 2)
                 {
                     InitShowIcons[i].gameObject.SetActive(false);
                     continue;
