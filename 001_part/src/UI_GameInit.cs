@@ -8,6 +8,7 @@ using UnityEngine.Networking;
 using UnityEngine.iOS;
 #endif
 using System.IO;
+using System.Linq;
 using UnityEngine.SceneManagement;
 
 public class UI_GameInit : MonoBehaviour
@@ -306,8 +307,11 @@ public class UI_GameInit : MonoBehaviour
 
     void StartDownloadFiles()
     {
-        List<string> allFiles = GetUpdateFilelist();
+        StopAllCoroutines();
 
+        List<string> allFiles = newFilelistContext != null ? GetServerFilelist(newFilelistContext) : GetUpdateFilelist();
+
+        m_DownloadFileCount = 0;
         m_TotalDownloadFileCount = allFiles.Count;
 
         for (int i = 0; i < allFiles.Count; i++)
@@ -323,6 +327,15 @@ public class UI_GameInit : MonoBehaviour
         }
 
         StartCoroutine(CheckDownloadFinish());
+    }
+
+    /// <summary>
+    /// The server's file list as GetUpdateFilelist reads the local one: the version line is
+    /// skipped, and each other non-empty line names a file.
+    /// </summary>
+    private List<string> GetServerFilelist(string data)
+    {
+        return data.Replace("\r", "").Split('\n').Skip(1).Where(line => line != "").ToList();
     }
 
     IEnumerator CheckDownloadFinish()
