@@ -313,8 +313,9 @@ public class UI_HeadInfo : MonoBehaviour
             //检查礼包是否全部领取
             if (GameMain.player.IsAllPropGiftGet())
             {
-                // This return also skips the AddProsperty call below.
+                // Quest progress is still reported before returning.
                 goPropGift.SetActive(false);
+                MonoSingletion<QuestionManager>.Instance.AddProsperty(newValue);
                 return;
             }
             else
