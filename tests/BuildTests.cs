@@ -61,6 +61,7 @@ public class BuildTests : GameTest
         Assert.Contains("UI_building_time(Clone)[0]/text_name: \"雕像\"", Play.Show());
 
         Tap(c.x, c.y);
+        Assert.Contains("UI_build_SpeedupAndEnter/BtnSpeedUp/child1: \"1\"", Play.Show());   // its price
         Play.Click("BtnSpeedUp");
         Assert.Contains("UI_build_submenu_speedup/text_cost: \"1\"", Play.Show());
         Play.Click("UI_build_submenu_speedup/btn_ok");

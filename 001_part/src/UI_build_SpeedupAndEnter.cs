@@ -63,7 +63,7 @@ public class UI_build_SpeedupAndEnter : MonoBehaviour
         // A null action hides its button, so callers choose which options appear.
         BtnEnterBuilding.gameObject.SetActive(_enter != null);
         BtnSpeedUp.gameObject.SetActive(_speedup != null);
-        SetSpeedUpPrice(TextConstant.speedupandenter_speeduptext);
+        SetSpeedUpPrice(speedUpPrice.ToString());
         // Buttons sit over the building at its screen position.
         Vector2 temp = Camera.main.WorldToScreenPoint(pos);
         btnsTran.position = temp;
