@@ -282,6 +282,7 @@ public class UI_build_TechCenter : UIBase
         // The button carries its item index, which ClickStudy parses to pick techList and
         // buildNames.
         study.gameObject.name = index.ToString();
+        study.onClick.RemoveAllListeners();
         study.onClick.AddListener(() => { ClickStudy(study.gameObject); });
     }
 
