@@ -246,7 +246,10 @@ public class UI_build_TechCenter_study : UIBase {
                         {
                             if (upgradeEndNeedShowGoldBtns[i] != null)
                             {
-                                upgradeEndNeedShowGoldBtns[i].SetActive(true);
+                                int id = int.Parse(upgradeEndNeedShowGoldBtns[i].name);
+                                TechnologyInstance ti = techCenter.GetTechnologyInstance(id);
+                                TechnologyTemplate tt = TechnologyTemplateManager.GetGameItemTemplate(ti.templateId);
+                                upgradeEndNeedShowGoldBtns[i].SetActive(tt.nexttechid != -1 && techCenter.CanUpgrade(id) && ti.upgradeSeconds == 0);
                             }
                         }
                     });
@@ -294,10 +297,8 @@ public class UI_build_TechCenter_study : UIBase {
         int techId = int.Parse(btn.name);
         Debug.Log("ClickSpeedUp>>>>>>>>>>: " + techId);
 
-        // The clicked tech is used only when no tech has been bought or finished in this panel
-        // yet.
-        if (curUpgradeTechIns == null)
-            curUpgradeTechIns = techCenter.GetTechnologyInstance(techId);
+        // The clicked tech is the one that is sped up.
+        curUpgradeTechIns = techCenter.GetTechnologyInstance(techId);
         if (curUpgradeTechIns != null)
         {
             // Integer division with a minimum of 1: 250 seconds at 60 per diamond costs 4.
