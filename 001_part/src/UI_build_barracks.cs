@@ -252,11 +252,13 @@ public class UI_build_barracks : UIBase
 			this.Click_DrillReduce(this.drill_dismiss_pnls[0]);
 		});
 		// The setter clamps the parsed value to 1..maxDrillUnitNum and writes it back into this
-		// field, along with the new total cost.
+		// field, along with the new total cost. An entry that does not parse, such as an empty
+		// field, leaves the count as it was.
 		this.drill_InputField.onValueChanged.AddListener(delegate(string value)
 		{
-			int num = Convert.ToInt32(value);
-			this.DrillUnitNum = num;
+			int num;
+			if (int.TryParse(value, out num))
+				this.DrillUnitNum = num;
 		});
 		this.drill_Btn1.onClick.AddListener(delegate()
 		{
@@ -280,8 +282,9 @@ public class UI_build_barracks : UIBase
 		});
 		this.drill_InputField1.onValueChanged.AddListener(delegate(string value)
 		{
-			int num = Convert.ToInt32(value);
-			this.DrillUnitNum1 = num;
+			int num;
+			if (int.TryParse(value, out num))
+				this.DrillUnitNum1 = num;
 		});
 		this.drill_Btn2.onClick.AddListener(delegate()
 		{
@@ -305,8 +308,9 @@ public class UI_build_barracks : UIBase
 		});
 		this.drill_InputField2.onValueChanged.AddListener(delegate(string value)
 		{
-			int num = Convert.ToInt32(value);
-			this.DrillUnitNum2 = num;
+			int num;
+			if (int.TryParse(value, out num))
+				this.DrillUnitNum2 = num;
 		});
 		this.drill_Btn3.onClick.AddListener(delegate()
 		{
@@ -330,8 +334,9 @@ public class UI_build_barracks : UIBase
 		});
 		this.drill_InputField3.onValueChanged.AddListener(delegate(string value)
 		{
-			int num = Convert.ToInt32(value);
-			this.DrillUnitNum3 = num;
+			int num;
+			if (int.TryParse(value, out num))
+				this.DrillUnitNum3 = num;
 		});
 		if (this.occupation_toggle_Arr != null && this.occupation_toggle_Arr.Length > 0)
 		{
