@@ -61,7 +61,7 @@ public class UI_build_barracks_info : UIBase
         int soldierCount3 = sldierUpradeInstance3.SoldierCount;
         int soldierCount4 = sldierUpradeInstance4.SoldierCount;
 
-        int soldierCount = soldierCount1 + soldierCount2 + soldierCount3 + soldierCount4;
+        int soldierCount = Mathf.Max(1, soldierCount1 + soldierCount2 + soldierCount3 + soldierCount4);
 
         float soldierCountPer1 = soldierCount1 / (float)soldierCount;
         float soldierCountPer2 = soldierCount2 / (float)soldierCount;
