@@ -321,7 +321,7 @@ public class UI_build_factory : UIBase
 
     public void AdsSpeedUpOk()
     {
-		GameMain.Instance.ShowAds(AdsSpeedUpOk,99);
+		GameMain.Instance.ShowAds(SpeedUpOK,99);
     }
     //确认加速剩余时间
     public void SpeedUpOK()
