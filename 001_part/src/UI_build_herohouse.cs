@@ -155,6 +155,10 @@ public class UI_build_herohouse : UIBase
 
 	public void SetHeroModel()
 	{
+		for (int i = 0; i < heroPos.childCount; i++)
+		{
+			GameObject.Destroy(heroPos.GetChild(i).gameObject);
+		}
 		int id = data.EnterHeroInsId;
 		HeroData _heroData = GameMain.player.GetHero(id);
 		if (_heroData != null && _heroData.IsRestState())
