@@ -77,6 +77,8 @@ public class UI_build_museum : UIBase{
             // parses.
             item.name = i.ToString();
             SetItemInfo(item, museumItem);
+            if (museumItem.HadGetAllCount() > 0)
+                hadTypeCount++;
         }
 
         SetText(TxtCount, string.Format(TextConstant.museum_hadtypecounthint, hadTypeCount, totalTypeCount));
