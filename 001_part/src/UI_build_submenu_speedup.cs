@@ -189,7 +189,10 @@ public class UI_build_submenu_speedup : MonoBehaviour
         }
         else
         {
-            GameMain.player.DelDiamond(cost);
+            if (itemId == 269)
+                GameMain.player.DelGoldCoin(cost);
+            else
+                GameMain.player.DelDiamond(cost);
             action();
             QuestionManager.Instance.AddStructureSpeedup(1);
         }
@@ -197,6 +200,8 @@ public class UI_build_submenu_speedup : MonoBehaviour
 
 	public void Open(int cost, Action action)
 	{
+		this.cost = cost;
+		costItemId = 269;
 		if(cost > GameMain.player.goldCoin)
 		{
             UIManager.Instance.ShowRemind(TextConstant.NotEnoughCoin);
@@ -210,6 +215,7 @@ public class UI_build_submenu_speedup : MonoBehaviour
 			_action = action;
 		}else
 		{
+            GameMain.player.DelGoldCoin(cost);
             action();
             QuestionManager.Instance.AddStructureSpeedup(1);
 		}
