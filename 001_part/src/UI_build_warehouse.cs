@@ -140,6 +140,7 @@ public class UI_build_warehouse : UIBase
             item.transform.localScale = Vector3.one;
             this.SetItemInfo(item, i, grid);
             itemObjs.Add(item);
+            item.SetActive((!Toggles[1].isOn && !Toggles[2].isOn) || (Toggles[1].isOn && this.items[i].itemType == 4) || (Toggles[2].isOn && this.items[i].itemType == 12));
         }
         TxtHint.text = string.Format(TextConstant.depot_capacitylabel, limitCount);
     }
