@@ -189,6 +189,7 @@ public class UI_hero_equip_select : UIBase
             }
             else
             {
+                curSelectEuiqpIns = null;
                 UpdateSelectEquipInfo(null);
             }
         }
