@@ -131,6 +131,7 @@ public class UI_hero_Expel_panel : UIBase
         if (!isFull)
         {
             MailManager.AddMaill_GiftPackage(this.giftItem.name, this.giftItem.description, this.grids);
+            this.ClickClose();
             return;
         }
         else
