@@ -121,8 +121,10 @@ public class UI_map :UIBase
     {
         AudioManager.PlayBackground("cityday");
         StopAllCoroutines();
-        // Only the OnhookFinish listener is removed here.
+        // The event listeners added in Awake and Start are removed here.
         EventCenter.RemoveListener<int>(EventCenter.EventType.OnhookFinish, CheckHookRewardRedTip);
+        EventCenter.RemoveListener<int>(EventCenter.EventType.RewardAdsLoaded, RewardAdsLoaded);
+        EventCenter.RemoveListener<int>(EventCenter.EventType.RewardedAdClosed, RewardAdsClose);
         
     }
 
