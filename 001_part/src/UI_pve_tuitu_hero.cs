@@ -196,14 +196,19 @@ public class UI_pve_tuitu_hero : UIBase {
         Slider slider = item.GetChild(5).GetComponent<Slider>();
         Txtcount.gameObject.SetActive(true);
         Transform parent = item.GetChild(2);
+        for (int c = parent.childCount - 1; c >= 0; c--)
+        {
+            GameObject.Destroy(parent.GetChild(c).gameObject);
+        }
 
 
-        GameObject Ob = GameObject.Instantiate(Resources.Load<GameObject>(GameConfig.ResoucePath + GameConfig.CharactrePath + solider.model + "_UI"));
+        GameObject Ob = Resources.Load<GameObject>(GameConfig.ResoucePath + GameConfig.CharactrePath + solider.model + "_UI");
         if (Ob == null)
         {
             Debug.Log("Obj == null");
             return;
         }
+        Ob = GameObject.Instantiate(Ob);
         Ob.transform.SetParent(parent);
         Ob.transform.localPosition = Vector3.zero;
         Ob.transform.localScale = Ob.transform.localScale * 0.5f;
