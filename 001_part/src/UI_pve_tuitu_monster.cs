@@ -173,6 +173,7 @@ public class UI_pve_tuitu_monster : UIBase {
 		if(gameItemTemplate == null)
         {
 			Debug.Log("gameitem.id  =="+ gameitem.id);
+			return;
         }
 		//设置图片
 		Sprite sprite = ResourcesManager.LoadIconSprite(gameItemTemplate.icon);
@@ -219,12 +220,13 @@ public class UI_pve_tuitu_monster : UIBase {
 	public void CreateSoliderModle(SoldierData solider, Transform parent, float socal)
 	{
 		//根据士兵生成模型
-		GameObject preb = GameObject.Instantiate(Resources.Load<GameObject>(GameConfig.ResoucePath + GameConfig.CharactrePath + solider.model + "_UI"));
+		GameObject preb = Resources.Load<GameObject>(GameConfig.ResoucePath + GameConfig.CharactrePath + solider.model + "_UI");
 		if (preb == null)
 		{
 			Debug.Log("Obj == null");
 			return;
 		}
+		preb = GameObject.Instantiate(preb);
 		preb.transform.SetParent(parent);
 		preb.transform.localPosition = Vector3.zero;
 		// Multiplies the prefab's own scale: 1 for the boss and 0.45 for troop slots.
