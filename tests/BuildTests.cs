@@ -61,6 +61,7 @@ public class BuildTests : GameTest
         Assert.Contains("UI_building_time(Clone)[0]/text_name: \"雕像\"", Play.Show());
 
         Tap(c.x, c.y);
+        Assert.Contains("UI_build_SpeedupAndEnter/BtnSpeedUp/child1: \"1\"", Play.Show());   // its price
         Play.Click("BtnSpeedUp");
         Assert.Contains("UI_build_submenu_speedup/text_cost: \"1\"", Play.Show());
         Play.Click("UI_build_submenu_speedup/btn_ok");
@@ -72,6 +73,13 @@ public class BuildTests : GameTest
         Play.Wait(31 * 30);
         Assert.True(fountain.IsNormalAnimState());
         Assert.Equal(prosperity + 11, GameDataManager.ProsperityValue);
+
+        // another tab's list creates its first building, whatever was picked before
+        Play.Click("btnStructure");
+        Play.Click("housesParent/2/Button");
+        Play.Click("tabs1");
+        Play.Click("BtnCreate");
+        Assert.Equal(100011, MapControl.Instance.CurrentSelBuild.structureData.id);   // the farm
     }
 
     [Fact]
