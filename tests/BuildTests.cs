@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 3 to 5: build from the list, move, rotate, upgrade and destroy, lay and remove roads.</summary>
+/// <summary>Build from the list, move, rotate, upgrade and destroy, lay and remove roads.</summary>
 public class BuildTests : GameTest
 {
     /// <summary>Taps the middle of a cell of the town.</summary>

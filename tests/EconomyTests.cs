@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 6 to 11: production, warehouse, bank, homes, town hall, tech center. Buildings not in the
+/// Production, warehouse, bank, homes, town hall, tech center. Buildings not in the
 /// first town are placed with the calls the game's own start makes for its first buildings.
 /// </summary>
 public class EconomyTests : GameTest

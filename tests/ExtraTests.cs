@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Rules left untried by the job tests: the prosperity gift (job 9) and item shop refusals (job 18).</summary>
+/// <summary>Rules left untried by the job tests: the prosperity gift and item shop refusals.</summary>
 public class ExtraTests : GameTest
 {
     [Fact]

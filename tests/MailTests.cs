@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-/// <summary>Job 35: the mail panel (btnMail) lists the mails, gives their items and deletes them.</summary>
+/// <summary>The mail panel (btnMail) lists the mails, gives their items and deletes them.</summary>
 public class MailTests : GameTest
 {
     static bool RedPoint => Play.Find("Btn_mail/child1") != null;

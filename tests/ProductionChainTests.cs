@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The town's chain: a factory built from the list turns warehouse goods into products its car brings back.</summary>
-public class ChainTests2 : GameTest
+public class ProductionChainTests : GameTest
 {
     static Vector3 Cell(int x, int y) => Camera.main.WorldToScreenPoint(MapBuildingManager.Instance.GetWorldPosByMapXY(x, y));
 
