@@ -181,8 +181,8 @@ public class UI_pve_guaji_main : UIBase
 
         bool empty = heroInfo == null;
         Transform icon = heroItem.GetChild(0).GetChild(1);
-        Transform qualityUI = heroItem.GetChild(2);
-        Transform starsPanel = heroItem.GetChild(1);
+        Transform starsPanel = heroItem.GetChild(2);
+        Transform qualityUI = heroItem.GetChild(1);
         Transform strengthInfo = heroItem.GetChild(3);
 
         icon.gameObject.SetActive(!empty);
@@ -192,8 +192,8 @@ public class UI_pve_guaji_main : UIBase
 
         if (!empty)
         {
-            SetStars(qualityUI, heroInfo.stars);
-            SetQuality(starsPanel, heroInfo.quality);
+            SetStars(starsPanel, heroInfo.stars);
+            SetQuality(qualityUI, heroInfo.quality);
             SetText(heroItem, 3, 0, heroInfo.strength.ToString()); //战力
 
             var spr = ResourcesManager.LoadIconSprite(heroInfo.icon);
