@@ -489,7 +489,7 @@ public class SoliderScr : MonoBehaviour
         {
             CombatSceneManager.Instance.ScreenShake(true);
             BeAttackShowDamageUI();
-            bool wasRushing = currSoliderState == SoliderState.Move && MoveEndCallBack == (Action)SoliderRushEnd;
+            bool wasRushing = currSoliderState == SoliderState.Move && MoveEndCallBack == SoliderRushEnd;
             SetSoliderState(SoliderState.Death);
             if (wasRushing)
             {
