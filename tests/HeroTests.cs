@@ -127,6 +127,23 @@ public class HeroTests : GameTest
     }
 
     [Fact]
+    public void AnExpelVideoDoublesThatHerosReturnAlone()
+    {
+        StartTown();
+        Structure house = Place(100227, 14, 18);
+        BuyTwoHeroes(Place(100026, 16, 18));
+        GameMain.player.herosData.ForEach(h => h.stars = GameMain.player.herosData[0].stars);
+        TapOn(house);
+        Play.Click("BtnExpelHero");
+        string shown = Text("UI_hero_Expel_panel(Clone)/gridList/gridItem(Clone)/child2");
+        Play.Click("UI_hero_Expel_panel(Clone)/btnAds");
+
+        // the hero without a house moves in, and its return is the plain one
+        Play.Click("BtnExpelHero");
+        Assert.Equal(shown, Text("UI_hero_Expel_panel(Clone)/gridList/gridItem(Clone)/child2"));
+    }
+
+    [Fact]
     public void ExpelNeedsAHeroAtRest()
     {
         StartTown();

@@ -7,6 +7,14 @@ public class MailTests : GameTest
 {
     static bool RedPoint => Play.Find("Btn_mail/child1") != null;
 
+    /// <summary>Fills every grid of the bag with wood.</summary>
+    internal static void FillBag()
+    {
+        Bag bag = GameMain.player.bag;
+        int max = ItemTemplateManager.GetGameItemTemplate(103).maxCount;
+        bag.AddGameItem(103, bag.grids.Sum(g => g.item == null ? max : g.item.templateId == 103 ? max - g.count : 0), false);
+    }
+
     [Fact]
     public void ARewardCodesMailIsTakenOnceAndDeletedAndStaysSoAfterARestart()
     {
@@ -47,8 +55,7 @@ public class MailTests : GameTest
     {
         StartTown();
         Bag bag = GameMain.player.bag;
-        int max = ItemTemplateManager.GetGameItemTemplate(103).maxCount;
-        bag.AddGameItem(103, bag.grids.Sum(g => g.item == null ? max : g.item.templateId == 103 ? max - g.count : 0), false);
+        FillBag();
         int wood = bag.GetItemCountByTemplateId(103);
         // a campaign reward that did not fit
         MailManager.AddMaillIByBagFull(new List<OnhookGrid> { new OnhookGrid { itemId = 103, count = 10 } });

@@ -42,8 +42,8 @@ public class RewardVideoTests : GameTest
         Assert.Equal(30, GameMain.player.herosData[0].strength);
     }
 
-    [Fact]
-    public void TheIdleVideoTakesTheSpeedUpOffTheTimer()
+    /// <summary>Starts an idle run on the passed level 1 with one hero; four hours or the first duration.</summary>
+    void StartIdleRun(bool fourHours)
     {
         StartTown();
         CampaignTests.Army(1, 0);
@@ -52,14 +52,39 @@ public class RewardVideoTests : GameTest
         Play.Click("UI_map(Clone)/1/child0");
         Play.Click("LevelList/level1");
         Play.Click("UI_pve_guaji_main1(Clone)/BtnAutoGetHero");
-        Play.Click("UI_pve_guaji_main1(Clone)/1");   // four hours
+        if (fourHours) Play.Click("UI_pve_guaji_main1(Clone)/1");
         Play.Click("UI_pve_guaji_main1(Clone)/BtnStart");
         Assert.True(Play.WaitFor(() => Play.Find("UI_pve_guaji(Clone)") != null, 300), "the idle battle did not open");
         Play.Wait(5);
+    }
+
+    [Fact]
+    public void TheIdleVideoTakesTheSpeedUpOffTheTimer()
+    {
+        StartIdleRun(fourHours: true);
         int time = MapCopyManager.Instance.GetMapcopy(1).time;
         Play.Click("UI_pve_guaji(Clone)/AbsSpeedbtn");
         Play.Click("UI_build_hh_submenu_warm/btn_ok");
         Assert.Equal(time - GameConfig.OnhookSpeedupTime, MapCopyManager.Instance.GetMapcopy(1).time);
+    }
+
+    [Fact]
+    public void TheIdleDoublingVideoDoublesOnceWhileTheBagIsFull()
+    {
+        StartIdleRun(fourHours: false);   // half an hour, which the diamond speed-up ends
+        Play.Click("UI_pve_guaji(Clone)/DiamondSpeedbtn");
+        Play.Click("UI_build_hh_submenu_warm/btn_ok");
+        MapcopyLevelInstance run = MapCopyManager.Instance.GetMapcopy(1);
+        int[] counts = run.rewards.ConvertAll(g => g.count).ToArray();
+        MailTests.FillBag();
+
+        Play.Click("UI_pve_guaji(Clone)/BtnDoubleReward");
+        Play.Click("UI_build_hh_submenu_warm/btn_ok");
+        Assert.Equal(TextConstant.BagIsFull, Text("go_Remind/child0"));
+        // the run keeps its doubled rewards, and the button collects them with no second video
+        Play.Click("UI_pve_guaji(Clone)/BtnDoubleReward");
+        Assert.Null(Play.Find("UI_build_hh_submenu_warm/btn_ok"));
+        Assert.Equal(Array.ConvertAll(counts, c => 2 * c), run.rewards.ConvertAll(g => g.count).ToArray());
     }
 
     [Fact]

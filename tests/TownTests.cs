@@ -120,6 +120,24 @@ public class TownTests : GameTest
     }
 
     [Fact]
+    public void ASalvagedBoxsWoodThatDoesNotFitTheBagComesByMail()
+    {
+        StartTown();
+        MailTests.FillBag();
+        int wood = Wood;
+        PiaoFuXiangZi box = Object.FindObjectsOfType<PiaoFuXiangZi>().First();
+        PanTo(box.transform.position);
+        Vector3 s = Cam.WorldToScreenPoint(box.transform.position);
+        UnityEngine.Random.InitState(3);   // a repeatable draw that holds wood
+        Play.Tap(s.x, s.y);
+        Play.Wait(180);
+
+        Assert.Equal(wood, Wood);
+        Assert.NotEmpty(LocalDataManager.mails);
+        Assert.All(LocalDataManager.mails, m => Assert.Equal((103, 5), (m.items.Single().itemId, m.items.Single().count)));
+    }
+
+    [Fact]
     public void AnalyticsRecordTheLoadAndASalvagedBox()
     {
         StartTown();

@@ -254,11 +254,17 @@ public class Bag
     public void AddGameItem(int templateId, int count, bool isTip = true)
     {
         GameItem gameItem = new GameItem(0, GetItemNewInstanceId(), templateId);
-        // Commit only after a dry run succeeds, so a bag that is too small receives nothing. The
-        // tip and save below run either way.
+        // Commit only after a dry run succeeds; what does not fit goes to mail, as a fight's
+        // rewards do, with the bag-full notice in place of the tip.
         if (AddGameItem(gameItem, count, false))
         {
             AddGameItem(gameItem, count, true);
+        }
+        else
+        {
+            MailManager.AddMaillIByBagFull(new List<OnhookGrid> { new OnhookGrid { itemtype = 0, itemId = templateId, count = count } });
+            UIManager.Instance.ShowRemind(TextConstant.BagIsFullForMail);
+            return;
         }
         if (isTip)
         {
@@ -275,6 +281,12 @@ public class Bag
         if (AddGameItem(gameItem, count, false))
         {
             AddGameItem(gameItem, count, true);
+        }
+        else
+        {
+            MailManager.AddMaillIByBagFull(new List<OnhookGrid> { new OnhookGrid { itemtype = 1, itemId = templateId, count = count } });
+            UIManager.Instance.ShowRemind(TextConstant.BagIsFullForMail);
+            return;
         }
         if (isTip)
         {

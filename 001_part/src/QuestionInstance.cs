@@ -134,7 +134,7 @@ public class QuestionInstance
                 {
                     // Here the target value, not param1, goes into the id, and the goal then needs
                     // one matching event. CheckNextQuest fires AddCenterLevel with this same value
-                    // when the quest opens.
+                    // when the quest opens on a town hall that has reached it.
                     trigger = MathTools.GetInt(trigger, targetAmount);
                     targetAmount = 1;
                 }

@@ -187,9 +187,10 @@ public class QuestionManager : MonoSingletion<QuestionManager>
                     int trigger = item.triggers[i];
                     int param1 = item.childQuestParams[i];
                     int amount = item.childQuestValues[i];
-                    // A center-level goal gets an immediate event built from its own target value.
-                    // The new quest has already subscribed in its constructor.
-                    if (trigger == 19)
+                    // A center-level goal that the town hall has already reached gets an immediate
+                    // event built from its own target value. The new quest has already subscribed in
+                    // its constructor.
+                    if (trigger == 19 && GameDataManager.GetTownHall().structureData.level >= amount)
                     {
                         AddCenterLevel(amount);
                     }
@@ -535,9 +536,7 @@ public class QuestionManager : MonoSingletion<QuestionManager>
     /// </summary>
     public void AddHaveHeroCount_Star(int star, int count = 1)
     {
-        // Uses the HaveWeapon_Stars trigger, as AddHaveWeapon_Quality does, so equal star and
-        // quality values give the same event id.
-        int trigger = (int)GameConfig.QuestTrigger.HaveWeapon_Stars;
+        int trigger = (int)GameConfig.QuestTrigger.HaveHeroCount_Stars;
         int param = star;
         int newTri = MathTools.GetInt(trigger, param);
         AddQuestEvent(newTri, count);

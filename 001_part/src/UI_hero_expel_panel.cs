@@ -62,8 +62,8 @@ public class UI_hero_Expel_panel : UIBase
         int stars = heroData.stars - 1;
         int giftId = GameConfig.heroRetrunItemIds[stars];
         this.giftItem = ItemTemplateManager.GetGameItemTemplate(giftId);
-        this.grids = new List<OnhookGrid>();
-        this.grids.AddRange(this.giftItem.useValueItems);
+        // A copy of each grid, so the ad's doubling leaves the template as it is.
+        this.grids = this.giftItem.useValueItems.ConvertAll(g => new OnhookGrid { itemtype = g.itemtype, itemId = g.itemId, count = g.count });
         for (int i = 0; i < this.grids.Count; i++)
         {
             var item = GameObject.Instantiate(this.gridItem, this.gridList);

@@ -606,17 +606,13 @@ public class UI_pve_guaji : UIBase
     public void EnterGetAllReward()
     {
 
-        if (ins != null)
-        {
-            // The ad flag is cleared before the bag check, so it is cleared even when collecting
-            // fails.
-            ins.hasShowAds = 0;
-        }
         List<OnhookGrid> rewards = ins.rewards;
         // Rewards go to the bag and the run stops only when CheckBagIsFull returns true. Rewards
-        // are moved before the run is stopped.
+        // are moved before the run is stopped. A run that stays keeps its ad flag, so its doubled
+        // rewards are not doubled again.
         if (GameMain.player.bag.CheckBagIsFull(rewards))
         {
+            ins.hasShowAds = 0;
             MapCopyManager.Instance.GetOnHookRewardToBag(ins.templateId);
             MapCopyManager.Instance.StopOnhook(ins.templateId);
             ClickClose();
